@@ -1,0 +1,13 @@
+namespace TorreNia.LanveMex.common.gui.fonts
+{
+    /// <summary>
+    /// Font size steps, from smallest to largest.
+    /// </summary>
+    public enum FontSizeClass
+    {
+        Standard,
+        Enlarged,
+        Large, 
+        Giant
+    }
+}

@@ -1,0 +1,10 @@
+namespace TorreNia.LanveMex.common.gui.status
+{
+    /// <summary>
+    /// Status indicator that takes queued messages rather than plain text.
+    /// </summary>
+    public interface IAdvancedStatusIndicator
+    {
+        void AddMessage(StatusStripMessage message);
+    }
+}

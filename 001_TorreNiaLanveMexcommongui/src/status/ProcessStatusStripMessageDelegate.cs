@@ -1,0 +1,7 @@
+namespace TorreNia.LanveMex.common.gui.status
+{
+    /// <summary>
+    /// Receives a single status strip message to process.
+    /// </summary>
+    public delegate void ProcessStatusBarMessageDelegate(StatusStripMessage message);
+}

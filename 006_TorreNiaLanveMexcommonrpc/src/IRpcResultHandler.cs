@@ -1,0 +1,5 @@
+namespace TorreNia.LanveMex.common.rpc {
+	public interface IRpcResultHandler {
+		void OnRpcResult(RpcMethod method);
+	}
+}

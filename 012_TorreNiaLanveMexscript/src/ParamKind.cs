@@ -1,0 +1,7 @@
+namespace TorreNia.LanveMex.script
+{
+	/// <summary>
+	/// Summary description for ParamKind.
+	/// </summary>
+	public enum ParamKind {General, Input, Output, Helper, Reference};
+}

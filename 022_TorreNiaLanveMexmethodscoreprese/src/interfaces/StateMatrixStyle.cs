@@ -1,0 +1,5 @@
+namespace TorreNia.LanveMex.methods.core.presentation.script.interfaces 
+{
+    // Стили матрицы состояний
+    public enum StateMatrixStyle { ColorCells=1, GradientCells, CircularGradientNoGridNoBoundingBox }
+}
