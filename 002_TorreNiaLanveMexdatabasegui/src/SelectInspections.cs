@@ -294,6 +294,7 @@ namespace TorreNia.LanveMex.database.gui
             datagrid.ReadOnly = false;
             datagrid.DataSource = view;
             datagrid.CurrentView = view;
+            datagrid.DatabaseConnector = m_DatabaseConnector;
             // Only on the first binding, when no view was set before, the last column style is
             // swapped to the front. The check column added by SetDefaultColumnsProperties is
             // appended last, and GridListMouseDown treats column 0 as the tick column.
@@ -479,6 +480,7 @@ namespace TorreNia.LanveMex.database.gui
             }
             DbGrid datagrid = this.m_InspectionsTestsList;
             initInspectionsTestsGridInternal(datagrid, bindname, m_InspectionsTestsDataSet);
+            datagrid.DatabaseConnector = m_DatabaseConnector;
             datagrid.ReadOnly = false;
             datagrid.CurrentView.AllowEdit = true;
             setPatientPositionChanged(datagrid,bFill);
@@ -2351,7 +2353,7 @@ namespace TorreNia.LanveMex.database.gui
         /// </summary>
         protected Inspection[] GetSelectedInspectionsMethodId(bool bReadPatients)
         {
-            DataGrid grid = this.m_InspectionsTestsList;
+            DbGrid grid = this.m_InspectionsTestsList;
             DataView view = grid.DataSource as DataView;
             if (view == null)
             {
@@ -2455,7 +2457,7 @@ namespace TorreNia.LanveMex.database.gui
         /// </summary>
         private Inspection[] GetSelectedInspectionsBySetId(bool bReadPatients)
         {
-            DataGrid grid = this.m_InspectionsList;
+            DbGrid grid = this.m_InspectionsList;
             DataView view = grid.DataSource as DataView;
             if (view == null)
             {
@@ -2735,7 +2737,7 @@ namespace TorreNia.LanveMex.database.gui
             if (bUseInspections)
             {
                 // MIN(ID) picks one test per inspection.
-                nTestId = (int)DbConnectionFactory.SelectSingleValue(m_Connection, "SELECT MIN(ID) FROM INSPECTIONS_TESTS WHERE INSPECTION_ID=" + rowfirst["ID"]);
+                nTestId = (int)DbConnectionFactory.SelectSingleValue(m_Connection, "SELECT MIN(ID) FROM INSPECTIONS_TESTS WHERE INSPECTIONS_ID=" + rowfirst["ID"]);
             }
             else
             {
@@ -2861,7 +2863,7 @@ namespace TorreNia.LanveMex.database.gui
             {
                 nInspectionId = (int)row["ID"];
 
-                nTestId = (int)DbConnectionFactory.SelectSingleValue(m_Connection, "SELECT MIN(ID) FROM INSPECTIONS_TESTS WHERE INSPECTION_ID=" + nInspectionId);
+                nTestId = (int)DbConnectionFactory.SelectSingleValue(m_Connection, "SELECT MIN(ID) FROM INSPECTIONS_TESTS WHERE INSPECTIONS_ID=" + nInspectionId);
             }
             else
             {
@@ -2925,7 +2927,7 @@ namespace TorreNia.LanveMex.database.gui
             if (bUseInspections)
             {
                 nInspectionId = (int)row["ID"];
-                nTest = (int)DbConnectionFactory.SelectSingleValue(m_Connection, "SELECT MIN(ID) FROM INSPECTIONS_TESTS WHERE INSPECTION_ID=" + nInspectionId);
+                nTest = (int)DbConnectionFactory.SelectSingleValue(m_Connection, "SELECT MIN(ID) FROM INSPECTIONS_TESTS WHERE INSPECTIONS_ID=" + nInspectionId);
                 method_id_field = "SET_ID";
             }
             else

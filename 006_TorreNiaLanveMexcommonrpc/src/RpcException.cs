@@ -2,6 +2,8 @@ using System;
 
 namespace TorreNia.LanveMex.common.rpc
 {
+	// Serializable: under Mono an exception thrown through a transparent proxy (RpcClientProxy) is serialized.
+	[Serializable]
 	public class RpcException : Exception
 	{
 		public RpcException() : base()

@@ -23,7 +23,8 @@ namespace TorreNia.LanveMex.update.core
             TypeLoader loader = new TypeLoader();
             Type[] types = loader.GetTypesForInterface(new Uri(ConfigManager.GetInstallationFolder()), "update", typeof(IUpdateController), true);
 
-            foreach (Type t in types)
+            // The loader gives null when no plug-in assembly holds a controller.
+            foreach (Type t in types ?? Type.EmptyTypes)
             {
                 PlatformSpecificUpdateControllerAttribute[] attrs = (PlatformSpecificUpdateControllerAttribute[])t.GetCustomAttributes(typeof(PlatformSpecificUpdateControllerAttribute), false);
                 if (attrs.Length > 0)

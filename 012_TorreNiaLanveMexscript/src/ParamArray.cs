@@ -22,14 +22,16 @@ namespace TorreNia.LanveMex.script
 		public Assembly assy;
 
 		/// <summary>
-		/// Reference is the only kind excluded; all other kinds become globals fields.
+		/// Reference and None are excluded; all other kinds become globals fields.
 		/// </summary>
 		public bool IsObjectReference()
 		{
 			if (ParamKind == ParamKind.General ||
 			    ParamKind == ParamKind.Input ||
 			    ParamKind == ParamKind.Output ||
-			    ParamKind == ParamKind.Helper)
+			    ParamKind == ParamKind.Helper ||
+			    ParamKind == ParamKind.Dependency ||
+			    ParamKind == ParamKind.Global)
 			    return true;
 			else
 				return false;

@@ -14,6 +14,7 @@ using TorreNia.LanveMex.database.collections;
 using TorreNia.LanveMex.database.collections.security;
 using TorreNia.LanveMex.database.connections;
 using TorreNia.LanveMex.security;
+using Action = TorreNia.LanveMex.security.Action;
 
 namespace TorreNia.LanveMex.database {
 	public class DbDataProvider : IDbDataProvider, IDisposable {
@@ -41,8 +42,8 @@ namespace TorreNia.LanveMex.database {
 			string str = string.Format(str1,
 				setID != null ? "\'" + EscapeSql(setID) + '\'' : "null",
 				machine_id != null ? "\'" + EscapeSql(machine_id) + '\'' : "null",
-				type != InspectionType.UNDEFINED ? ((int)type).ToString() : "null",
-				place != InspectionPlace.UNDEFINED ? ((int)place).ToString() : "null",
+				type != InspectionType.none ? ((int)type).ToString() : "null",
+				place != InspectionPlace.none ? ((int)place).ToString() : "null",
 				bComplex ? "1" : "null");
 
 			IDbCommand comm = DbConnectionFactory.CreateCommand(m_Connection, str);
@@ -279,7 +280,7 @@ namespace TorreNia.LanveMex.database {
 		internal static Stream DecompressData(byte[] compressed_data,
 			CompressionMethod compression_method, out int length) {
 			MemoryStream ms = new MemoryStream(compressed_data);
-			if (compression_method == CompressionMethod.NONE) {
+			if (compression_method == CompressionMethod.None) {
 				length = compressed_data.Length;
 				return ms;
 			}
@@ -291,7 +292,7 @@ namespace TorreNia.LanveMex.database {
 
 		internal static byte[] DecompressDataToArray(byte[] compressed_data,
 			CompressionMethod compression_method) {
-			if (compression_method == CompressionMethod.NONE) {
+			if (compression_method == CompressionMethod.None) {
  				return compressed_data;
             }
             int data_length = 0;
@@ -369,7 +370,7 @@ namespace TorreNia.LanveMex.database {
 
 		#region Methods for Inspections collection with filters
 		public IDataCollection GetInspections(InspectionsFilterSettings ifs) {
-			return new InspectionsDataCollection(m_Connection, ifs);
+			return new InspectionsDataCollection(m_Connector, ifs);
 		}
 		#endregion
 
@@ -1003,10 +1004,10 @@ namespace TorreNia.LanveMex.database {
 			}
 			sb.Length = 0;
 			Patient[] patients = new Patient[]{
-				new Patient(1, "Иванов Иван Иванович", Patient.PatientGender.MALE, new DateTime(1966, 3, 11), Deps[0], null)
-				, new Patient(2, "Петров Петр Иванович",Patient.PatientGender.MALE, DateTime.Now.AddYears(-41), Deps[1], null)
-				, new Patient(3, "Сидоров Сидр Сидорович", Patient.PatientGender.MALE, DateTime.Now.AddYears(-42), Deps[2], null)
-				, new Patient(4, "Сидоров Александр Петрович", Patient.PatientGender.MALE, DateTime.Now.AddYears(-24), Deps[1], null)
+				new Patient(1, "Иванов Иван Иванович", Patient.PatientGender.Male, new DateTime(1966, 3, 11), Deps[0], null)
+				, new Patient(2, "Петров Петр Иванович",Patient.PatientGender.Male, DateTime.Now.AddYears(-41), Deps[1], null)
+				, new Patient(3, "Сидоров Сидр Сидорович", Patient.PatientGender.Male, DateTime.Now.AddYears(-42), Deps[2], null)
+				, new Patient(4, "Сидоров Александр Петрович", Patient.PatientGender.Male, DateTime.Now.AddYears(-24), Deps[1], null)
 				};
 			foreach (Patient pat in patients) {
 				AddPatient(pat);
@@ -1043,8 +1044,8 @@ namespace TorreNia.LanveMex.database {
 					DateTime.Now.AddDays(-3),
 					"TorreNia.LanveMex.methods.operators.svmr",
 					false,
-					(int)InspectionType.UNDEFINED,
-					(int)InspectionPlace.UNDEFINED,
+					(int)InspectionType.none,
+					(int)InspectionPlace.none,
 					new InspectionTest[] { new InspectionTest(0,
 							DateTime.Now.AddDays(-3).AddMinutes(-30),
 							DateTime.Now.AddDays(-3).AddMinutes(-3),
@@ -1055,8 +1056,8 @@ namespace TorreNia.LanveMex.database {
 					DateTime.Now.AddDays(-4).AddHours(4),
 					"TorreNia.LanveMex.methods.operators.svmr",
 					false,
-					(int)InspectionType.UNDEFINED,
-					(int)InspectionPlace.UNDEFINED,
+					(int)InspectionType.none,
+					(int)InspectionPlace.none,
 					new InspectionTest[] { new InspectionTest(0,
 							DateTime.Now.AddDays(-4).AddMinutes(-40),
 							DateTime.Now.AddDays(-4).AddMinutes(-4),
@@ -1331,7 +1332,7 @@ namespace TorreNia.LanveMex.database {
 			DbCommand.Dispose();
 		}
 
-		private static CompressionMethod m_CompressionMethod = CompressionMethod.BZ2;
+		private static CompressionMethod m_CompressionMethod = CompressionMethod.BZip2;
 		#endregion helpful static methods
 		#endregion IDbDataProvider Members
 	}

@@ -14,6 +14,7 @@ namespace TorreNia.LanveMex.database
 		Inspections					= 0x05,
 		PatientsInspections			= 0x06,
 		SelectInspections			= 0x07,
+		ResultsSelectionForm		= SelectInspections,
 		DeleteOpenInspections		= 0x08,
 		UserGroups					= 0x09,
 		InspectionTypes				= 0x0a,

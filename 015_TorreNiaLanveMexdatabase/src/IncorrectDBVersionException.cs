@@ -23,7 +23,7 @@ namespace TorreNia.LanveMex.database
         /// </summary>
         public enum VersionsRelation
         {
-            EngineNewerThanData = 1,
+            VERSION_IN_DB_OLDER_THAN_SOFTWARE = 1,
             DataNewerThanEngine = 2
         }
 

@@ -19,6 +19,8 @@ namespace TorreNia.LanveMex.methods.core
 		/// </summary>
 		Individual	= 0,
 		Team		= 1,
+		Single		= Individual,
+		Group		= Team,
 	}
 
 	//---------------------------------------------------------------------------

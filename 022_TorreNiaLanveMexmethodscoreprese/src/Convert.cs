@@ -1,6 +1,8 @@
 using System;
 using C1.Win.C1Chart;
 using TorreNia.LanveMex.methods.core.presentation.script.interfaces;
+using LinePatternEnum = TorreNia.LanveMex.methods.core.presentation.script.interfaces.LinePatternEnum;
+using LegendOrientationEnum = TorreNia.LanveMex.methods.core.presentation.script.interfaces.LegendOrientationEnum;
 namespace TorreNia.LanveMex.methods.core.presentation.script
 {
 	/// <summary>

@@ -181,7 +181,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script
 			}
 			else
 			{	
-				foreach(Param param in ExposedObjects)
+				foreach(ParamArray param in ExposedObjects)
 				{
 					if(param.IsObjectReference() && param.Link == null)
 					{

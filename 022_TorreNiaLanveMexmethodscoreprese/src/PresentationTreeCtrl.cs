@@ -2,15 +2,10 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using PerpetuumSoft.Reporting.DataDesign;
-using PerpetuumSoft.Reporting.Chart;
 using PerpetuumSoft.Reporting;
-using PerpetuumSoft.Reporting.Document;
 using PerpetuumSoft.Reporting.View;
 using TorreNia.LanveMex.methods.core.presentation.script.interfaces;
 
-using TorreNia.LanveMex.methods.core.data_storage;
-using TorreNia.LanveMex.modules.core.form_modules;
 using TorreNia.LanveMex.common.gui.forms.arrangement;
 
 namespace TorreNia.LanveMex.methods.core.presentation.script

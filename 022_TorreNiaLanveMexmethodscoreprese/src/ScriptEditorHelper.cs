@@ -1,5 +1,4 @@
 using System;
-using TorreNia.LanveMex.dbconnection;
 using TorreNia.LanveMex.methods.core.presentation.script;
 using TorreNia.LanveMex.script.editor;
 
@@ -11,6 +10,7 @@ using TorreNia.LanveMex.script;
 using TorreNia.LanveMex.common.gui.messagebox;
 using TorreNia.LanveMex.common.verification;
 using System.Windows.Forms;
+using MessageBox = TorreNia.LanveMex.common.gui.messagebox.MessageBox;
 
 namespace TorreNia.LanveMex.methods.core.presentation.script {
   /// <summary>

@@ -11,11 +11,7 @@ namespace TorreNia.LanveMex.monitor
 {
 	#region Channel Event definitions
 	
-	/// <summary>
-	/// Raised with the channel and a freshly built style, so handlers receive every setting at once
-	/// rather than only the one that changed.
-	/// </summary>
-	internal delegate void ChannelStyleChanged(TorreNia.LanveMex.device.hardware.IChannel channel, ChannelViewStyle newStyle);
+	// ChannelStyleChanged is declared once, public, in IChannelCtrl.cs: ChannelCtrl and 025's C1Plotter use it too.
 	#endregion
 
     /// <summary>

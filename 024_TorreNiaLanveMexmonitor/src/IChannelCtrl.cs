@@ -4,9 +4,10 @@ using TorreNia.LanveMex.device.hardware;
 namespace TorreNia.LanveMex.monitor
 {
     /// <summary>
-    /// Overlay shows channels on one shared view, Adjacent shows them separately.
+    /// Overlay shows channels on one shared view, Adjacent shows them separately. BigScreen and
+    /// SmallScreen are the names the C1 plotter (025) gives the same two styles.
     /// </summary>
-    public enum ViewStyle { Overlay, Adjacent }
+    public enum ViewStyle { Overlay, Adjacent, BigScreen = Overlay, SmallScreen = Adjacent }
 
     public delegate void ViewStyleChanged(ViewStyle style);
     public delegate void ChannelStyleChanged(IChannel channel, ChannelViewStyle style);

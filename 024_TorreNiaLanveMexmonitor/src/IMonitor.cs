@@ -7,7 +7,7 @@ namespace TorreNia.LanveMex.monitor
     /// <summary>
     /// Undefined is the first member, so it is the enum's default value.
     /// </summary>
-    public enum MonitoringMode {Undefined, ContinuousMode, PagedMode}
+    public enum MonitoringMode {Undefined, ContinuousMode, PagedMode, MultipleChannels}
 
     /// <summary>
     /// Monitor for one device. It exposes the plotter, the device controls and the view settings,

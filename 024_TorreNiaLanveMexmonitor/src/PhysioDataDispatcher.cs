@@ -7,6 +7,7 @@ using TorreNia.LanveMex.device.hardware.channels;
 using TorreNia.LanveMex.monitor.plotter;
 using TorreNia.LanveMex.monitor;
 using TorreNia.LanveMex.device.file_utils;
+using IDevice = TorreNia.LanveMex.device.logical.IDevice;
 
 namespace TorreNia.LanveMex.monitor
 {

@@ -10,6 +10,7 @@ using TorreNia.LanveMex.device.hardware.settings;
 using TorreNia.LanveMex.common.language;
 using TorreNia.LanveMex.device.file_utils;
 using TorreNia.LanveMex.device.hardware.test;
+using IDevice = TorreNia.LanveMex.device.logical.IDevice;
 
 namespace TorreNia.LanveMex.monitor
 {

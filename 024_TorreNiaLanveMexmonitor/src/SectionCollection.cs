@@ -105,6 +105,10 @@ namespace TorreNia.LanveMex.monitor
             {
                 return Tag;
             }
+            public int CompareTo(object obj)
+            {
+                return m_dLowerBound.CompareTo(((ISection)obj).GetLowerBound());
+            }
         }
 
         public SectionCollection()

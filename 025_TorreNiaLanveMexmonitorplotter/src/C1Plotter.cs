@@ -13,6 +13,7 @@ using TorreNia.LanveMex.monitor;
 using TorreNia.LanveMex.device.logical.Model820;
 using TorreNia.LanveMex.common.config;
 using TorreNia.LanveMex.common.logging;
+using IDevice = TorreNia.LanveMex.device.logical.IDevice;
 
 namespace TorreNia.LanveMex.monitor.plotter
 {

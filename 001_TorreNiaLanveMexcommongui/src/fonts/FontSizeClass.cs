@@ -5,8 +5,8 @@ namespace TorreNia.LanveMex.common.gui.fonts
     /// </summary>
     public enum FontSizeClass
     {
-        Standard,
-        Enlarged,
+        Normal,
+        Medium,
         Large, 
         Giant
     }

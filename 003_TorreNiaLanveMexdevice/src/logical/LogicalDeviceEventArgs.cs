@@ -9,8 +9,24 @@ namespace TorreNia.LanveMex.device.logical
 		/// </summary>
 		None,
 		HardwareDeviceDisconnected,
+		Disconnected = HardwareDeviceDisconnected,
 		HardwareDeviceDataFlowError
 	}
 	
 	public delegate void LogicalDeviceEventHandler( LogicalDeviceEventArgs args );
+
+	public class LogicalDeviceEventArgs : System.EventArgs
+	{
+		private readonly LogicalDeviceEventDetail m_EventDetail;
+
+		public LogicalDeviceEventArgs( LogicalDeviceEventDetail detail )
+		{
+			m_EventDetail = detail;
+		}
+
+		public LogicalDeviceEventDetail EventDetail
+		{
+			get { return m_EventDetail; }
+		}
+	}
 }

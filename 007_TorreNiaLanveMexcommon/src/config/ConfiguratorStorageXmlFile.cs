@@ -120,10 +120,11 @@ namespace TorreNia.LanveMex.common.config
 			{
 				//merging is not supported
 				this.log.ErrorFormat( StringsVerifier.LoggedString( resources.XmlConfigFileWarningMultipleElementsOfTheSameNameFormat ), node.Parent.Path, node.Name );
+				// The repeated sibling and its subtree are skipped: the first element of the name
+				// is used, as MakeNode does.
+				return node;
 			}
 
-			// When a sibling repeats a name, this Add throws after the error above is logged, so
-			// Init ends through the outer catch with no file name.
 			openNodes.Add( node );
 
 			foreach( XmlNode xmlNode in xmlElement.ChildNodes ) 

@@ -86,7 +86,7 @@ namespace TorreNia.LanveMex.common.export
             if (caption == null)
             {
                 caption = name;
-                log.WarnFormat(global::TorreNia.LanveMex.common.strings.MissingMemberTitleExceptionFormat, fieldname);
+                log.WarnFormat(global::TorreNia.LanveMex.common.export.strings.MissingMemberTitleExceptionFormat, fieldname);
 
                 if (TreatMissingColumnNameAsError == true)
                     throw new MissingMemberTitleResourceException(fieldname);

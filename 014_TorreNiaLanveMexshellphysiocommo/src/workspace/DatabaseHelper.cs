@@ -7,11 +7,8 @@ using log4net;
 
 using TorreNia.LanveMex.shell.physio.common.workspace;
 
-using ap = TorreNia.LanveMex.common.app;
 using cfg = TorreNia.LanveMex.common.config;
 using data = TorreNia.LanveMex.common.data;
-using db = TorreNia.LanveMex.common.data.db;
-using dir = TorreNia.LanveMex.common.IO;
 using dbm = TorreNia.LanveMex.database;
 using dev = TorreNia.LanveMex.device.logical;
 using devcap = TorreNia.LanveMex.device.hardware.capability;

@@ -34,6 +34,7 @@ using TorreNia.LanveMex.shell.physio.common.dbinterface;
 using TorreNia.LanveMex.shell.physio.common.dbinterface.Cache;
 
 using MessageBox = TorreNia.LanveMex.common.gui.messagebox.MessageBox;
+using Exception = System.Exception;
 
 namespace TorreNia.LanveMex.shell.physio.common.workspace
 {

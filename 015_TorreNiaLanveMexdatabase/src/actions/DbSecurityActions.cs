@@ -21,9 +21,9 @@ namespace TorreNia.LanveMex.database.actions
     /// Viewers and mechanics are allowed by default, and every other user is denied.
     /// </summary>
     [DbSecurityActionGroup]
-    [DefaultAccessRight( DefaultAccessor.TestViewers, Access.Allow, true )]
-    [DefaultAccessRight( DefaultAccessor.TestMechanics, Access.Allow, true )]
-    [DefaultAccessRight( DefaultAccessor.AnyUser, Access.Deny )]
+    [DefaultAccessRight( DefaultAccessor.Physiologists, Access.Allow, true )]
+    [DefaultAccessRight( DefaultAccessor.Operators, Access.Allow, true )]
+    [DefaultAccessRight( DefaultAccessor.AllUsers, Access.Deny )]
     public class DeleteTestResultsAction : TorreNia.LanveMex.security.Action
     {
         public DeleteTestResultsAction()

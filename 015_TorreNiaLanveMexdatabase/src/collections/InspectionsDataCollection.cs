@@ -34,8 +34,10 @@ namespace TorreNia.LanveMex.database.collections
         /// AND clause. Dates and methods are passed as parameters, and patient ids are inlined as
         /// text.
         /// </summary>
-        internal InspectionsDataCollection(IDbConnection connection, InspectionsFilterSettings ifs)
+        internal InspectionsDataCollection(TorreNia.LanveMex.database.connections.IDatabaseConnector connector, InspectionsFilterSettings ifs)
         {
+            m_Connector = connector;
+            IDbConnection connection = connector.GetConnection();
             // Если настроек фильтра нет, то беремёся возвращать все тестирования
             if (ifs == null)
             {

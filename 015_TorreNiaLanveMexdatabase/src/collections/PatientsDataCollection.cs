@@ -32,7 +32,7 @@ namespace TorreNia.LanveMex.database.collections
 			// and every later one gets " AND ". For example, gender plus department gives " WHERE
 			// (PATIENTS.SEX = n) AND (PATIENTS.DEPARTMENT_ID = m)".
 			int nStart = where.Length;
-			if (pfs.m_gender != Patient.PatientGender.AnyGender)
+			if (pfs.m_gender != Patient.PatientGender.Unknown)
 			{
 				where.Append(nStart == where.Length?" WHERE ":" AND ");
 				where.Append("(PATIENTS.SEX = ").Append((int)pfs.m_gender).Append(")");

@@ -3,12 +3,13 @@ namespace TorreNia.LanveMex.database.connections
 	public enum DatabaseFormat
 	{
 		/// <summary>
-		/// None is 0, the default of an unset field. The others follow as 1, 2 and 3.
+		/// NoFormat is 0, the default of an unset field. The others follow as 1, 2, 3 and 4.
 		/// </summary>
-		None = 0, 
-		Access2000,
+		NoFormat = 0, 
+		MSAccess_1,
 		SQLServer2000,
-		VistaDB3
+		FormatVistaDB,
+		Binary
 	}
 
 	public interface IConnectStringBuilder

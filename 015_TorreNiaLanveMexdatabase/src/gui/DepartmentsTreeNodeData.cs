@@ -8,7 +8,7 @@ namespace TorreNia.LanveMex.database.gui
 	/// </summary>
 	public class DepartmentsTreeNodeData
 	{
-		public enum NodeType: int {department = 0,organization = 1};
+		public enum NodeType: int {department = 0,organization = 1, node_item = department};
 		public enum State: int {None=0, Modifed, Inserted};
 		public DepartmentsTreeNodeData.NodeType nodeType;
 		public DepartmentsTreeNodeData.State m_State;

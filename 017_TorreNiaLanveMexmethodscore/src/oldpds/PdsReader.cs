@@ -75,7 +75,7 @@ namespace TorreNia.LanveMex.methods.core.oldpds
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // After any block error, the blocks read up to that point are still returned.
                 ErrorMessageBox.Show("error reading PDS file", ex, true, true);

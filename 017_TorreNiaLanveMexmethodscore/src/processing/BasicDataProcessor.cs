@@ -202,7 +202,7 @@ namespace TorreNia.LanveMex.methods.core.processing
 			// TestResults must exist, because the as-cast result is used directly. Null is
 			// returned only for an empty array, and only the first patient is used.
 			TestResults results = upf_container.GetFirstObject( typeof( TestResults ), false ) as TestResults;
-			Atom[] atoms = (Atom[]) results.Atoms;
+			Atom[] atoms = results.Atoms == null ? null : Array.ConvertAll( results.Atoms, a => (Atom) a );
 
 			PatientPhysioData[] physio_data_arr = (PatientPhysioData[]) upf_container.GetFirstObject( typeof( PatientPhysioData[] ), false );
 			if ( physio_data_arr.Length == 0 )
@@ -311,7 +311,7 @@ namespace TorreNia.LanveMex.methods.core.processing
 			{
 				return null;
 			}
-			Atom[] atoms = (Atom[]) results.Atoms;
+			Atom[] atoms = results.Atoms == null ? null : Array.ConvertAll( results.Atoms, a => (Atom) a );
 			PatientPhysioData[] data_attributes = (PatientPhysioData[]) container.GetFirstObject( typeof( PatientPhysioData[] ), false );
 
 			if ( data_attributes == null )

@@ -25,7 +25,8 @@ namespace TorreNia.LanveMex.methods.core.settings
         /// Passed to ISettings.CreateUI to pick the editor level.
         /// </summary>
         Default,
-        Expert
+        Expert,
+        Normal = Default
     }
 
     //---------------------------------------------------------------------------
@@ -42,7 +43,16 @@ namespace TorreNia.LanveMex.methods.core.settings
         ExtraLoad           =    4,
         Processing          =    8,
         Presentation        =   16,
-        Report              =   32
+        Report              =   32,
+        Medital             =   64,
+        Home                =  128,
+        // Names the callers use for the test settings and the processing settings.
+        Basic               = Test,
+        Runtime             = Test,
+        System              = Test,
+        TestSettings        = Test,
+        ExaminationSettings = Test,
+        ProcessingSettings  = Processing
     }
     
     //---------------------------------------------------------------------------

@@ -113,6 +113,12 @@ namespace TorreNia.LanveMex.methods.core.settings {
             }
         }
         
+        internal static string RequiredSignalMissingTemplate {
+            get {
+                return ResourceManager.GetString("RequiredSignalMissingTemplate", resourceCulture);
+            }
+        }
+        
         internal static string Test {
             get {
                 return ResourceManager.GetString("Test", resourceCulture);

@@ -15,7 +15,15 @@ namespace TorreNia.LanveMex.methods.core.test
         Finished,
         TestError,
         OperatorAttentionNeeded,
-        OperatorCancelled
+        OperatorCancelled,
+        InformUI,
+        Interrupted,
+        Suspended,
+        Stopping,
+        InspectionStarted,
+        InspectionRunning,
+        InspectionFinished,
+        InspectionAborted
     }
 
     /// <summary>
@@ -45,7 +53,11 @@ namespace TorreNia.LanveMex.methods.core.test
         Stopped,
         Finishing,
         Finished,
-        UnexpectedlyInterrupted
+        UnexpectedlyInterrupted,
+        ERROR,
+        USER_ERROR,
+        Completed,
+        OperatorCanceled
     }
 
     public delegate void TestEventHandler(TestEventArgs args);

@@ -13,7 +13,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 	/// Profile chart framed by title, left, right and bottom captions, with a context menu to
 	/// toggle each profile's histogram mode and open chart options.
 	/// </summary>
-	public class ProfileGraphHoldUserCtrl : System.Windows.Forms.UserControl, IPersonProfile
+	public class ProfileGraphHoldUserCtrl : System.Windows.Forms.UserControl, IPersonProfile, IPaintContent
 	{
 		private System.Windows.Forms.Label labelTitle;
 		private System.Windows.Forms.Label labelLeft;

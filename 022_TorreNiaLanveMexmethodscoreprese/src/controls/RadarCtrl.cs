@@ -9,7 +9,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
     /// <summary>
     /// Элемент управления для отображения спец. информации на экране ПО. Имеет вид радара со шкалой.
     /// </summary>
-    public class RadarCtrl : Control, IRadar
+    public class RadarCtrl : Control, IRadar, IPaintContent
     {
         #region Data
 

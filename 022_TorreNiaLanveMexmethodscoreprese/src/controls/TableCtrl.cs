@@ -594,7 +594,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 
 			public virtual void SetText(int number)
 			{
-				Text = Convert.ToString(number, 10);
+				Text = System.Convert.ToString(number, 10);
 			}
 
 			public event OwnerDrawCellHandler OwnerDraw

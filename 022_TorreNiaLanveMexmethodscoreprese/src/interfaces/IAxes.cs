@@ -1,6 +1,5 @@
 using System.Drawing;
 
-using TorreNia.LanveMex.extensions;
 using TorreNia.LanveMex.script;
 
 namespace TorreNia.LanveMex.methods.core.presentation.script.interfaces
@@ -8,7 +7,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.interfaces
     /// <summary>
     /// The order matches LegendCompassEnum, which starts at North and goes clockwise.
     /// </summary>
-    public enum Compass { North, NorthEast, East, SouthEast, South, SouthWest, West, NorthWest }
+    public enum Compass { North, NorthEast, East, SouthEast, South, SouthWest, West, NorthWest, c }
 
     /// <summary>
     /// This is a function that scripts pass to AddChartFX to compute y from x.

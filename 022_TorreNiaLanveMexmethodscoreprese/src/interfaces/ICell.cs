@@ -100,7 +100,9 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.interfaces
         event OwnerDrawCellHandler OwnerDraw;
 	}
 
+#if OLDER_SCRIPT_API // older copy; OwnerDrawCellHandler.cs is built
 	// События OwnerDraw
 	public delegate void OwnerDrawCellHandler(Object sender, OwnerDrawCellEventArgs e);
+#endif
 	
 }

@@ -1,6 +1,5 @@
 using System.Drawing;
 
-using TorreNia.LanveMex.extensions;
 using TorreNia.LanveMex.script;
 
 namespace TorreNia.LanveMex.methods.core.presentation.script.interfaces

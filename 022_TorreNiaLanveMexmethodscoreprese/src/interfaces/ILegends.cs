@@ -4,6 +4,7 @@ using TorreNia.LanveMex.script;
 
 namespace TorreNia.LanveMex.methods.core.presentation.script.interfaces
 {
+#if OLDER_SCRIPT_API // older copies; LegendCompassEnum.cs and LegendOrientationEnum.cs are built
    	/// <summary>
   	/// Положение легенды в виде компаса
   	/// </summary>
@@ -64,6 +65,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.interfaces
   		/// </summary>
    		Vertical,
    	}
+#endif
   	
    	/// <summary>
    	/// Интерфейс задает способ организации легенд в графиках

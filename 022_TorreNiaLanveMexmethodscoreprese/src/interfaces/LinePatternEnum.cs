@@ -14,5 +14,6 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.interfaces
         Dot,
         DashDot,
         DashDotDot,
+        lpSolid = Solid,
     };
 }

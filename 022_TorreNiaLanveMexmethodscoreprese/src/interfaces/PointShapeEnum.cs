@@ -24,6 +24,9 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.interfaces
 		Square,
 		Star,
 		Tri,
-		VerticalLine
+		VerticalLine,
+		psCircle = Circle,
+		psStar = Star,
+		Pick = VerticalLine
 	};
 }

@@ -3,5 +3,5 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.interfaces
     /// <summary>
     /// Time formats axis labels as time instead of numbers.
     /// </summary>
-    public enum ScaleAnnoTypes { Numeric, Time }
+    public enum ScaleAnnoTypes { Numeric, Time, TimeHhMmSs = Time }
 }

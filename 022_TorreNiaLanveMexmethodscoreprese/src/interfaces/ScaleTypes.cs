@@ -10,6 +10,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.interfaces
     public enum ScaleTypes
     {
         Linear,
-        Logarithmic
+        Logarithmic,
+        stLinear = Linear
     };
 }

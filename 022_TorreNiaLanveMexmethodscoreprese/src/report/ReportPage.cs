@@ -132,13 +132,13 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.report
 		/// </summary>
 		public void AddElement(IVisualElement element)
 		{
-			AddElement( element as IReportControl);
+			AddReportControl( element as IReportControl);
 		}
 
 		/// <summary>
 		/// Elements are only collected here; they reach a page when AfterPrepare is called.
 		/// </summary>
-		protected void AddElement(IReportControl element)
+		protected void AddReportControl(IReportControl element)
 		{
 			if (element == null)
 				return;

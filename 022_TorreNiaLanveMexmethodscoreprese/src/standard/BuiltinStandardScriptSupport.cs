@@ -25,7 +25,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.standard {
     private static Dictionary<String, Object> GetParamsDictionary(ParamArray parameters) {
       Dictionary<String, Object> returnValue = new Dictionary<String, Object>(parameters.Count);
 
-      foreach (Param param in parameters) {
+      foreach (ParamArray param in parameters) {
         // Global parameters are skipped, so they can never be found by name. A duplicate name
         // among the non-global parameters makes Add throw ArgumentException.
         if (param.ParamKind != ParamKind.Global) {

@@ -2,7 +2,7 @@ using System;
 using System.Xml;
 using System.IO;
 using TorreNia.LanveMex.methods.core.presentation.script.interfaces.constants;
-using TorreNia.LanveMex.methods.core.presentation.script.standard.Names;
+using DefaultScript = TorreNia.LanveMex.methods.core.presentation.script.Names.DefaultScript;
 using TorreNia.LanveMex.methods.core.presentation.script.interfaces;
 using TorreNia.LanveMex.script;
 using log4net;

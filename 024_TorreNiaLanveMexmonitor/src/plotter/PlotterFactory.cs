@@ -25,7 +25,7 @@ namespace TorreNia.LanveMex.monitor.plotter
             // Plugins are searched for in the directory of this assembly's code base, not the
             // working directory.
             string codePath = Assembly.GetExecutingAssembly().CodeBase;
-            Uri path = new Uri(Path.GetDirectoryName(codePath));
+            Uri path = new Uri(Path.GetDirectoryName(new Uri(codePath).LocalPath));
 
             IPlotter plotter;
             // When several types qualify, only the first is used, so the search order decides

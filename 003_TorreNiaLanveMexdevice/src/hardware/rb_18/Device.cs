@@ -10,6 +10,7 @@ using TorreNia.LanveMex.device.commands;
 using TorreNia.LanveMex.device.functions;
 using TorreNia.LanveMex.device.resources;
 using TorreNia.LanveMex.device.hardware.rb_20;
+using TorreNia.LanveMex.device.hardware.lanvemex;
 using TorreNia.LanveMex.device.processing.filters;
 
 namespace TorreNia.LanveMex.device.hardware.rb_18

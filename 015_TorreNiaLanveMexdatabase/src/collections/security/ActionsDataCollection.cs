@@ -38,7 +38,7 @@ namespace TorreNia.LanveMex.database.collections.security
         {
             // Loads the actions granted to one object, joined with each grant's read-only column.
             StringBuilder sb = new StringBuilder(256);
-            sb.Append(" SELECT Actions.*, AccessRights.roAccessRight");
+            sb.Append(" SELECT Actions.*, AccessRights.ReadOnly AS roAccessRight");
             sb.Append(" FROM Actions, AccessRights");
             sb.Append(" WHERE AccessRights.ActionID = Actions.ID");
             // The code is quote-escaped, so a quote character cannot end the literal early.

@@ -70,7 +70,7 @@ namespace TorreNia.LanveMex.database.collections.security
 			us.Description = DbConnectionFactory.GetString(reader, "Description");
 			us.CheckQuestion = DbConnectionFactory.GetString(reader, "CheckQuestion");
 			us.CheckReply = DbConnectionFactory.GetString(reader, "CheckReply");
-			string tmp = DbConnectionFactory.GetString(reader, "roUser", (string)null);
+			string tmp = DbConnectionFactory.GetString(reader, "ReadOnly", (string)null);
 			// Only an exact "Y" counts as true; a null or any other value gives false.
 			us.ReadOnly = (tmp != null)?0 == tmp.CompareTo("Y"):false;
 			tmp = DbConnectionFactory.GetString(reader, "Visible", (string)null);

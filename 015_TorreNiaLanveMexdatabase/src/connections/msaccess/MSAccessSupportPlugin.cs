@@ -6,14 +6,14 @@ namespace TorreNia.LanveMex.database.connections.msaccess
 	/// The attribute declares the format that this plugin handles, and GetDbFormat returns the same
 	/// enum value as text, so the two stay in step.
 	/// </summary>
-	[SupportedDatabaseType(DatabaseFormat.Access2000)]
+	[SupportedDatabaseType(DatabaseFormat.MSAccess_1)]
 	class MSAccessSupportPlugin: IDbSupportPlugin
 	{
 		#region IDbSupportPlugin members
 
 		public string GetDbFormat()
 		{
-			return DatabaseFormat.Access2000.ToString();
+			return DatabaseFormat.MSAccess_1.ToString();
 		}
 
 		public IDatabaseConnector GetDbConnector()

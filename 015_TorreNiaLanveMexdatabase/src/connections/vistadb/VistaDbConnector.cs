@@ -126,12 +126,12 @@ namespace TorreNia.LanveMex.database.connections.vistadb
         }
 
         /// <summary>
-        /// Returns the date in day-month-year form wrapped in single quotes, ready to put into SQL
-        /// text; the time part is dropped.
+        /// Returns the date in year-month-day form wrapped in single quotes, ready to put into SQL
+        /// text or a row filter (read the same in any culture); the time part is dropped.
         /// </summary>
         public string GetDateAsSQLString(DateTime dt)
         {
-            string date = '\'' + dt.ToString("dd-MM-yyyy") + '\'';
+            string date = '\'' + dt.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + '\'';
             return date;
         }
 
@@ -147,11 +147,11 @@ namespace TorreNia.LanveMex.database.connections.vistadb
         }
 
         /// <summary>
-        /// Unlike GetDateTimeFromSQLString, this expects slashes as separators.
+        /// Reads back what GetDateAsSQLString writes (without the quotes).
         /// </summary>
         public DateTime GetDateFromSQLString(string sql)
         {
-            string format = "dd/MM/yyyy";
+            string format = "yyyy-MM-dd";
             CultureInfo culture = System.Windows.Forms.Application.CurrentCulture;
             DateTime date = DateTime.ParseExact(sql, format, culture);
 

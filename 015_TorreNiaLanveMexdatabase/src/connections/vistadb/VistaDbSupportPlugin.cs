@@ -4,14 +4,14 @@ namespace TorreNia.LanveMex.database.connections.vistadb
 	/// Maps the VistaDB3 format to its connector, creator and parameter parser. Each getter returns
 	/// a new instance on every call.
 	/// </summary>
-	[SupportedDatabaseType(DatabaseFormat.VistaDB3)]
+	[SupportedDatabaseType(DatabaseFormat.FormatVistaDB)]
 	internal class VistaDbSupportPlugin : IDbSupportPlugin
 	{
 		#region IDbSupportPlugin Members
 
 		public string GetDbFormat()
 		{
-			return DatabaseFormat.VistaDB3.ToString();
+			return DatabaseFormat.FormatVistaDB.ToString();
 
 		}
 

@@ -45,6 +45,8 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls.chart
             {
                 m_TorreNiaCompassToC1Compass[m_C1CompassToTorreNiaCompass[C1key]] = C1key;
             }
+            m_C1CompassToTorreNiaCompass[LabelCompassEnum.Center] = TorreNia.LanveMex.methods.core.presentation.script.interfaces.Compass.c;
+            m_TorreNiaCompassToC1Compass[TorreNia.LanveMex.methods.core.presentation.script.interfaces.Compass.c] = LabelCompassEnum.Center;
 
             // Orthogonal, Radial and Auto have no Compass equivalent and read back as NorthEast;
             // they never come back from the reverse lookup.

@@ -15,7 +15,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls.chart {
   /// Диаграмма облака, множества еллипсов.
   /// </summary>
   [ToolboxItem(false)]
-  public class CloudsCtrl : UserControl, IClouds {
+  public class CloudsCtrl : UserControl, IClouds, ILegends, ILabels, IPaintContent {
     protected C1.Win.C1Chart.C1Chart m_Clouds;  // Диаграмма облака, множества еллипсов.
 
     protected Axes m_Axes;

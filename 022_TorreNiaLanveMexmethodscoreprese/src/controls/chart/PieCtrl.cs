@@ -10,7 +10,7 @@ using TorreNia.LanveMex.methods.core.presentation.script.interfaces;
 
 namespace TorreNia.LanveMex.methods.core.presentation.script.controls.chart {
   [ToolboxItem(false)]
-  public class PieCtrl : C1Chart, IPie {
+  public class PieCtrl : C1Chart, IPie, ILegends, ILabels, IPaintContent {
     private System.ComponentModel.Container components = null;    // Components object.
 
     private bool m_DefaultLabelsVisible = true;

@@ -7,6 +7,9 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls.chart {
 
   using TorreNia.LanveMex.methods.core.presentation.script.interfaces;
   using log4net;
+  using LinePatternEnum = TorreNia.LanveMex.methods.core.presentation.script.interfaces.LinePatternEnum;
+  using LegendOrientationEnum = TorreNia.LanveMex.methods.core.presentation.script.interfaces.LegendOrientationEnum;
+  using Convert = TorreNia.LanveMex.methods.core.presentation.script.Convert;
   
   public class ChartCtrl : C1Chart, IChart, IVisualElement, IPaintContent {
     protected Axes m_Axes;

@@ -2,7 +2,6 @@ using TorreNia.LanveMex.methods.core.presentation.script.report.controls;
 using PerpetuumSoft.Reporting.DOM;
 using TorreNia.LanveMex.methods.core.presentation.script.interfaces;
 using System.Drawing;
-using PerpetuumSoft.Reporting.Drawing;
 
 namespace TorreNia.LanveMex.methods.core.presentation.script.report.elements	{
 	/// <summary>

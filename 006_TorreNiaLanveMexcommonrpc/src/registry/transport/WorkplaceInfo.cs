@@ -1,0 +1,9 @@
+namespace TorreNia.LanveMex.common.rpc.registry.transport
+{
+	/// <summary>
+	/// Describes the workplace a patient-side object factory serves.
+	/// </summary>
+	public class WorkplaceInfo
+	{
+	}
+}

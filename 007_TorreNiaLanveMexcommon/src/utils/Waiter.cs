@@ -1,0 +1,50 @@
+using System;
+using System.Threading;
+using System.Windows.Forms;
+using log4net;
+
+namespace TorreNia.LanveMex.common.utils
+{
+	/// <summary>
+	/// Waits on the GUI thread while keeping its windows alive: the thread's messages are pumped
+	/// between short waits.
+	/// </summary>
+	public static class Waiter
+	{
+		private static readonly ILog log = LogManager.GetLogger(typeof(Waiter));
+		private const int PumpIntervalMs = 50;
+
+		public static void WaitAsyncCompletionAndDoEvents(IAsyncResult asyncResult)
+		{
+			WaitAndDoEvents(asyncResult.AsyncWaitHandle);
+		}
+
+		public static void WaitAndDoEvents(WaitHandle handle)
+		{
+			while (!handle.WaitOne(PumpIntervalMs, false))
+			{
+				DoEventsForCurrentThread(true);
+			}
+		}
+
+		/// <summary>
+		/// Processes the messages waiting for the current thread. With bEatExceptions an exception
+		/// thrown by a message handler is logged instead of passed on.
+		/// </summary>
+		public static void DoEventsForCurrentThread(bool bEatExceptions)
+		{
+			try
+			{
+				Application.DoEvents();
+			}
+			catch (Exception x)
+			{
+				if (!bEatExceptions)
+				{
+					throw;
+				}
+				log.Error(x);
+			}
+		}
+	}
+}

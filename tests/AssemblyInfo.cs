@@ -1,0 +1,2 @@
+// The GUI tests share one application (main form, window manager, settings): run them one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
