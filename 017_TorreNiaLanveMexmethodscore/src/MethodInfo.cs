@@ -3,7 +3,6 @@ using System.Reflection;
 
 using log4net;
 
-using TorreNia.LanveMex.methods.core.common;
 using TorreNia.LanveMex.methods.core.package;
 using TorreNia.LanveMex.methods.core.settings;
 

@@ -251,7 +251,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script
 				return false;
 			}
 
-			MethodInfo main = type.GetMethod(Names.Functions.Main);
+			System.Reflection.MethodInfo main = type.GetMethod(Names.Functions.Main);
 
 			if (main == null)
 			{

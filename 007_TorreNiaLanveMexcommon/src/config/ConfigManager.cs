@@ -26,6 +26,7 @@ namespace TorreNia.LanveMex.common.config
 		// where 014 Settings keeps the interface language the user picked (ShellSettings.ShellUICultureName)
 		private const string UserCultureXPath = "//ShellSettings/ShellUICultureName";
 
+		private static string m_BaseSettingsFolder;
 		private static CultureInfo m_Culture;
 		private static float m_DefaultProgramFontSize = 8.25f;
 
@@ -45,10 +46,18 @@ namespace TorreNia.LanveMex.common.config
 			return CompanyName;
 		}
 
+		/// <summary>
+		/// Found on the first call and kept for the whole process, like the configurator that
+		/// holds the settings file in it.
+		/// </summary>
 		public static string GetBaseSettingsFolderForCurrentProduct()
 		{
-			string appData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-			return MakeFolder(Path.Combine(Path.Combine(appData, CompanyName), ProductName));
+			if (m_BaseSettingsFolder == null)
+			{
+				string appData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+				m_BaseSettingsFolder = Path.Combine(Path.Combine(appData, CompanyName), ProductName);
+			}
+			return MakeFolder(m_BaseSettingsFolder);
 		}
 
 		public static string GetMethodSettingsFolder()

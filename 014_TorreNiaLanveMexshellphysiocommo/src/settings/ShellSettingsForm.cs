@@ -113,6 +113,7 @@ namespace TorreNia.LanveMex.shell.physio.common.settings {
 
       m_enableEmulator.Checked = m_MainSettings.device_settings.m_bEnableEmulator;
       textBoxPathToEmulators.Text = m_MainSettings.device_settings.m_strEmulatorPath;
+      m_showChannelSelectionDialog.Checked = m_MainSettings.device_settings.m_bShowChannelSelectionDialog;
 
       string[] supported_cultures = ConfigManager.SupportedCultures;
       foreach (string sCulture in supported_cultures) {

@@ -31,6 +31,14 @@ namespace TorreNia.LanveMex.shell.physio.common.settings
 		///<summary>
 		/// All settings, including shell settings
 		/// </summary>
-		All					    = AllShell | Device | Methods | Updates
+		All					    = AllShell | Device | Methods | Updates,
+		///<summary>
+		/// What the personal shell's operator sets: shell, device and update settings
+		/// </summary>
+		settings_category_operator  = AllShell | Device | Updates,
+		///<summary>
+		/// Method settings
+		/// </summary>
+		settings_category_methodology = Methods
 	}
 }

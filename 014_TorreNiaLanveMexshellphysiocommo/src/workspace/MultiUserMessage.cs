@@ -5,6 +5,7 @@ using TorreNia.LanveMex.methods.core;
 using TorreNia.LanveMex.methods.core.test;
 using TorreNia.LanveMex.common.utils;
 using TorreNia.LanveMex.shell.physio.common.assignment;
+using TorreNia.LanveMex.shell.patient.common.gui;
 
 namespace TorreNia.LanveMex.shell.physio.common.workspace
 {

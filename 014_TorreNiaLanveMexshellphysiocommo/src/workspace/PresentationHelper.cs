@@ -35,6 +35,7 @@ using TorreNia.LanveMex.shell.physio.common.dbinterface.Cache;
 
 using MessageBox = TorreNia.LanveMex.common.gui.messagebox.MessageBox;
 using Exception = System.Exception;
+using TestInfo = TorreNia.LanveMex.methods.core.data.TestInfo;
 
 namespace TorreNia.LanveMex.shell.physio.common.workspace
 {

@@ -46,7 +46,15 @@ namespace TorreNia.LanveMex.database.gui
 		public DataView CurrentView
 		{
 			get { return m_CurrentView; }
-			set { m_CurrentView = value; }
+			set
+			{
+				m_CurrentView = value;
+				// A list refilled while bound may keep no current row (so under Mono): the
+				// first row becomes current.
+				CurrencyManager manager = GetListManager();
+				if (manager != null && manager.Position < 0 && manager.Count > 0)
+					manager.Position = 0;
+			}
 		}
 
 		[Browsable(false), DefaultValue(null)]
@@ -101,41 +109,25 @@ namespace TorreNia.LanveMex.database.gui
 		{
 			BuildTableStyle();
 			base.OnDataSourceChanged(e);
-			WatchListManager();
-		}
-
-		private CurrencyManager m_WatchedManager;
-
-		private void WatchListManager()
-		{
-			CurrencyManager manager = ListManager;
-			if (manager == m_WatchedManager)
-				return;
-			if (m_WatchedManager != null)
-				m_WatchedManager.ListChanged -= new ListChangedEventHandler(OnListManagerChanged);
-			m_WatchedManager = manager;
-			if (manager != null)
-				manager.ListChanged += new ListChangedEventHandler(OnListManagerChanged);
 		}
 
 		/// <summary>
-		/// A list refilled while bound keeps no current row under Mono; the first row becomes
-		/// current, as it does under .NET.
+		/// The grid's currency manager, taken from the binding context (the ListManager getter
+		/// of Mono's DataGrid may bind the source again).
 		/// </summary>
-		private void OnListManagerChanged(object sender, ListChangedEventArgs e)
+		private CurrencyManager GetListManager()
 		{
-			Console.WriteLine("DBGLC " + e.ListChangedType + " " + m_WatchedManager.Position + " " + m_WatchedManager.Count);
-			if (m_WatchedManager.Position < 0 && m_WatchedManager.Count > 0)
-				m_WatchedManager.Position = 0;
+			if (DataSource == null || BindingContext == null)
+				return null;
+			return BindingContext[DataSource, DataMember] as CurrencyManager;
 		}
 
 		private void BuildTableStyle()
 		{
 			DataTable table = GetBoundTable();
-			if (table == null)
+			if (table == null || table == m_StyledTable)
 				return;
-			if (table != m_StyledTable)
-				m_Filters.Clear();
+			m_Filters.Clear();
 			m_StyledTable = table;
 			if (SetColumnsPropertiesEvent != null)
 				SetColumnsPropertiesEvent(table.Columns);
@@ -254,7 +246,8 @@ namespace TorreNia.LanveMex.database.gui
 				if (column >= 0 && column < m_TableStyle.GridColumnStyles.Count)
 					gridColumn = m_TableStyle.GridColumnStyles[column];
 			}
-			if (gridColumn == null || ListManager == null || rowNumber < 0 || rowNumber >= ListManager.Count)
+			CurrencyManager manager = GetListManager();
+			if (gridColumn == null || manager == null || rowNumber < 0 || rowNumber >= manager.Count)
 				return false;
 			return base.EndEdit(gridColumn, rowNumber, shouldAbort);
 		}

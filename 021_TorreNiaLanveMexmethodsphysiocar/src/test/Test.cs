@@ -11,6 +11,7 @@ using TorreNia.LanveMex.methods.physio.cardio.settings;
 using TorreNia.LanveMex.methods.physio.cardio.settings.ui.progress;
 using TorreNia.LanveMex.methods.physio.cardio.test.control;
 using TorreNia.LanveMex.monitor;
+using IDevice = TorreNia.LanveMex.device.logical.IDevice;
 
 namespace TorreNia.LanveMex.methods.physio.cardio.test
 {

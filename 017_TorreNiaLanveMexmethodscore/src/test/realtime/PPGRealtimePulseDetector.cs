@@ -7,7 +7,7 @@ using TorreNia.LanveMex.device.hardware;
 using TorreNia.LanveMex.device.logical;
 using TorreNia.LanveMex.methods.core.processing.pulse;
 using TorreNia.LanveMex.math.psa.ppg;
-using TorreNia.LanveMex.methods.core.common;
+using IDevice = TorreNia.LanveMex.device.logical.IDevice;
 
 namespace TorreNia.LanveMex.methods.core.test.realtime
 {

@@ -470,7 +470,7 @@ namespace TorreNia.LanveMex.shell.personal.helpers.database
 
 		private TorreNia.LanveMex.methods.physio.cardio.settings.ProcessingSettings CreateHrvProcessingSettings()
 		{
-			TorreNia.LanveMex.methods.physio.cardio.BaseMethod method = StaticMethodFactory.CreateMethod();
+			TorreNia.LanveMex.methods.core.IMethod method = StaticMethodFactory.CreateMethod();
 			TorreNia.LanveMex.methods.core.settings.ISettingsPack pack = method.GetMethodSettings();
 			TorreNia.LanveMex.methods.physio.cardio.settings.ProcessingSettings procSettings = pack[TorreNia.LanveMex.methods.core.settings.Category.ProcessingSettings] as ProcessingSettings;
 			return procSettings;
@@ -478,7 +478,7 @@ namespace TorreNia.LanveMex.shell.personal.helpers.database
 
 		private TorreNia.LanveMex.methods.physio.cardio.settings.TestSettings CreateHrvTestSettings()
 		{
-			TorreNia.LanveMex.methods.physio.cardio.BaseMethod method = StaticMethodFactory.CreateMethod();
+			TorreNia.LanveMex.methods.core.IMethod method = StaticMethodFactory.CreateMethod();
 			TorreNia.LanveMex.methods.core.settings.ISettingsPack pack = method.GetMethodSettings();
 			TorreNia.LanveMex.methods.physio.cardio.settings.TestSettings testSettings = pack[TorreNia.LanveMex.methods.core.settings.Category.TestSettings] as TestSettings;
 			return testSettings;

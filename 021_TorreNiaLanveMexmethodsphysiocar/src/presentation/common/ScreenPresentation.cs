@@ -5,6 +5,7 @@ using TorreNia.LanveMex.methods.core.presentation.script.interfaces;
 using TorreNia.LanveMex.methods.core.presentation.script.style;
 using TorreNia.LanveMex.methods.core.presentation.screen.built_in;
 using TorreNia.LanveMex.methods.physio.cardio.processing;
+using HrvSpectrumAnalyzer = TorreNia.LanveMex.methods.physio.cardio.processing.HrvSpectrumAnalyzer;
 using System.Windows.Forms;
 
 namespace TorreNia.LanveMex.methods.physio.cardio.presentation.common

@@ -62,11 +62,10 @@ namespace TorreNia.LanveMex.methods.physio.cardio.presentation.dynamics
 		}
 
 		/// <summary>
-		/// Calling this always throws.
+		/// Holds nothing to release: the plug-ins are disposed in the constructor.
 		/// </summary>
 		public void Dispose()
 		{
-			throw new Exception("The method or operation is not implemented.");
 		}
 	}
 }

@@ -11,10 +11,9 @@ namespace TorreNia.LanveMex.methods.physio.cardio.settings.home
 	public class ProcessingSettingsSupport_Home : ProcessingSettingsSupport_Base
 	{
 		/// <summary>
-		/// Declared virtual rather than override, so it only runs when called through this type and
-		/// leaves the defaults unchanged.
+		/// Leaves the defaults of ProcessingSettings unchanged.
 		/// </summary>
-		public virtual void Default(ISettings s)
+		public override void Default(ISettings s)
 		{
 			ProcessingSettings TheSettings = s as ProcessingSettings;
 		}

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using TorreNia.LanveMex.methods.core.settings;
-using TorreNia.LanveMex.common.settings;
 
 namespace TorreNia.LanveMex.methods.physio.cardio.settings.home
 {
@@ -71,7 +70,7 @@ namespace TorreNia.LanveMex.methods.physio.cardio.settings.home
 			m_BasicSettingsUI.CheckArgumentType(_data, typeof(TestSettings));
 			TestSettings TheSettings = _data as TestSettings;
 
-			TheSettings.m_TestDurationLimitType = TestSettings.TestDurationLimitType.IntervalCount;
+			TheSettings.m_TestDurationLimitType = TestSettings.TestDurationLimitType.IntervalCountLimit;
 
 			if (dx.m_bSaveAndValidate)
 			{

@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using System.Drawing.Imaging;
 
 using TorreNia.LanveMex.methods.core.settings;
-using TorreNia.LanveMex.common.settings;
 
 namespace TorreNia.LanveMex.methods.physio.cardio.settings.home
 {
@@ -20,7 +19,7 @@ namespace TorreNia.LanveMex.methods.physio.cardio.settings.home
 			TestSettings TempTestSettings = s as TestSettings;
 			if (TempTestSettings != null)
 			{
-				TempTestSettings.m_TestDurationLimitType = TestSettings.TestDurationLimitType.IntervalCount;
+				TempTestSettings.m_TestDurationLimitType = TestSettings.TestDurationLimitType.IntervalCountLimit;
 				TempTestSettings.m_IntervalCountLimit = 100;
 			}
 		}

@@ -3,7 +3,6 @@ using System.Threading;
 using TorreNia.LanveMex.methods.core.test;
 using TorreNia.LanveMex.methods.physio.cardio.settings.home;
 using TorreNia.LanveMex.methods.physio.cardio.test.control;
-using TorreNia.LanveMex.methods.physio.cardio.presentation.test;
 using TorreNia.LanveMex.methods.physio.cardio.test.generic;
 
 namespace TorreNia.LanveMex.methods.physio.cardio.test.home
@@ -54,7 +53,7 @@ namespace TorreNia.LanveMex.methods.physio.cardio.test.home
 
 		protected override ITestControllerGui CreateTestDurationControllerGui()
 		{
-			return new TorreNia.LanveMex.methods.physio.cardio.presentation.test.HomeTestControlForm();
+			return new HomeTestControlForm();
 		}
 	}
 }

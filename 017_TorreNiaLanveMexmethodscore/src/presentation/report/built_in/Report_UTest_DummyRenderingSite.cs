@@ -1,11 +1,9 @@
 using System;
 using System.Threading;
 
-using PerpetuumSoft.Reporting.RDL;
 using PerpetuumSoft.Reporting.Export.Html;
 using PerpetuumSoft.Reporting.Export.Pdf;
 using PerpetuumSoft.Reporting.Export.Rtf;
-using PerpetuumSoft.Framework.Licensing;
 using PerpetuumSoft.Reporting;
 
 namespace TorreNia.LanveMex.methods.core.presentation.report.built_in
@@ -14,7 +12,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.report.built_in
 	/// Test rendering site that needs no UI: progress and error reports are ignored, and a test can
 	/// block on RenderingCompleteEvent until rendering finishes.
 	/// </summary>
-	public class Report_UTest_DummyRenderingSite : TorreNia.LanveMex.methods.core.presentation.report.built_in.IReportRenderingSite
+	public class Report_UTest_DummyRenderingSite : TorreNia.LanveMex.methods.core.IReportRenderingSite
 	{
 		public Report_UTest_DummyRenderingSite()
 		{
