@@ -419,8 +419,9 @@ namespace TorreNia.LanveMex.database.gui
             {
                 return;
             }
-            // With no rows there is no current item, so the patient list keeps its last filter.
-            if (manager.Count == 0)
+            // With no rows (or, under Mono, no current row yet) there is no current item, so
+            // the patient list keeps its last filter.
+            if (manager.Count == 0 || manager.Position < 0)
             {
                 return;
             }

@@ -50,7 +50,7 @@ namespace TorreNia.LanveMex.shell.personal
         {
             try
             {
-                IDevice self_remove_device = DeviceManager.MakeDevice(
+                device.logical.IDevice self_remove_device = DeviceManager.MakeDevice(
                                 DeviceManager.EnumerationModesFactory.ForceEnumerateAllDevices,
                                 new string[] { typeof(IPPGChannel).FullName },
                                 new string[] { });
@@ -168,7 +168,7 @@ namespace TorreNia.LanveMex.shell.personal
                 Keys key = ((Keys)(int)m.WParam);
 
                 // call event keypressed of the pane's current state
-                bool processKey = m_ProgramContext.CurrentState.KeyPressed(key);
+                bool processKey = m_ProgramContext != null && m_ProgramContext.CurrentState.KeyPressed(key);
 
                 if (processKey)
                 {
@@ -214,7 +214,8 @@ namespace TorreNia.LanveMex.shell.personal
         internal bool HandleKeyPressedEventFromMessageFilter(Keys key)
         {
             // call event keypressed of the pane's current state
-            bool processKey = m_ProgramContext.CurrentState.KeyPressed(key);
+            // After a cancelled switch of user the context is gone while the filter stays installed.
+            bool processKey = m_ProgramContext != null && m_ProgramContext.CurrentState.KeyPressed(key);
 
             return processKey;
         }
@@ -265,7 +266,7 @@ namespace TorreNia.LanveMex.shell.personal
         private void buttonSettings_Click(object sender, EventArgs e)
         {
             Settings.RunSettingsForm(this, 
-                settings_category.settings_category_operator | settings_category.settings_category_methodology);
+                settings_category.AllShell | settings_category.Methods);
         }
 
         private void buttonNewInspection_Click(object sender, EventArgs e)
@@ -286,7 +287,7 @@ namespace TorreNia.LanveMex.shell.personal
 
         private void DisplayHelp()
         {
-            HelpManager.ShowHelp(this);
+            help.HelpManager.ShowHelp(this);
         }
 
         private void buttonPersonalData_Click(object sender, EventArgs e)

@@ -51,7 +51,6 @@ namespace TorreNia.LanveMex.tests.database
 			timer.Start();
 		}
 
-		private static void Dump(Control c, string ind) { foreach (Control x in c.Controls) { Console.WriteLine("DBG" + ind + x.GetType().Name + " " + x.Name); Dump(x, ind + "  "); } }
 		private static T Find<T>(Control parent, string name) where T : Control
 		{
 			foreach (Control control in parent.Controls)
@@ -201,8 +200,6 @@ namespace TorreNia.LanveMex.tests.database
 				// the last week is searched on load; then only the method "Other"
 				SelectInspections browser = ShowBrowser(manager, null);
 				DbGrid tests = Find<DbGrid>(browser, "m_InspectionsTestsList");
-				Console.WriteLine("DBG " + (tests == null) + " " + (tests != null && tests.CurrentView == null));
-				Dump(browser, "");
 				Assert.Equal(2, tests.CurrentView.Count);
 				Find<CheckBox>(browser, "m_UseFilterMethodicsCheckBox").Checked = true;
 				Find<CheckedListBox>(browser, "m_MethodicsListBox").SetItemChecked(1, true);

@@ -728,7 +728,7 @@ namespace TorreNia.LanveMex.shell.physio.common.workspace
                         }
 
                         IDbDataProvider dbDataProvider = dbm.GetDataInterface();
-                        dbDataProvider.SaveTestData( team.DbInspectionId, ami.id, ami.TestStartTime,
+                        container.db_inspection_test_id = dbDataProvider.SaveTestData( team.DbInspectionId, ami.id, ami.TestStartTime,
                             ami.TestFinishTime, comment, dataArray, resultsArray );
 
                         // The stream is closed only on success; on failure it is left for the

@@ -49,11 +49,7 @@ namespace TorreNia.LanveMex.database.gui
 			set
 			{
 				m_CurrentView = value;
-				// A list refilled while bound may keep no current row (so under Mono): the
-				// first row becomes current.
-				CurrencyManager manager = GetListManager();
-				if (manager != null && manager.Position < 0 && manager.Count > 0)
-					manager.Position = 0;
+				Rebind();
 			}
 		}
 
@@ -109,6 +105,64 @@ namespace TorreNia.LanveMex.database.gui
 		{
 			BuildTableStyle();
 			base.OnDataSourceChanged(e);
+			WatchListManager();
+		}
+
+		protected override void OnBindingContextChanged(EventArgs e)
+		{
+			base.OnBindingContextChanged(e);
+			WatchListManager();
+		}
+
+		private CurrencyManager m_WatchedManager;
+		private bool m_Rebinding;
+
+		private void WatchListManager()
+		{
+			CurrencyManager manager = GetListManager();
+			if (manager == m_WatchedManager)
+				return;
+			if (m_WatchedManager != null)
+				m_WatchedManager.ListChanged -= new ListChangedEventHandler(OnListReset);
+			m_WatchedManager = manager;
+			if (manager != null)
+				manager.ListChanged += new ListChangedEventHandler(OnListReset);
+		}
+
+		/// <summary>
+		/// After a reset of its list (a new row filter) Mono's currency manager tells the grid
+		/// nothing; the grid binds again.
+		/// </summary>
+		private void OnListReset(object sender, ListChangedEventArgs e)
+		{
+			if (e.ListChangedType == ListChangedType.Reset)
+				Rebind();
+		}
+
+		/// <summary>
+		/// Binds the grid again to its source, so it takes the rows the list has now (under Mono a
+		/// list refilled or reset while bound leaves the grid its old rows and no current row);
+		/// the first row becomes current, as under .NET.
+		/// </summary>
+		private void Rebind()
+		{
+			CurrencyManager manager = GetListManager();
+			if (manager == null || m_Rebinding)
+				return;
+			object source = DataSource;
+			string member = DataMember;
+			m_Rebinding = true;
+			try
+			{
+				SetDataBinding(null, string.Empty);
+				if (manager.Position < 0 && manager.Count > 0)
+					manager.Position = 0;
+				SetDataBinding(source, member);
+			}
+			finally
+			{
+				m_Rebinding = false;
+			}
 		}
 
 		/// <summary>
@@ -236,20 +290,34 @@ namespace TorreNia.LanveMex.database.gui
 		#endregion
 
 		/// <summary>
-		/// Ends the edit of the current cell; a null column means the column of the current cell.
+		/// Ends the edit of the current cell, if there is one (a null column means the column of
+		/// the current cell), and unless aborting commits the pending edit of the current row.
 		/// </summary>
 		public new bool EndEdit(DataGridColumnStyle gridColumn, int rowNumber, bool shouldAbort)
 		{
+			CurrencyManager manager = GetListManager();
+			if (manager == null || manager.Position < 0)
+				return false;
 			if (gridColumn == null && m_TableStyle != null)
 			{
 				int column = CurrentCell.ColumnNumber;
 				if (column >= 0 && column < m_TableStyle.GridColumnStyles.Count)
 					gridColumn = m_TableStyle.GridColumnStyles[column];
 			}
-			CurrencyManager manager = GetListManager();
-			if (gridColumn == null || manager == null || rowNumber < 0 || rowNumber >= manager.Count)
-				return false;
-			return base.EndEdit(gridColumn, rowNumber, shouldAbort);
+			bool ended = gridColumn != null && rowNumber >= 0 && rowNumber < manager.Count && base.EndEdit(gridColumn, rowNumber, shouldAbort);
+			if (!shouldAbort)
+				manager.EndCurrentEdit();
+			return ended;
+		}
+
+		/// <summary>
+		/// The grid may have missed a reset of its list (see Rebind): it takes the rows before it
+		/// starts editing the current cell.
+		/// </summary>
+		protected override void OnEnter(EventArgs e)
+		{
+			Rebind();
+			base.OnEnter(e);
 		}
 
 		#region scrolling
@@ -299,6 +367,7 @@ namespace TorreNia.LanveMex.database.gui
 			m_CurrentView.RowFilter = sb.ToString();
 			if (AfterChangeFilter != null)
 				AfterChangeFilter(this, m_CurrentView);
+			Rebind();
 		}
 
 		/// <summary>

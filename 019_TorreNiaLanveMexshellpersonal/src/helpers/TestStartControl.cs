@@ -36,6 +36,7 @@ namespace TorreNia.LanveMex.shell.personal.helpers
 
         public void ForceStart()
         {
+            OnStart();
         }
 
         protected override void Dispose(bool disposing)

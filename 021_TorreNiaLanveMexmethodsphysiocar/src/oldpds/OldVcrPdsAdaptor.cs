@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using TorreNia.LanveMex.common.data;
 using TorreNia.LanveMex.methods.core;
 using TorreNia.LanveMex.methods.core.data;
-using TorreNia.LanveMex.methods.core.presentation.controls;
 using TorreNia.LanveMex.methods.core.test;
 using TorreNia.LanveMex.methods.core.oldpds;
 using TorreNia.LanveMex.common.io;
@@ -13,8 +12,9 @@ using TorreNia.LanveMex.device.hardware.rb_16;
 using TorreNia.LanveMex.monitor;
 using TorreNia.LanveMex.device.hardware.channels;
 using TorreNia.LanveMex.methods.core.presentation.script;
-using TorreNia.LanveMex.methods.core.science.spectral;
 using TestInfo = TorreNia.LanveMex.methods.core.data.TestInfo;
+using Stimulus = TorreNia.LanveMex.methods.physio.cardio.test.Stimulus;
+using Reaction = TorreNia.LanveMex.methods.physio.cardio.test.Reaction;
 
 namespace TorreNia.LanveMex.methods.physio.cardio.oldpds
 {

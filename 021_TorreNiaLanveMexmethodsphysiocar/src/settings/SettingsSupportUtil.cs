@@ -18,7 +18,7 @@ namespace TorreNia.LanveMex.methods.physio.cardio.settings
         {
             TypeLoader pluginLoader = new TypeLoader();
             // Нужно получить полный путь
-            string file_path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase);
+            string file_path = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
 
             Uri uriCatalog = new Uri(file_path);
             // Only the "method.cardio" plugins implementing ISettingsSupport are searched.

@@ -1,6 +1,5 @@
 using TorreNia.LanveMex.methods.core.factory;
 
-using TorreNia.LanveMex.methods.core.logging;
 using TorreNia.LanveMex.methods.physio.cardio.test.home;
 using TorreNia.LanveMex.methods.physio.cardio.processing;
 

@@ -1,7 +1,6 @@
 using log4net;
 
 using TorreNia.LanveMex.methods.core;
-using TorreNia.LanveMex.methods.core.logging;
 
 namespace TorreNia.LanveMex.methods.physio.cardio.processing
 {

@@ -53,6 +53,8 @@ using TorreNia.LanveMex.shell.personal.users;
 
 namespace TorreNia.LanveMex.shell.personal.helpers.database
 {
+	using User = TorreNia.LanveMex.shell.personal.users.User;
+
 	public class DatabaseHelper : TorreNia.LanveMex.shell.physio.common.workspace.DatabaseHelper
 	{
 		#region static private
@@ -676,7 +678,7 @@ namespace TorreNia.LanveMex.shell.personal.helpers.database
 				throw new UserDetailForm.InvalidUserDataException();
 			}
 
-			if (patient.Gender == Patient.PatientGender.NotSpecified)
+			if (patient.Gender == Patient.PatientGender.Unknown)
 			{
 				messagebox.MessageBox.Show(sender, strings.GenderNotSpecified, MessageBoxIcon.Hand);
 				sender.UserGenderControl.Focus();
@@ -783,8 +785,6 @@ namespace TorreNia.LanveMex.shell.personal.helpers.database
 			// First pass tries an empty password. Each later pass asks for one and loops until the
 			// database opens or the dialog is cancelled. Only IncorrectDbmsPasswordException leads
 			// to a retry; any other exception is logged and rethrown.
-			VistaDbMaintenanceParameters Parameters = CurrentSettings;
-
 			bool bFirstTry = true;
 			while (true)
 			{

@@ -281,7 +281,7 @@ namespace TorreNia.LanveMex.shell.personal.helpers.database
         }
 
         private void ShowContextHelp() {
-            HelpManager.ShowHelpTopicById(this, "03010100");
+            help.HelpManager.ShowHelpTopicById(this, "03010100");
         }
     }
 }

@@ -51,7 +51,6 @@ namespace TorreNia.LanveMex.methods.core.presentation.report.built_in
 		{
 			Bitmap image = logo.logo_for_report;
 			IPicture picture = page.AddPicture( left, top, width, width * image.Height / image.Width );
-			picture.TitleHeight = 0;
 			picture.SizeMode = PictureSizeMode.Stretch;
 			picture.Image = image;
 		}

@@ -1,13 +1,11 @@
 using System.Windows.Forms;
 
 using TorreNia.LanveMex.methods.core;
-using TorreNia.LanveMex.methods.core.legacy;
 using TorreNia.LanveMex.methods.core.presentation;
 using TorreNia.LanveMex.methods.core.presentation.script;
 using TorreNia.LanveMex.methods.core.presentation.script.dom;
 using TorreNia.LanveMex.methods.core.presentation.script.interfaces;
 using TorreNia.LanveMex.methods.core.presentation.screen;
-using TorreNia.LanveMex.methods.core.presentation.screen.pro;
 using TorreNia.LanveMex.methods.core.presentation.screen.extensions;
 using TorreNia.LanveMex.methods.core.settings;
 
