@@ -1,6 +1,8 @@
 using System;
 
+using TorreNia.LanveMex.common.utils;
 using TorreNia.LanveMex.database.connections;
+using TorreNia.LanveMex.database.connections.common;
 
 namespace TorreNia.LanveMex.database
 {
@@ -45,6 +47,9 @@ namespace TorreNia.LanveMex.database
 			{
 				connector.Dispose();
 			}
+			FileDatabaseParameters file = parameters as FileDatabaseParameters;
+			if (parameters.AddReadWritePermissionsForEveryone && file != null)
+				FileHelpers.AddFullControlPermissionsForEveryone(file.DatabaseFileName);
 		}
 
 		/// <summary>

@@ -1,2 +1,5 @@
-// Namespace of the database part that DbGridFormBase imports but from which it uses no type.
+// Namespaces of the database part that files import (DbGridFormBase) or alias (019 DatabaseHelper)
+// but from which they use no type.
 namespace TorreNia.LanveMex.database.configurations { }
+namespace TorreNia.LanveMex.database.utils { }
+namespace TorreNia.LanveMex.database.dictionary_file_table_record { }

@@ -429,6 +429,9 @@ namespace TorreNia.LanveMex.shell.personal
             // statusStrip1
             // 
             resources.ApplyResources(this.statusStrip1, "statusStrip1");
+            this.statusStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.statusStatus,
+            this.statusPatientName});
             this.statusStrip1.Name = "statusStrip1";
             // 
             // statusStatus

@@ -87,8 +87,14 @@ namespace VistaDB.Provider
         public override short GetInt16(int ordinal) { return m_Reader.GetInt16(ordinal); }
         public override int GetInt32(int ordinal) { return System.Convert.ToInt32(m_Reader.GetValue(ordinal)); }
         public override long GetInt64(int ordinal) { return m_Reader.GetInt64(ordinal); }
-        public override string GetName(int ordinal) { return m_Reader.GetName(ordinal); }
-        public override int GetOrdinal(string name) { return m_Reader.GetOrdinal(name); }
+        // SQLite names the columns of a nested join "NAME:3"; the name is the part before the colon.
+        public override string GetName(int ordinal) { return m_Reader.GetName(ordinal).Split(':')[0]; }
+        public override int GetOrdinal(string name)
+        {
+            for (int i = 0; i < FieldCount; i++)
+                if (string.Equals(GetName(i), name, StringComparison.OrdinalIgnoreCase)) return i;
+            return m_Reader.GetOrdinal(name);
+        }
         public override string GetString(int ordinal) { return m_Reader.GetString(ordinal); }
         public override bool IsDBNull(int ordinal) { return m_Reader.IsDBNull(ordinal); }
         public override bool NextResult() { return m_Reader.NextResult(); }

@@ -358,12 +358,16 @@ namespace CardioTests
 			}
 		}
 
-		/// <summary>Gives the test the report's document.</summary>
+		/// <summary>Renders the report as its preview does and gives the test the elements on its pages.</summary>
 		private class OpenReport : PromoReport
 		{
-			public IEnumerable<object> Elements
+			public object[] Render(IReportRenderingSite site)
 			{
-				get { return m_ReportGenerator.Template.Pages.Cast<PerpetuumSoft.Reporting.DOM.Page>().SelectMany(p => p.Controls).OfType<ReportControlComponentWrapper>().Select(w => (object)w.DrawControl); }
+				PrepareMethodSpecificReport();
+				PrepareInBackground(site);
+				m_ReportWrapper.AfterPrepare(m_ReportGenerator.Document);
+				return m_ReportGenerator.Document.Pages.Cast<PerpetuumSoft.Reporting.DOM.Page>().SelectMany(p => p.Controls)
+					.OfType<ReportControlComponentWrapper>().Select(w => (object)w.DrawControl).ToArray();
 			}
 		}
 
@@ -385,9 +389,7 @@ namespace CardioTests
 			using (OpenReport report = new OpenReport())
 			{
 				report.Generate(r, StaticMethodFactory.CreateMethod().GetMethodSettings());
-				report.PrepareMethodSpecificReport();
-
-				object[] elements = report.Elements.ToArray();
+				object[] elements = report.Render(new Site());
 				ITable[] tables = elements.OfType<ITable>().ToArray();
 				Func<ITable, IEnumerable<string>> cells = t => Enumerable.Range(0, t.RowCount).SelectMany(i => Enumerable.Range(0, t.ColCount).Select(j => t[i, j]));
 				Assert.Contains(tables, t => cells(t).Contains("Ann Test"));

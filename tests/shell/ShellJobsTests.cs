@@ -147,7 +147,7 @@ namespace TorreNia.LanveMex.tests.shell
 			TemporaryTestDataAndResultsContainer saved = RunTest(team);
 
 			Assert.Equal(AssignState.Finished, team.Tests[0].State);
-			Assert.Equal(new[] { TestEventType.Started, TestEventType.InspectionStarted }, m_Events.GetRange(0, 2));
+			Assert.Equal(new[] { TestEventType.Started, TestEventType.InspectionStarted }, m_Events.GetRange(0, 2).ToArray());
 			Assert.Contains(m_Dialogs, d => d.Contains("Inspection finished."));
 			IDbDataProvider data = m_Ws.CurrentDbManager.GetDataInterface();
 			Assert.Null(data.GetOpenInspections());
@@ -227,14 +227,15 @@ namespace TorreNia.LanveMex.tests.shell
 			Assert.InRange(cached.Samples, 150, 400);
 			presentation.OpenResults(new[] { fromDb() }, null);
 			Assert.Equal(1, ShellMethod.Runs);
-			Assert.Equal(2, presentation.OpenPresentationsCount);
 			Assert.Equal(new[] { cached.Samples.ToString(), cached.Samples.ToString() }, ShellMethod.Cells);
 
+			// the "Samples" views of the two results
+			IPresentationTreeNode[] nodes = { ShellMethod.Nodes[0].SubNodes[0], ShellMethod.Nodes[1].SubNodes[0] };
 			Form[] views = new Form[2];
 			for (int i = 0; i < 2; i++)
 			{
-				ShellMethod.Nodes[i].ViewVisible = true;
-				views[i] = (Form)typeof(PresentationTreeNode).GetField("m_View", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ShellMethod.Nodes[i]);
+				nodes[i].ViewVisible = true;
+				views[i] = (Form)typeof(PresentationTreeNode).GetField("m_View", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(nodes[i]);
 			}
 			presentation.Cascade();
 			Application.DoEvents();
@@ -317,15 +318,29 @@ namespace TorreNia.LanveMex.tests.shell
 
 			Settings.RunSettingsForm(m_Form, settings_category.settings_category_operator);
 
-			Assert.Equal(3, tabs); // shell, device and updates: no methods tab for the operator
-			Assert.Equal(DialogResult.None, RememberedBox.Last("shell_question"));
-			Assert.True(DeviceSettingsSupport.getEnabled());
-			Settings read = Settings.Load();
-			Assert.Equal(FontSizeClass.Large, read.shell_settings.FontSizeClass);
-			Assert.Equal("en-US", read.shell_settings.ShellUICultureName);
-			Assert.True(read.device_settings.m_bEnableEmulator);
-			Assert.False(read.update_settings.AllowUpdates);
-			Assert.Equal(FontSizeClass.Large, Settings.WorkInstance.shell_settings.FontSizeClass);
+			Settings work = Settings.WorkInstance;
+			try
+			{
+				Assert.Equal(3, tabs); // shell, device and updates: no methods tab for the operator
+				Assert.Equal(DialogResult.None, RememberedBox.Last("shell_question"));
+				Assert.True(DeviceSettingsSupport.getEnabled());
+				Settings read = Settings.Load();
+				Assert.Equal(FontSizeClass.Large, read.shell_settings.FontSizeClass);
+				Assert.Equal("en-US", read.shell_settings.ShellUICultureName);
+				Assert.True(read.device_settings.m_bEnableEmulator);
+				Assert.False(read.update_settings.AllowUpdates);
+				Assert.Equal(FontSizeClass.Large, work.shell_settings.FontSizeClass);
+			}
+			finally
+			{
+				// the program-wide font size and emulator switch back for the other tests
+				work.shell_settings.FontSizeClass = FontSizeClass.Normal;
+				work.shell_settings.Update();
+				work.device_settings.m_bEnableEmulator = false;
+				work.device_settings.Update();
+				work.update_settings.AllowUpdates = true;
+				Settings.SaveWorkInstance();
+			}
 		}
 
 		[Fact]

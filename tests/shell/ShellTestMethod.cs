@@ -26,8 +26,8 @@ namespace TorreNia.LanveMex.tests.shell
 {
 	/// <summary>
 	/// A small method for the shell's tests (the cardio plug-in is built apart): a recording test of one atom that
-	/// lasts Duration ms on a PPG channel, a processor that counts the recorded samples, a one-table presentation
-	/// and a report builder that records its use.
+	/// lasts Duration ms on a PPG channel, a processor that counts the recorded samples, a one-table presentation,
+	/// a dynamics view for two results or more and a report builder that records its use.
 	/// </summary>
 	public class ShellMethod : IMethod
 	{
@@ -62,7 +62,7 @@ namespace TorreNia.LanveMex.tests.shell
 		public ITest CreateTestObject() { return new RecordingTest(); }
 		public IMethodDataProcessor CreateMethodDataProcessor() { return new Counter(); }
 		public IMethodDataPresentation CreateMethodDataPresentation() { return new Table(); }
-		public IMethodDynamicsPresentation CreateMethodDynamicsPresentation() { return null; }
+		public IMethodDynamicsPresentation CreateMethodDynamicsPresentation() { return new Dynamics(); }
 		public IMethodReportBuilder CreateMethodReportRenderer() { return new Report(); }
 		public IOldPdsMethodAdaptor CreateOldPdsMethodAdaptor() { return null; }
 
@@ -141,6 +141,13 @@ namespace TorreNia.LanveMex.tests.shell
 			public void Set(ISettings settings) { }
 			public void Set(ISettingsPack pack) { }
 			public Category GetCategory() { return Category.Presentation; }
+			public void Dispose() { }
+		}
+
+		private class Dynamics : IMethodDynamicsPresentation
+		{
+			public bool MakePresentation(IOutputData[] processed_data, IPresentationTreeNode node) { return true; }
+			public bool SupportSingleResultDynamics { get { return false; } }
 			public void Dispose() { }
 		}
 

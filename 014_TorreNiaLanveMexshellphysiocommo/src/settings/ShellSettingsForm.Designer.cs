@@ -81,10 +81,9 @@ namespace TorreNia.LanveMex.shell.physio.common.settings {
       // m_shellSettingsTab
       // 
       resources.ApplyResources(this.m_shellSettingsTab, "m_shellSettingsTab");
+      // No error icons on the tab pages: a tab control holds only tab pages, and Mono's ErrorProvider puts a
+      // control's icon into its parent at once.
       this.m_shellSettingsTab.Controls.Add(this.tableLayoutPanel1);
-      this.errorProvider1.SetError(this.m_shellSettingsTab, resources.GetString("m_shellSettingsTab.Error"));
-      this.errorProvider1.SetIconAlignment(this.m_shellSettingsTab, ((System.Windows.Forms.ErrorIconAlignment)(resources.GetObject("m_shellSettingsTab.IconAlignment"))));
-      this.errorProvider1.SetIconPadding(this.m_shellSettingsTab, ((int)(resources.GetObject("m_shellSettingsTab.IconPadding"))));
       this.m_shellSettingsTab.Name = "m_shellSettingsTab";
       this.m_shellSettingsTab.UseVisualStyleBackColor = true;
       // 
@@ -179,9 +178,6 @@ namespace TorreNia.LanveMex.shell.physio.common.settings {
       resources.ApplyResources(this.m_deviceSettingsTab, "m_deviceSettingsTab");
       this.m_deviceSettingsTab.Controls.Add(this.groupBoxEmulators);
       this.m_deviceSettingsTab.Controls.Add(this.m_showChannelSelectionDialog);
-      this.errorProvider1.SetError(this.m_deviceSettingsTab, resources.GetString("m_deviceSettingsTab.Error"));
-      this.errorProvider1.SetIconAlignment(this.m_deviceSettingsTab, ((System.Windows.Forms.ErrorIconAlignment)(resources.GetObject("m_deviceSettingsTab.IconAlignment"))));
-      this.errorProvider1.SetIconPadding(this.m_deviceSettingsTab, ((int)(resources.GetObject("m_deviceSettingsTab.IconPadding"))));
       this.m_deviceSettingsTab.Name = "m_deviceSettingsTab";
       this.m_deviceSettingsTab.UseVisualStyleBackColor = true;
       // 
@@ -246,9 +242,6 @@ namespace TorreNia.LanveMex.shell.physio.common.settings {
       // 
       resources.ApplyResources(this.m_methodsSettingsTab, "m_methodsSettingsTab");
       this.m_methodsSettingsTab.Controls.Add(this.groupBox2);
-      this.errorProvider1.SetError(this.m_methodsSettingsTab, resources.GetString("m_methodsSettingsTab.Error"));
-      this.errorProvider1.SetIconAlignment(this.m_methodsSettingsTab, ((System.Windows.Forms.ErrorIconAlignment)(resources.GetObject("m_methodsSettingsTab.IconAlignment"))));
-      this.errorProvider1.SetIconPadding(this.m_methodsSettingsTab, ((int)(resources.GetObject("m_methodsSettingsTab.IconPadding"))));
       this.m_methodsSettingsTab.Name = "m_methodsSettingsTab";
       this.m_methodsSettingsTab.UseVisualStyleBackColor = true;
       // 
@@ -287,9 +280,6 @@ namespace TorreNia.LanveMex.shell.physio.common.settings {
       // 
       resources.ApplyResources(this.m_updateSettingsTab, "m_updateSettingsTab");
       this.m_updateSettingsTab.Controls.Add(this.checkBoxUpdatesEnabled);
-      this.errorProvider1.SetError(this.m_updateSettingsTab, resources.GetString("m_updateSettingsTab.Error"));
-      this.errorProvider1.SetIconAlignment(this.m_updateSettingsTab, ((System.Windows.Forms.ErrorIconAlignment)(resources.GetObject("m_updateSettingsTab.IconAlignment"))));
-      this.errorProvider1.SetIconPadding(this.m_updateSettingsTab, ((int)(resources.GetObject("m_updateSettingsTab.IconPadding"))));
       this.m_updateSettingsTab.Name = "m_updateSettingsTab";
       this.m_updateSettingsTab.UseVisualStyleBackColor = true;
       // 

@@ -90,7 +90,7 @@ namespace TorreNia.LanveMex.shell.physio.common.workspace
 
 				MemoryStream memStream = new MemoryStream(100000);
 				pdsContainer.Write(memStream);
-				byte[] cached_pdsObject = memStream.GetBuffer();
+				byte[] cached_pdsObject = memStream.ToArray();
 
 				return cached_pdsObject;
 			}

@@ -19,7 +19,8 @@ namespace TorreNia.LanveMex.database.connections
 		{
 			if (AllPluginsInCurrentAssembly == null)
 			{
-				AllPluginsInCurrentAssembly = new Dictionary<DatabaseFormat, Type>(5);
+				// filled before it is published, so another thread never sees it half filled
+				Dictionary<DatabaseFormat, Type> plugins = new Dictionary<DatabaseFormat, Type>(5);
 				
 				Assembly me = Assembly.GetExecutingAssembly();
 
@@ -31,9 +32,10 @@ namespace TorreNia.LanveMex.database.connections
 							type.GetCustomAttributes(typeof(SupportedDatabaseTypeAttribute),false);
 					if (atts.Length > 0)
 					{
-						AllPluginsInCurrentAssembly.Add(atts[0].SupportedDbFormat, type);
+						plugins.Add(atts[0].SupportedDbFormat, type);
 					}
 				}
+				AllPluginsInCurrentAssembly = plugins;
 			}
 
 			return AllPluginsInCurrentAssembly;

@@ -214,7 +214,8 @@ namespace TorreNia.LanveMex.database.gui
 		}
 
 		/// <summary>
-		/// A check box for bool columns, a text box otherwise; header from the column caption.
+		/// A check box for bool columns, a text box otherwise; header from the column caption,
+		/// dates wide enough for date and time.
 		/// </summary>
 		public DataGridColumnStyle MakeDataGridColumnStyle(DataColumn column)
 		{
@@ -234,6 +235,7 @@ namespace TorreNia.LanveMex.database.gui
 			cs.HeaderText = column.Caption;
 			cs.ReadOnly = column.ReadOnly;
 			cs.NullText = strings_base.NullValueString;
+			cs.Width = (column.DataType == typeof(DateTime)) ? TextRenderer.MeasureText(DateTime.Now.ToString("g"), Font).Width + 8 : PreferredColumnWidth;
 			AddToTableStyle(cs);
 			return cs;
 		}
@@ -247,6 +249,7 @@ namespace TorreNia.LanveMex.database.gui
 			DataGridComboBoxColumn cs = new DataGridComboBoxColumn(column.ColumnName, lookup, displayMember, valueMember, this);
 			cs.HeaderText = column.Caption;
 			cs.NullText = strings_base.NullValueString;
+			cs.Width = PreferredColumnWidth;
 			AddToTableStyle(cs);
 			return cs;
 		}

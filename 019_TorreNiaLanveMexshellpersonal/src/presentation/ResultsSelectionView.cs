@@ -4,6 +4,7 @@ using TorreNia.LanveMex.database;
 using TorreNia.LanveMex.database.gui;
 using TorreNia.LanveMex.security;
 using TorreNia.LanveMex.methods.core;
+using TorreNia.LanveMex.methods.core.factory;
 using TorreNia.LanveMex.common.data;
 
 namespace TorreNia.LanveMex.shell.personal.presentation {

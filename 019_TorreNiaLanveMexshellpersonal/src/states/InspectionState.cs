@@ -24,6 +24,7 @@ namespace TorreNia.LanveMex.shell.personal.states
 		helpers.PhysioGuiHelper m_PhysioGuiHelper;
 		helpers.PhysioMonitorHelper m_PhysioMonitorHelper;
 		TemporaryTestDataAndResultsContainer m_SavedResults;
+		bool m_bStopping;
 
 		public InspectionState(MainForm MainForm, ProgramContext Context, PresentationHelper PresentationHelper)
 			: base(MainForm, Context)
@@ -94,7 +95,15 @@ namespace TorreNia.LanveMex.shell.personal.states
 			{
 				return;
 			}
-			Context.Workspace.StopTest(team);
+			m_bStopping = true;
+			try
+			{
+				Context.Workspace.StopTest(team);
+			}
+			finally
+			{
+				m_bStopping = false;
+			}
 			if (team.InspectionEverStarted && !team.IsInspectionFinished)
 			{
 				Context.Workspace.CurrentDbManager.GetDataInterface().CancelInspection(team.DbInspectionId);
@@ -185,26 +194,30 @@ namespace TorreNia.LanveMex.shell.personal.states
 			}
 		}
 
+		/// <summary>
+		/// The workspace reports a stopped test as an aborted inspection; a stop made by this state
+		/// itself is no reason for another transition.
+		/// </summary>
 		public override void FinishInspection()
 		{
-			Context.CurrentState = Context.States.LoggedInState;
+			if (!m_bStopping)
+			{
+				Context.CurrentState = Context.States.LoggedInState;
+			}
 		}
 
 		/// <summary>
-		/// Raised while the test is being saved; the results are shown once the inspection is left
-		/// (the workspace reports its end) or, if it is not, as soon as the test has stopped.
+		/// Raised while the test is being saved; the results are shown once the workspace has
+		/// reported the end of the inspection and the program has gone back to the main screen.
 		/// </summary>
 		void TestHelper_TestResultsSaved(TestHelper sender, TemporaryTestDataAndResultsContainer container)
 		{
 			m_SavedResults = container;
-			MainForm.BeginInvoke(new MethodInvoker(ShowSavedResults));
 		}
 
 		void ShowSavedResults()
 		{
-			// Only from this screen once the test has stopped, or from the main screen it went back to.
-			if (m_SavedResults == null || (Context.CurrentState == this ? Context.CurrentPatientsTeam.IsAnyTestRunning
-				: Context.CurrentState != Context.States.LoggedInState))
+			if (m_SavedResults == null || Context.CurrentState != Context.States.LoggedInState)
 			{
 				return;
 			}

@@ -278,7 +278,7 @@ namespace TorreNia.LanveMex.methods.physio.cardio.processing
 
 		/// <summary>
 		/// The ensemble average of the signal over the valid intervals, each cut from 20% of the mean
-		/// interval before its first beat mark for one mean interval. From its foot (the minimum before
+		/// interval before its first beat mark for one mean interval. From its foot (the last minimum before
 		/// the systolic peak): A0 and T0 are the height and time (ms) of the systolic peak, A1 and T1 of
 		/// the diastolic wave (the highest point after the dicrotic notch, or where the fall is slowest
 		/// when there is no notch), T the mean interval. Null when no interval fits in the signal.
@@ -324,7 +324,7 @@ namespace TorreNia.LanveMex.methods.physio.cardio.processing
 			int foot = 0;
 			for ( int i = 0; i <= peak; i++ )
 			{
-				if ( avg[i] < avg[foot] ) foot = i;
+				if ( avg[i] <= avg[foot] ) foot = i;
 			}
 			int notch = -1;
 			for ( int i = peak + 1; i + 1 < end && notch < 0; i++ )

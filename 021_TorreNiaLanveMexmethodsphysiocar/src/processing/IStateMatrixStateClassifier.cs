@@ -48,21 +48,4 @@ namespace TorreNia.LanveMex.methods.physio.cardio.processing
 			return ClassificationHelper.GetClass(SIGMA_NN, GetColClassBoundary());
 		}
 	}
-
-	/// <summary>
-	/// Supplies the additional (Baevsky) conclusion text that a presentation may append to the
-	/// state-matrix conclusion.
-	/// </summary>
-	public interface IBayevskiConclusionConstructor
-	{
-		string GetConclusion(bool bUseNewLineSeparators, CRV_STAT_DATA statistics);
-	}
-
-	/// <summary>
-	/// The conclusion texts of the state matrix, one per cell; row and column are 1-based (1..5).
-	/// </summary>
-	public abstract class CrvTwoDimConclusionDatabase
-	{
-		public abstract string GetConclusion(int row, int col);
-	}
 }

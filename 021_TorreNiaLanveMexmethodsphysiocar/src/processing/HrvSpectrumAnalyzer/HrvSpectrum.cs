@@ -173,11 +173,6 @@ namespace TorreNia.LanveMex.methods.physio.cardio.processing.HrvSpectrumAnalyzer
 			return p;
 		}
 
-		public static void AddPeriodogram(double[] x, double fs, double[] psd)
-		{
-			AddPeriodogram(x, x.Length, fs, psd);
-		}
-
 		/// <summary>
 		/// Windows the first dataLength points of x with a Hann window, zero-pads to x.Length (a power of
 		/// two) and adds |X(k)|^2 / (fs * sum(w^2)), doubled except at 0 and fs/2, to psd.

@@ -167,6 +167,7 @@ namespace TorreNia.LanveMex.methods.physio.cardio.test.control
 			lock ( m_Lock )
 			{
 				m_Clock.Stop();
+				m_bFinished = true;
 				device = m_Device;
 				channel = m_Channel;
 				detector = m_Detector;

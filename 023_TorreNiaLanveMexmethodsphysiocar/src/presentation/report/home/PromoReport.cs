@@ -2,6 +2,7 @@ using TorreNia.LanveMex.methods.core;
 using TorreNia.LanveMex.methods.core.presentation.report;
 using TorreNia.LanveMex.methods.physio.cardio.methodfactory;
 using TorreNia.LanveMex.methods.physio.cardio.presentation.report.common;
+using TorreNia.LanveMex.methods.physio.cardio.presentation.screen.home;
 using TorreNia.LanveMex.methods.physio.cardio.processing;
 
 namespace TorreNia.LanveMex.methods.physio.cardio.presentation.report.home
@@ -46,7 +47,7 @@ namespace TorreNia.LanveMex.methods.physio.cardio.presentation.report.home
 
 		protected override string GetTwoDimConclusion(int row, int col)
 		{
-			return new CrvTwoDimConclusionDatabase_Personal().GetConclusion(row, col);
+			return Presentation.GetTwoDimConclusionGeneric(row, col);
 		}
 	}
 }
