@@ -75,6 +75,3 @@ namespace TorreNia.LanveMex.script
 		}
 	}
 }
-
-// ScriptCommentHelper imports the engine's namespace; engine/ joins the build with the rest of 012.
-namespace TorreNia.LanveMex.script.engine { }

@@ -38,6 +38,14 @@ namespace TorreNia.LanveMex.shell.personal
 			splash.IsBackground = true;
 			splash.SetApartmentState(ApartmentState.STA);
 			splash.Start();
+			// Text is drawn by one thread at a time (Mono's libgdiplus fails otherwise): the splash is
+			// painted before the main form is built, and its later lines are painted while the logging
+			// thread waits (SplashForm.ShowLogMessage).
+			while (SplashForm.instance == null || !SplashForm.instance.Visible)
+			{
+				Thread.Sleep(10);
+			}
+			SplashForm.instance.Invoke(new MethodInvoker(SplashForm.instance.Update));
 
 			try
 			{

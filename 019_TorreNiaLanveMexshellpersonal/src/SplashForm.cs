@@ -230,6 +230,7 @@ namespace TorreNia.LanveMex.shell.personal
         private void ShowLogMessage(String message)
         {
             startupProgressLabel.Text = message;
+            startupProgressLabel.Update();
         }
 
         void IAppender.Close()

@@ -10,23 +10,23 @@ using System.Windows.Forms;
 namespace C1.Win.C1Chart {
   public class C1Chart : UserControl, ISupportInitialize {
     internal RectangleF m_plot;
-    int m_init, m_action = -1; Point m_dragStart, m_dragNow; double[] m_snap; string m_dragAxes;
+    int m_init;
     string m_propBag; bool m_antiAlias = true;
     readonly List<KeyValuePair<PointF, double>> m_sectors = new List<KeyValuePair<PointF, double>>();
     RectangleF m_pieRect;
 
     public C1Chart() {
       SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.ResizeRedraw | ControlStyles.OptimizedDoubleBuffer, true);
-      ChartArea = new Area(this); ChartGroups = new ChartGroupsCollection(this); ChartLabels = new ChartLabels(this);
-      Header = new ChartTitle(this); Legend = new Legend(this); Interaction = new ChartInteraction(this);
+      ChartArea = new AreaSettings(this); ChartGroups = new GroupList(this); ChartLabels = new ChartLabels(this);
+      Header = new TitleSettings(this); Legend = new Legend(this); Interaction = new InteractionSettings(this);
     }
 
-    public Area ChartArea { get; private set; }
-    public ChartGroupsCollection ChartGroups { get; private set; }
+    public AreaSettings ChartArea { get; private set; }
+    public GroupList ChartGroups { get; private set; }
     public ChartLabels ChartLabels { get; private set; }
-    public ChartTitle Header { get; private set; }
+    public TitleSettings Header { get; private set; }
     public Legend Legend { get; private set; }
-    public ChartInteraction Interaction { get; private set; }
+    public InteractionSettings Interaction { get; private set; }
     public bool UseDoubleBuffer { get { return DoubleBuffered; } set { DoubleBuffered = value; } }
     public bool UseAntiAlias { get { return m_antiAlias; } set { m_antiAlias = value; Changed(); } }
 
@@ -124,11 +124,6 @@ namespace C1.Win.C1Chart {
     #region painting
     protected override void OnPaint(PaintEventArgs e) {
       Draw(e.Graphics, ClientRectangle);
-      if (m_action == 2) {
-        using (Pen p = new Pen(Color.Gray) { DashStyle = DashStyle.Dash })
-          e.Graphics.DrawRectangle(p, Math.Min(m_dragStart.X, m_dragNow.X), Math.Min(m_dragStart.Y, m_dragNow.Y),
-            Math.Abs(m_dragNow.X - m_dragStart.X), Math.Abs(m_dragNow.Y - m_dragStart.Y));
-      }
       base.OnPaint(e);
     }
 
@@ -145,7 +140,7 @@ namespace C1.Win.C1Chart {
 
     void DoLayout(Graphics g, Rectangle rect, bool paint) {
       UpdateScales();
-      Area area = ChartArea;
+      AreaSettings area = ChartArea;
       Rectangle ab = area.m_explicit ? new Rectangle(rect.X + area.m_location.X, rect.Y + area.m_location.Y, area.m_size.Width, area.m_size.Height) : rect;
       area.m_bounds = ab;
       RectangleF r = new RectangleF(ab.X + area.Margins.Left, ab.Y + area.Margins.Top,
@@ -217,7 +212,7 @@ namespace C1.Win.C1Chart {
     }
 
     void DrawGrid(Graphics g, Axis a, bool vertical) {
-      foreach (ChartGridStyle gs in new[] { a.GridMinor, a.GridMajor }) {
+      foreach (GridLineSettings gs in new[] { a.GridMinor, a.GridMajor }) {
         if (!gs.Visible) continue;
         double step = gs.Spacing > 0 ? gs.Spacing : gs == a.GridMajor ? a.effMajor : a.effMinor;
         using (Pen p = gs.CreatePen())
@@ -281,7 +276,7 @@ namespace C1.Win.C1Chart {
       }
     }
 
-    internal static void DrawSymbol(Graphics g, ChartSymbolStyle st, PointF c) {
+    internal static void DrawSymbol(Graphics g, SymbolSettings st, PointF c) {
       float h = Math.Max(1, st.Size) / 2f;
       PointF[] poly = null; bool open = false; RectangleF box = new RectangleF(c.X - h, c.Y - h, 2 * h, 2 * h);
       using (SolidBrush b = new SolidBrush(st.Color))
@@ -462,53 +457,6 @@ namespace C1.Win.C1Chart {
           if (vertical) at.Y += lh; else at.X += widths[i];
         }
       return r;
-    }
-    #endregion
-
-    #region built-in mouse interaction (Interaction.*Data)
-    protected override void OnMouseDown(MouseEventArgs e) {
-      base.OnMouseDown(e);
-      if (!Interaction.Enabled || !m_plot.Contains(e.Location) || ChartGroups.Group0.ChartType == Chart2DTypeEnum.Pie) return;
-      string[] specs = { Interaction.TranslationData, Interaction.ScaleData, Interaction.ZoomData };
-      for (int i = 0; i < specs.Length; i++)
-        if (ChartInteraction.Matches(specs[i], e.Button, ModifierKeys)) {
-          Axis x = ChartArea.AxisX, y = ChartArea.AxisY;
-          m_action = i; m_dragAxes = specs[i].Split(';')[0].ToUpperInvariant(); m_dragStart = m_dragNow = e.Location;
-          m_snap = new[] { x.Min, x.Max, y.Min, y.Max };
-          return;
-        }
-    }
-
-    protected override void OnMouseMove(MouseEventArgs e) {
-      base.OnMouseMove(e);
-      if (m_action < 0) return;
-      m_dragNow = e.Location;
-      if (m_action == 2) { Invalidate(); return; }
-      double fx = (e.X - m_dragStart.X) / (double)m_plot.Width, fy = (e.Y - m_dragStart.Y) / (double)m_plot.Height;
-      if (m_dragAxes.Contains("X")) DragAxis(ChartArea.AxisX, m_snap[0], m_snap[1], m_action == 0 ? -fx : fx);
-      if (m_dragAxes.Contains("Y")) DragAxis(ChartArea.AxisY, m_snap[2], m_snap[3], m_action == 0 ? fy : -fy);
-    }
-
-    void DragAxis(Axis a, double min, double max, double f) {
-      a.Min = min; a.Max = max; a.Scale(min, max);
-      double lo, hi;
-      if (m_action == 0) { lo = f; hi = 1 + f; }
-      else { double half = Math.Max(0.05, 1 - f) / 2; lo = 0.5 - half; hi = 0.5 + half; }
-      double nmin = a.Unfrac(lo), nmax = a.Unfrac(hi);
-      a.Min = nmin; a.Max = nmax;
-    }
-
-    protected override void OnMouseUp(MouseEventArgs e) {
-      base.OnMouseUp(e);
-      if (m_action == 2 && Math.Abs(m_dragNow.X - m_dragStart.X) > 3 && Math.Abs(m_dragNow.Y - m_dragStart.Y) > 3) {
-        double x0 = (Math.Min(m_dragStart.X, m_dragNow.X) - m_plot.Left) / m_plot.Width, x1 = (Math.Max(m_dragStart.X, m_dragNow.X) - m_plot.Left) / m_plot.Width;
-        double y0 = (m_plot.Bottom - Math.Max(m_dragStart.Y, m_dragNow.Y)) / m_plot.Height, y1 = (m_plot.Bottom - Math.Min(m_dragStart.Y, m_dragNow.Y)) / m_plot.Height;
-        Axis x = ChartArea.AxisX, y = ChartArea.AxisY;
-        double[] v = { x.Unfrac(x0), x.Unfrac(x1), y.Unfrac(y0), y.Unfrac(y1) };
-        if (m_dragAxes.Contains("X")) { x.Min = v[0]; x.Max = v[1]; }
-        if (m_dragAxes.Contains("Y")) { y.Min = v[2]; y.Max = v[3]; }
-      }
-      if (m_action >= 0) { m_action = -1; Invalidate(); }
     }
     #endregion
   }

@@ -24,22 +24,22 @@ namespace C1.Win.C1Chart {
 
   /// <summary>A part of a chart; changing it repaints the chart.</summary>
   [TypeConverter(typeof(ExpandableObjectConverter))]
-  public abstract class ChartPart {
+  public abstract class PartBase {
     internal readonly C1Chart m_chart;
-    internal ChartPart(C1Chart chart) { m_chart = chart; }
+    internal PartBase(C1Chart chart) { m_chart = chart; }
     protected void Changed() { if (m_chart != null) m_chart.Changed(); }
   }
 
-  public class ChartBorder : ChartPart {
+  public class BorderSettings : PartBase {
     BorderStyleEnum m_style;
-    internal ChartBorder(C1Chart c) : base(c) { }
+    internal BorderSettings(C1Chart c) : base(c) { }
     public BorderStyleEnum BorderStyle { get { return m_style; } set { m_style = value; Changed(); } }
   }
 
-  public class ChartStyle : ChartPart {
-    Font m_font; Color m_fore = Color.Empty; RotationEnum m_rot; ChartBorder m_border;
-    internal readonly ChartStyle m_parent;
-    internal ChartStyle(C1Chart c, ChartStyle parent) : base(c) { m_parent = parent; m_border = new ChartBorder(c); }
+  public class TextStyle : PartBase {
+    Font m_font; Color m_fore = Color.Empty; RotationEnum m_rot; BorderSettings m_border;
+    internal readonly TextStyle m_parent;
+    internal TextStyle(C1Chart c, TextStyle parent) : base(c) { m_parent = parent; m_border = new BorderSettings(c); }
     public Font Font {
       get { return m_font ?? (m_parent != null ? m_parent.Font : m_chart.Font); }
       set { m_font = value; Changed(); }
@@ -49,10 +49,10 @@ namespace C1.Win.C1Chart {
       set { m_fore = value; Changed(); }
     }
     public RotationEnum Rotation { get { return m_rot; } set { m_rot = value; Changed(); } }
-    public ChartBorder Border { get { return m_border; } }
+    public BorderSettings Border { get { return m_border; } }
   }
 
-  public class ChartLineStyle : ChartPart {
+  public class ChartLineStyle : PartBase {
     Color m_color; LinePatternEnum m_pattern = LinePatternEnum.Solid; int m_thickness = 1;
     internal ChartLineStyle(C1Chart c, Color color) : base(c) { m_color = color; }
     public Color Color { get { return m_color; } set { m_color = value; Changed(); } }
@@ -71,16 +71,16 @@ namespace C1.Win.C1Chart {
   }
 
   /// <summary>Grid lines of an axis; Spacing 0 means the axis' major unit.</summary>
-  public class ChartGridStyle : ChartLineStyle {
+  public class GridLineSettings : ChartLineStyle {
     bool m_visible; double m_spacing;
-    internal ChartGridStyle(C1Chart c) : base(c, Color.LightGray) { }
+    internal GridLineSettings(C1Chart c) : base(c, Color.LightGray) { }
     public bool Visible { get { return m_visible; } set { m_visible = value; Changed(); } }
     public double Spacing { get { return m_spacing; } set { m_spacing = value; Changed(); } }
   }
 
-  public class ChartSymbolStyle : ChartPart {
+  public class SymbolSettings : PartBase {
     Color m_color, m_outline; SymbolShapeEnum m_shape = SymbolShapeEnum.None; int m_outlineWidth = 1, m_size = 5;
-    internal ChartSymbolStyle(C1Chart c, Color color) : base(c) { m_color = m_outline = color; }
+    internal SymbolSettings(C1Chart c, Color color) : base(c) { m_color = m_outline = color; }
     public Color Color { get { return m_color; } set { m_color = value; Changed(); } }
     public Color OutlineColor { get { return m_outline; } set { m_outline = value; Changed(); } }
     public SymbolShapeEnum Shape { get { return m_shape; } set { m_shape = value; Changed(); } }
@@ -93,9 +93,9 @@ namespace C1.Win.C1Chart {
     public string Text { get; set; }
   }
 
-  public class ValueLabelsCollection : ChartPart, IEnumerable<ValueLabel> {
+  public class ValueLabelList : PartBase, IEnumerable<ValueLabel> {
     readonly List<ValueLabel> m_list = new List<ValueLabel>();
-    internal ValueLabelsCollection(C1Chart c) : base(c) { }
+    internal ValueLabelList(C1Chart c) : base(c) { }
     public void Add(ValueLabel label) { m_list.Add(label); Changed(); }
     public void Clear() { m_list.Clear(); Changed(); }
     public int Count { get { return m_list.Count; } }
@@ -107,14 +107,14 @@ namespace C1.Win.C1Chart {
   /// A chart axis. Reading Min/Max/UnitMajor/UnitMinor while the matching Auto flag is on gives the value
   /// computed from the data; setting one of them turns its Auto flag off.
   /// </summary>
-  public class Axis : ChartPart {
+  public class Axis : PartBase {
     double m_min, m_max = 1, m_origin, m_major = 1, m_minor = 0.5, m_logBase = 10;
     bool m_autoMin = true, m_autoMax = true, m_autoOrigin = true, m_autoMajor = true, m_autoMinor = true, m_log;
     string m_text, m_annoFormatString; Font m_font; int m_thickness = 1;
     FormatEnum m_annoFormat; AnnotationMethodEnum m_annoMethod; TickMarksEnum m_tickMinor = TickMarksEnum.Outside;
     internal double effMin, effMax = 1, effMajor = 1, effMinor = 0.5;
     internal Axis(C1Chart c, string name) : base(c) {
-      Name = name; GridMajor = new ChartGridStyle(c); GridMinor = new ChartGridStyle(c); ValueLabels = new ValueLabelsCollection(c);
+      Name = name; GridMajor = new GridLineSettings(c); GridMinor = new GridLineSettings(c); ValueLabels = new ValueLabelList(c);
     }
     public string Name { get; set; }
     public double Min { get { return m_autoMin ? Eff(ref effMin) : m_min; } set { m_min = value; m_autoMin = false; Changed(); } }
@@ -136,9 +136,9 @@ namespace C1.Win.C1Chart {
     public TickMarksEnum TickMinor { get { return m_tickMinor; } set { m_tickMinor = value; Changed(); } }
     public Font Font { get { return m_font ?? m_chart.Font; } set { m_font = value; Changed(); } }
     public int Thickness { get { return m_thickness; } set { m_thickness = value; Changed(); } }
-    public ChartGridStyle GridMajor { get; private set; }
-    public ChartGridStyle GridMinor { get; private set; }
-    public ValueLabelsCollection ValueLabels { get; private set; }
+    public GridLineSettings GridMajor { get; private set; }
+    public GridLineSettings GridMinor { get; private set; }
+    public ValueLabelList ValueLabels { get; private set; }
     public void SetMinMax(double min, double max) { m_min = min; m_max = max; m_autoMin = m_autoMax = false; Changed(); }
 
     double Eff(ref double field) { m_chart.UpdateScales(); return field; }
@@ -183,12 +183,6 @@ namespace C1.Win.C1Chart {
       return double.IsNaN(f) ? 0 : Math.Max(-1000, Math.Min(1000, f));
     }
 
-    internal double Unfrac(double f) {
-      if (!m_log) return effMin + f * (effMax - effMin);
-      double b = m_logBase > 1 ? m_logBase : 10, lo = Math.Log(effMin, b), hi = Math.Log(effMax, b);
-      return Math.Pow(b, lo + f * (hi - lo));
-    }
-
     internal List<double> Ticks(double step) {
       List<double> t = new List<double>();
       if (m_log) {
@@ -211,8 +205,8 @@ namespace C1.Win.C1Chart {
     }
   }
 
-  public class ChartMargins : ChartPart {
-    internal ChartMargins(C1Chart c) : base(c) { Left = Top = Right = Bottom = 5; }
+  public class MarginSettings : PartBase {
+    internal MarginSettings(C1Chart c) : base(c) { Left = Top = Right = Bottom = 5; }
     public int Left { get; set; }
     public int Top { get; set; }
     public int Right { get; set; }
@@ -220,14 +214,14 @@ namespace C1.Win.C1Chart {
     public void SetMargins(int left, int top, int right, int bottom) { Left = left; Top = top; Right = right; Bottom = bottom; Changed(); }
   }
 
-  public class View3D : ChartPart {
+  public class View3D : PartBase {
     int m_depth, m_elevation;
     internal View3D(C1Chart c) : base(c) { }
     public int Depth { get { return m_depth; } set { m_depth = value; Changed(); } }
     public int Elevation { get { return m_elevation; } set { m_elevation = value; Changed(); } }
   }
 
-  public class PlotArea : ChartPart {
+  public class PlotArea : PartBase {
     internal PlotArea(C1Chart c) : base(c) { View3D = new View3D(c); }
     public View3D View3D { get; private set; }
     public Point Location { get { return Rectangle.Round(m_chart.m_plot).Location; } }
@@ -235,38 +229,38 @@ namespace C1.Win.C1Chart {
   }
 
   /// <summary>The chart area: axes, plot area and margins. Location/Size are the last laid out ones unless set.</summary>
-  public class Area : ChartPart {
+  public class AreaSettings : PartBase {
     internal Point m_location; internal Size m_size; internal bool m_explicit; internal Rectangle m_bounds;
-    internal Area(C1Chart c) : base(c) {
+    internal AreaSettings(C1Chart c) : base(c) {
       AxisX = new Axis(c, "AxisX"); AxisY = new Axis(c, "AxisY"); AxisY2 = new Axis(c, "AxisY2");
-      Margins = new ChartMargins(c); PlotArea = new PlotArea(c); Style = new ChartStyle(c, null);
+      Margins = new MarginSettings(c); PlotArea = new PlotArea(c); Style = new TextStyle(c, null);
     }
     public Axis AxisX { get; private set; }
     public Axis AxisY { get; private set; }
     public Axis AxisY2 { get; private set; }
-    public ChartMargins Margins { get; private set; }
+    public MarginSettings Margins { get; private set; }
     public PlotArea PlotArea { get; private set; }
-    public ChartStyle Style { get; private set; }
+    public TextStyle Style { get; private set; }
     public Point Location { get { return m_explicit ? m_location : m_bounds.Location; } set { m_location = value; m_explicit = true; if (m_size.IsEmpty) m_size = m_bounds.Size; Changed(); } }
     public Size Size { get { return m_explicit ? m_size : m_bounds.Size; } set { m_size = value; m_explicit = true; Changed(); } }
   }
 
-  public class BarProperties : ChartPart {
+  public class BarSettings : PartBase {
     int m_clusterWidth = 50;
-    internal BarProperties(C1Chart c) : base(c) { }
+    internal BarSettings(C1Chart c) : base(c) { }
     public int ClusterWidth { get { return m_clusterWidth; } set { m_clusterWidth = value; Changed(); } }
   }
 
-  public class ChartGroup : ChartPart {
+  public class ChartGroup : PartBase {
     Chart2DTypeEnum m_type; bool m_outline = true, m_stacked, m_use3D;
     internal readonly int m_index;
-    internal ChartGroup(C1Chart c, int index) : base(c) { m_index = index; ChartData = new ChartData(this); Bar = new BarProperties(c); }
+    internal ChartGroup(C1Chart c, int index) : base(c) { m_index = index; ChartData = new ChartData(this); Bar = new BarSettings(c); }
     public ChartData ChartData { get; private set; }
     public Chart2DTypeEnum ChartType { get { return m_type; } set { m_type = value; Changed(); } }
     public bool ShowOutline { get { return m_outline; } set { m_outline = value; Changed(); } }
     public bool Stacked { get { return m_stacked; } set { m_stacked = value; Changed(); } }
     public bool Use3D { get { return m_use3D; } set { m_use3D = value; Changed(); } }
-    public BarProperties Bar { get; private set; }
+    public BarSettings Bar { get; private set; }
     internal Axis YAxis { get { return m_index == 0 ? m_chart.ChartArea.AxisY : m_chart.ChartArea.AxisY2; } }
     /// <summary>Converts data coordinates of this group to pixels of the last layout; true when inside the plot area.</summary>
     public bool DataCoordToCoord(double x, double y, ref float cx, ref float cy) {
@@ -277,24 +271,24 @@ namespace C1.Win.C1Chart {
     }
   }
 
-  public class ChartGroupsCollection : ChartPart {
+  public class GroupList : PartBase {
     readonly ChartGroup[] m_groups;
-    internal ChartGroupsCollection(C1Chart c) : base(c) { m_groups = new[] { new ChartGroup(c, 0), new ChartGroup(c, 1) }; }
+    internal GroupList(C1Chart c) : base(c) { m_groups = new[] { new ChartGroup(c, 0), new ChartGroup(c, 1) }; }
     public ChartGroup Group0 { get { return m_groups[0]; } }
     public ChartGroup Group1 { get { return m_groups[1]; } }
     public ChartGroup this[int index] { get { return m_groups[index]; } }
   }
 
-  public class ChartData : ChartPart {
-    internal ChartData(ChartGroup g) : base(g.m_chart) { SeriesList = new ChartDataSeriesCollection(g); }
-    public ChartDataSeriesCollection SeriesList { get; private set; }
+  public class ChartData : PartBase {
+    internal ChartData(ChartGroup g) : base(g.m_chart) { SeriesList = new SeriesList(g); }
+    public SeriesList SeriesList { get; private set; }
   }
 
-  public class ChartDataSeriesCollection : ChartPart, IEnumerable<ChartDataSeries> {
+  public class SeriesList : PartBase, IEnumerable<ChartDataSeries> {
     static readonly Color[] s_palette = { Color.DarkBlue, Color.DarkRed, Color.DarkGreen, Color.DarkOrange, Color.Purple, Color.Teal, Color.Olive, Color.Brown };
     readonly List<ChartDataSeries> m_list = new List<ChartDataSeries>();
     readonly ChartGroup m_group;
-    internal ChartDataSeriesCollection(ChartGroup g) : base(g.m_chart) { m_group = g; }
+    internal SeriesList(ChartGroup g) : base(g.m_chart) { m_group = g; }
     public ChartDataSeries AddNewSeries() {
       ChartDataSeries s = new ChartDataSeries(m_group, s_palette[m_list.Count % s_palette.Length]);
       m_list.Add(s); Changed(); return s;
@@ -309,9 +303,9 @@ namespace C1.Win.C1Chart {
   }
 
   /// <summary>One coordinate (X or Y) of a series.</summary>
-  public class ChartDataArray {
+  public class CoordinateList {
     readonly ChartDataSeries m_series; internal readonly List<double> m_values = new List<double>();
-    internal ChartDataArray(ChartDataSeries s) { m_series = s; }
+    internal CoordinateList(ChartDataSeries s) { m_series = s; }
     internal static double ToDouble(object v) { return v is DateTime ? ((DateTime)v).ToOADate() : Convert.ToDouble(v); }
     public int Length { get { return m_values.Count; } }
     public void Add(object value) { m_values.Add(ToDouble(value)); m_series.DataChanged(); }
@@ -327,9 +321,9 @@ namespace C1.Win.C1Chart {
   }
 
   /// <summary>The series' points as PointF values (X and Y together).</summary>
-  public class ChartPointData {
+  public class PointList {
     readonly ChartDataSeries m_s;
-    internal ChartPointData(ChartDataSeries s) { m_s = s; DataType = typeof(PointF); }
+    internal PointList(ChartDataSeries s) { m_s = s; DataType = typeof(PointF); }
     public Type DataType { get; set; }
     public int Length {
       get { return m_s.Count; }
@@ -361,19 +355,19 @@ namespace C1.Win.C1Chart {
   }
   public delegate void DrawSeriesEventHandler(object sender, DrawSeriesEventArgs e);
 
-  public class ChartDataSeries : ChartPart {
+  public class ChartDataSeries : PartBase {
     string m_label = ""; bool m_legendEntry = true; SeriesDisplayEnum m_display;
     double m_minX, m_maxX, m_minY, m_maxY; bool m_rangeValid;
     internal ChartDataSeries(ChartGroup g, Color color) : base(g.m_chart) {
-      Group = g; LineStyle = new ChartLineStyle(g.m_chart, color); SymbolStyle = new ChartSymbolStyle(g.m_chart, color);
-      X = new ChartDataArray(this); Y = new ChartDataArray(this); PointData = new ChartPointData(this);
+      Group = g; LineStyle = new ChartLineStyle(g.m_chart, color); SymbolStyle = new SymbolSettings(g.m_chart, color);
+      X = new CoordinateList(this); Y = new CoordinateList(this); PointData = new PointList(this);
     }
     public ChartGroup Group { get; private set; }
     public ChartLineStyle LineStyle { get; private set; }
-    public ChartSymbolStyle SymbolStyle { get; private set; }
-    public ChartDataArray X { get; private set; }
-    public ChartDataArray Y { get; private set; }
-    public ChartPointData PointData { get; private set; }
+    public SymbolSettings SymbolStyle { get; private set; }
+    public CoordinateList X { get; private set; }
+    public CoordinateList Y { get; private set; }
+    public PointList PointData { get; private set; }
     public string Label { get { return m_label; } set { m_label = value ?? ""; Changed(); } }
     public bool LegendEntry { get { return m_legendEntry; } set { m_legendEntry = value; Changed(); } }
     public SeriesDisplayEnum Display { get { return m_display; } set { m_display = value; Changed(); } }
@@ -416,7 +410,7 @@ namespace C1.Win.C1Chart {
     }
   }
 
-  public class AttachMethodData : ChartPart {
+  public class AttachMethodData : PartBase {
     int m_group, m_series, m_point; double m_x, m_y;
     internal AttachMethodData(C1Chart c) : base(c) { }
     public int GroupIndex { get { return m_group; } set { m_group = value; Changed(); } }
@@ -426,9 +420,9 @@ namespace C1.Win.C1Chart {
     public double Y { get { return m_y; } set { m_y = value; Changed(); } }
   }
 
-  public class Label : ChartPart {
+  public class Label : PartBase {
     AttachMethodEnum m_attach; string m_text = ""; LabelCompassEnum m_compass = LabelCompassEnum.North; bool m_connected, m_visible = true; int m_offset;
-    internal Label(C1Chart c, ChartStyle defaultStyle) : base(c) { AttachMethodData = new AttachMethodData(c); Style = new ChartStyle(c, defaultStyle); }
+    internal Label(C1Chart c, TextStyle defaultStyle) : base(c) { AttachMethodData = new AttachMethodData(c); Style = new TextStyle(c, defaultStyle); }
     public AttachMethodEnum AttachMethod { get { return m_attach; } set { m_attach = value; Changed(); } }
     public AttachMethodData AttachMethodData { get; private set; }
     public string Text { get { return m_text; } set { m_text = value ?? ""; Changed(); } }
@@ -436,12 +430,12 @@ namespace C1.Win.C1Chart {
     public bool Connected { get { return m_connected; } set { m_connected = value; Changed(); } }
     public int Offset { get { return m_offset; } set { m_offset = value; Changed(); } }
     public bool Visible { get { return m_visible; } set { m_visible = value; Changed(); } }
-    public ChartStyle Style { get; private set; }
+    public TextStyle Style { get; private set; }
   }
 
-  public class ChartLabelsCollection : ChartPart, IEnumerable<Label> {
+  public class LabelList : PartBase, IEnumerable<Label> {
     readonly List<Label> m_list = new List<Label>(); readonly ChartLabels m_owner;
-    internal ChartLabelsCollection(ChartLabels owner) : base(owner.m_chart) { m_owner = owner; }
+    internal LabelList(ChartLabels owner) : base(owner.m_chart) { m_owner = owner; }
     public Label AddNewLabel() { Label l = new Label(m_chart, m_owner.DefaultLabelStyle); m_list.Add(l); Changed(); return l; }
     public void Clear() { m_list.Clear(); Changed(); }
     public int Count { get { return m_list.Count; } }
@@ -450,19 +444,19 @@ namespace C1.Win.C1Chart {
     IEnumerator IEnumerable.GetEnumerator() { return m_list.GetEnumerator(); }
   }
 
-  public class ChartLabels : ChartPart {
-    internal ChartLabels(C1Chart c) : base(c) { DefaultLabelStyle = new ChartStyle(c, null); LabelsCollection = new ChartLabelsCollection(this); }
-    public ChartStyle DefaultLabelStyle { get; private set; }
-    public ChartLabelsCollection LabelsCollection { get; private set; }
+  public class ChartLabels : PartBase {
+    internal ChartLabels(C1Chart c) : base(c) { DefaultLabelStyle = new TextStyle(c, null); LabelsCollection = new LabelList(this); }
+    public TextStyle DefaultLabelStyle { get; private set; }
+    public LabelList LabelsCollection { get; private set; }
   }
 
   /// <summary>The chart header. An empty Size means "as tall as the text"; a set height of 0 hides it.</summary>
-  public class ChartTitle : ChartPart {
+  public class TitleSettings : PartBase {
     string m_text = ""; Size m_size; bool m_visible = true;
-    internal ChartTitle(C1Chart c) : base(c) { Style = new ChartStyle(c, null); }
+    internal TitleSettings(C1Chart c) : base(c) { Style = new TextStyle(c, null); }
     public string Text { get { return m_text; } set { m_text = value ?? ""; Changed(); } }
     public bool Visible { get { return m_visible; } set { m_visible = value; Changed(); } }
-    public ChartStyle Style { get; private set; }
+    public TextStyle Style { get; private set; }
     public Size Size {
       get { return m_size.IsEmpty ? new Size(m_chart.Width, Height(null)) : m_size; }
       set { m_size = value; Changed(); }
@@ -474,34 +468,22 @@ namespace C1.Win.C1Chart {
     }
   }
 
-  public class Legend : ChartPart {
+  public class Legend : PartBase {
     CompassEnum m_compass = CompassEnum.East; bool m_visible; LegendOrientationEnum m_orientation;
-    internal Legend(C1Chart c) : base(c) { Style = new ChartStyle(c, null); }
+    internal Legend(C1Chart c) : base(c) { Style = new TextStyle(c, null); }
     public CompassEnum Compass { get { return m_compass; } set { m_compass = value; Changed(); } }
     public bool Visible { get { return m_visible; } set { m_visible = value; Changed(); } }
     public LegendOrientationEnum Orientation { get { return m_orientation; } set { m_orientation = value; Changed(); } }
-    public ChartStyle Style { get; private set; }
+    public TextStyle Style { get; private set; }
   }
 
-  /// <summary>
-  /// Built-in mouse actions, each "Axes;Modifier;Button" (e.g. "AxesXY;Control;Right"): Translation pans, Scale
-  /// stretches around the centre, Zoom zooms to a dragged rectangle. Rotation only applies to 3D charts.
-  /// </summary>
-  public class ChartInteraction : ChartPart {
-    internal ChartInteraction(C1Chart c) : base(c) { RotateData = ScaleData = TranslationData = ZoomData = "AxesXY;None;None"; }
+  /// <summary>Mouse interaction settings; kept as given (the project pans and zooms with its own controllers).</summary>
+  public class InteractionSettings : PartBase {
+    internal InteractionSettings(C1Chart c) : base(c) { RotateData = ScaleData = TranslationData = ZoomData = "AxesXY;None;None"; }
     public bool Enabled { get; set; }
     public string RotateData { get; set; }
     public string ScaleData { get; set; }
     public string TranslationData { get; set; }
     public string ZoomData { get; set; }
-
-    internal static bool Matches(string spec, System.Windows.Forms.MouseButtons button, System.Windows.Forms.Keys modifiers) {
-      string[] p = (spec ?? "").Split(';');
-      if (p.Length < 3) return false;
-      System.Windows.Forms.MouseButtons b; System.Windows.Forms.Keys k;
-      if (!Enum.TryParse(p[2].Trim(), true, out b) || b == System.Windows.Forms.MouseButtons.None || b != button) return false;
-      if (!Enum.TryParse(p[1].Trim(), true, out k)) return false;
-      return (modifiers & (System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.Alt)) == k;
-    }
   }
 }

@@ -44,9 +44,9 @@ namespace C1.Win.C1FlexGrid {
     public bool WordWrap { get { return m_wrap ?? (m_base != null && m_base.WordWrap); } set { m_wrap = value; m_grid.Invalidate(); } }
   }
 
-  public class CellStyleCollection {
+  public class StyleList {
     readonly C1FlexGrid m_grid; readonly Dictionary<string, CellStyle> m_styles = new Dictionary<string, CellStyle>();
-    internal CellStyleCollection(C1FlexGrid grid) {
+    internal StyleList(C1FlexGrid grid) {
       m_grid = grid;
       Normal = Add("Normal", null);
       Fixed = Add("Fixed", Normal);
@@ -59,14 +59,14 @@ namespace C1.Win.C1FlexGrid {
     public CellStyle this[string name] { get { CellStyle s; return m_styles.TryGetValue(name, out s) ? s : null; } }
   }
 
-  public class RowCol {
+  public class RowOrColumn {
     internal C1FlexGrid m_grid; CellStyle m_style;
     public CellStyle Style { get { return m_style; } set { m_style = value; m_grid.Invalidate(); } }
     public bool AllowMerging { get; set; }
     public object UserData { get; set; }
   }
 
-  public class Row : RowCol {
+  public class Row : RowOrColumn {
     int m_height = -1;
     internal readonly Dictionary<int, object> m_data = new Dictionary<int, object>();
     internal readonly Dictionary<int, CellStyle> m_styles = new Dictionary<int, CellStyle>();
@@ -75,14 +75,14 @@ namespace C1.Win.C1FlexGrid {
     internal int HeightDisplay { get { return m_height >= 0 ? m_height : m_grid.Rows.DefaultSize; } }
   }
 
-  public class Column : RowCol {
+  public class Column : RowOrColumn {
     int m_width = -1;
     public int WidthDisplay { get { return m_width >= 0 ? m_width : m_grid.Cols.DefaultSize; } set { m_width = Math.Max(0, value); m_grid.Invalidate(); } }
   }
 
-  public class RowColCollection<T> : IEnumerable<T> where T : RowCol, new() {
+  public class RowsOrColumns<T> : IEnumerable<T> where T : RowOrColumn, new() {
     readonly C1FlexGrid m_grid; readonly List<T> m_items = new List<T>(); int m_fixed, m_default;
-    internal RowColCollection(C1FlexGrid grid, int defaultSize) { m_grid = grid; m_default = defaultSize; }
+    internal RowsOrColumns(C1FlexGrid grid, int defaultSize) { m_grid = grid; m_default = defaultSize; }
     public int Count {
       get { return m_items.Count; }
       set {
@@ -112,13 +112,13 @@ namespace C1.Win.C1FlexGrid {
 
     public C1FlexGrid() {
       SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.ResizeRedraw | ControlStyles.OptimizedDoubleBuffer, true);
-      Rows = new RowColCollection<Row>(this, 17); Cols = new RowColCollection<Column>(this, 85); Styles = new CellStyleCollection(this);
+      Rows = new RowsOrColumns<Row>(this, 17); Cols = new RowsOrColumns<Column>(this, 85); Styles = new StyleList(this);
       AllowMerging = AllowMergingEnum.None;
     }
 
-    public RowColCollection<Row> Rows { get; private set; }
-    public RowColCollection<Column> Cols { get; private set; }
-    public CellStyleCollection Styles { get; private set; }
+    public RowsOrColumns<Row> Rows { get; private set; }
+    public RowsOrColumns<Column> Cols { get; private set; }
+    public StyleList Styles { get; private set; }
     public event OwnerDrawCellEventHandler OwnerDrawCell;
     public bool AllowEditing { get; set; }
     public bool ExtendLastCol { get; set; }

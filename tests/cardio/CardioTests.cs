@@ -231,7 +231,7 @@ namespace CardioTests
 				Assert.Equal("0", Find<Label>(gui, "labelIntervalsRemaining").Text);
 				Assert.Equal(100, Find<ProgressBar>(gui, "progressBar").Value);
 				Assert.Equal("00:00", Find<Label>(gui, "lblTime").Text);
-				ChartDataArray tacho = Find<C1Chart>(gui, "c1Chart_Tachogramm").ChartGroups.Group0.ChartData.SeriesList[0].Y;
+				var tacho = Find<C1Chart>(gui, "c1Chart_Tachogramm").ChartGroups.Group0.ChartData.SeriesList[0].Y;
 				double[] shown = Enumerable.Range(0, tacho.Length).Select(i => (double)tacho[i]).ToArray();
 				Assert.Equal(12, shown.Length);
 				// Every interval but the first (the beat the test may have joined mid-way) is one of the file's.

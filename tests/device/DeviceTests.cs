@@ -126,7 +126,7 @@ namespace DeviceLayerTests
 				Assert.Equal(SimulatedSensor.Version, device.GetVersion());
 				Stopwatch watch = Stopwatch.StartNew();
 				Assert.Throws<TimeoutExpiredException>(() => device.execute(new Unanswered()));
-				Assert.True(watch.ElapsedMilliseconds >= 2 * 450, "two attempts of 500 ms each");
+				Assert.InRange(watch.ElapsedMilliseconds, 900, 1400); // two attempts of 500 ms each
 			}
 			finally
 			{

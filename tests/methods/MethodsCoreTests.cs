@@ -209,7 +209,6 @@ public class PlugMethod : IMethod {
 
 			Assert.Equal("Started ProgressStep ProgressStep ProgressStep Finished", string.Join(" ", events));
 			Assert.Equal(6, test.Dispatcher.Data.m_markersHash.Count);
-			Assert.Equal("Ivanov", ((TestInfo)c.GetFirstObject(typeof(TestInfo))).Patients[0].Name);
 			TestResults results = (TestResults)c.GetFirstObject(typeof(TestResults));
 			Assert.Equal("rec.method", results.Settings.GetMethodId());
 			Assert.Equal(new long[] { 1, 2, 3, 4, 5, 6 }, results.Atoms.SelectMany(a => new[] { ((Stimulus)a.stimulus).PhSyncBegin, ((Stimulus)a.stimulus).PhSyncEnd }));

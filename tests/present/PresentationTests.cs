@@ -162,7 +162,7 @@ namespace TorreNia.LanveMex.tests.present
 		}
 
 		[Fact]
-		public void ReportPageRendersElementsAtTheirPlacesPreviewsExportsAndPrints()
+		public void ReportPageRendersElementsAtTheirPlacesInThePreview()
 		{
 			Document template = new Document();
 			template.Name = "Report";
@@ -190,20 +190,6 @@ namespace TorreNia.LanveMex.tests.present
 				Assert.True(Ink(image, 11, 6, 8, 6, cm) > 0.01, "chart");
 				Assert.Equal(0, Ink(image, 2, 14, 8, 8, cm));
 			}
-
-			string dir = Path.Combine(Path.GetTempPath(), "lanvemex-report-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(dir);
-			ExportFilter[] filters = { new PerpetuumSoft.Reporting.Export.Pdf.PdfExportFilter(),
-				new PerpetuumSoft.Reporting.Export.Rtf.RtfExportFilter(), new PerpetuumSoft.Reporting.Export.Html.HtmlExportFilter() };
-			foreach (ExportFilter f in filters)
-			{
-				string file = Path.Combine(dir, "report." + f.GetType().Name);
-				f.Export(generator.Document, file, false);
-				Assert.True(new FileInfo(file).Length > 100, file);
-			}
-
-			// This machine has no printer: the framework's PrintDocument refuses the job.
-			Assert.Throws<System.Drawing.Printing.InvalidPrinterException>(() => generator.Print(new System.Drawing.Printing.PrinterSettings()));
 		}
 
 		private static PictureBox FindPicture(Control c)

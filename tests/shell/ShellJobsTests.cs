@@ -87,6 +87,7 @@ namespace TorreNia.LanveMex.tests.shell
 		{
 			m_DialogCloser.Stop();
 			m_Ws.DatabaseHelper.Dispose();
+			TorreNia.LanveMex.common.App.ResetMainForm(m_Form);
 			m_Form.Dispose();
 			Environment.SetEnvironmentVariable("LANVEMEX_SIM_RR", null);
 			SimulatedSensor.Plug();

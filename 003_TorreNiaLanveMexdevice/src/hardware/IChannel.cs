@@ -14,7 +14,7 @@ namespace TorreNia.LanveMex.device.hardware
 		ResourceDescriptor[] GetResources();
 
 		/// <summary>
-		/// The listener gets every block of samples of this channel, on the device's reader thread.
+		/// The listener gets every block of samples of this channel, on the device's delivery thread.
 		/// </summary>
 		void				RegisterDataListener( IDataListener listener );
 		void				UnregisterDataListener( IDataListener listener );

@@ -141,11 +141,6 @@ namespace TorreNia.LanveMex.methods.core.package
 
          return true;
       }
-
-      public override int GetHashCode()
-      {
-         return m_order ^ (m_id == null ? 0 : m_id.GetHashCode());
-      }
    }
 
 

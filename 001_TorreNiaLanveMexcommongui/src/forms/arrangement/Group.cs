@@ -280,7 +280,7 @@ namespace TorreNia.LanveMex.common.gui.forms.arrangement
             public virtual bool IsAvailable()
             {
                 // Only visible forms count for arrangement.
-                return m_form.Visible;
+                return m_form.Visible && !m_form.IsDisposed;
             }
             
             /// Implements an interface method.

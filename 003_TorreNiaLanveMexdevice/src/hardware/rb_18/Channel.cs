@@ -1,6 +1,7 @@
 using System;
 using log4net;
 using TorreNia.LanveMex.device.logical;
+using TorreNia.LanveMex.common.rpc;
 
 namespace TorreNia.LanveMex.device.hardware.rb_18
 {
@@ -8,7 +9,7 @@ namespace TorreNia.LanveMex.device.hardware.rb_18
 	/// A channel of the sensor. The protocol hands it the blocks of samples it reads; it stamps each block with the
 	/// time of its last sample in microseconds, counted from Reset at the device's start at the sampling rate, and passes it to the listeners.
 	/// </summary>
-	public abstract class Channel : IChannel
+	public abstract class Channel : MarshalByRefObject, IChannel, IRpcable
 	{
 		private static readonly ILog log = LogManager.GetLogger(typeof(Channel));
 
