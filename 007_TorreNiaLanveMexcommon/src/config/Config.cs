@@ -422,10 +422,11 @@ namespace TorreNia.LanveMex.common.config
 				// The result is not used, and the key is only lower-cased; "a.xml" and "A.XML" map
 				// to one Config.
 				bool hasDir = Path.GetDirectoryName (key) == string.Empty;
+				string path = key;
 				key = key.ToLower ();
 				if (!Dictionary.Contains (key))
 				{
-					Config var = new Config (key);
+					Config var = new Config (path);
 					Dictionary [key] = var;
 					return var;
 				}

@@ -1,6 +1,3 @@
-using System;
-using System.Windows.Forms;
-
 using TorreNia.LanveMex.device.logical;
 using TorreNia.LanveMex.methods.core.test;
 using TorreNia.LanveMex.shell.physio.common.assignment;
