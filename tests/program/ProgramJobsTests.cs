@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -38,29 +39,39 @@ namespace TorreNia.LanveMex.tests.program
 		private readonly Timer m_Timer = new Timer();
 		private MainForm m_Form;
 
+		// the settings folder is a temporary one (tests/AssemblyInfo.cs); RR files go here
 		static ProgramJobsTests()
 		{
 			Directory.CreateDirectory(s_Home);
-			Environment.SetEnvironmentVariable("HOME", s_Home);
-			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(s_Home, ".config"));
 			Environment.SetEnvironmentVariable("LANVEMEX_SIM_RR", null);
 		}
 
 		public ProgramJobsTests()
 		{
+			Stopwatch idle = Stopwatch.StartNew();
 			m_Timer.Interval = 150;
 			m_Timer.Tick += delegate
 			{
-				if (m_Script.Count == 0)
-					return;
 				Form form = null;
 				foreach (Form f in Application.OpenForms)
-					if (m_Script.Peek().Key.IsInstanceOfType(f) && f.Visible)
+					if (m_Script.Count > 0 && m_Script.Peek().Key.IsInstanceOfType(f) && f.Visible)
 						form = f;
 				if (form != null)
 				{
 					Action<Form> act = m_Script.Dequeue().Value;
 					form.BeginInvoke((MethodInvoker)delegate { act(form); });
+					idle.Restart();
+				}
+				else if (idle.ElapsedMilliseconds > 60000)
+				{
+					// a dialog the script does not expect: closed so that the test fails instead of hanging
+					foreach (Form f in new List<Form>(Application.OpenForms.Cast<Form>()))
+						if (f.Modal)
+						{
+							m_Messages.Add("unexpected: " + Text(f));
+							f.Close();
+						}
+					idle.Restart();
 				}
 			};
 			m_Timer.Start();
@@ -366,6 +377,7 @@ namespace TorreNia.LanveMex.tests.program
 			{
 				TorreNia.LanveMex.common.gui.controls.FontSizeSelectionControl sizes = Find<TorreNia.LanveMex.common.gui.controls.FontSizeSelectionControl>(f, null);
 				sizes.SelectedFontSizeClass = TorreNia.LanveMex.common.gui.fonts.FontSizeClass.Large;
+				Find<ComboBox>(f, null).SelectedIndex = 0;
 				f.AcceptButton.PerformClick();
 			});
 			Find<Button>(m_Form, "buttonSettings").PerformClick();

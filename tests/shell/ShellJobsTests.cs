@@ -13,12 +13,17 @@ using TorreNia.LanveMex.common.gui.messagebox;
 using TorreNia.LanveMex.database;
 using TorreNia.LanveMex.device.hardware.fs;
 using TorreNia.LanveMex.device.logical;
+using TorreNia.LanveMex.methods.core;
 using TorreNia.LanveMex.methods.core.data;
+using TorreNia.LanveMex.methods.core.factory;
 using TorreNia.LanveMex.methods.core.presentation.script;
 using TorreNia.LanveMex.methods.core.presentation.script.interfaces;
 using TorreNia.LanveMex.methods.core.settings;
 using TorreNia.LanveMex.methods.core.test;
+using TorreNia.LanveMex.methods.physio.cardio.processing;
+using TorreNia.LanveMex.methods.physio.cardio.settings;
 using TorreNia.LanveMex.pds;
+using PerpetuumSoft.Reporting.View;
 using TorreNia.LanveMex.shell.physio.common.assignment;
 using TorreNia.LanveMex.shell.physio.common.methods;
 using TorreNia.LanveMex.shell.physio.common.settings;
@@ -33,6 +38,7 @@ namespace TorreNia.LanveMex.tests.shell
 	/// Jobs of part 014 (physio shell) and of the patient-side shell, on the VistaDB stand-in and the simulated sensor.
 	/// </summary>
 	[Collection("simulated sensor")]
+	/// The method is the cardio plug-in, found by the program's MethodFactory as the personal program joins it.
 	public class ShellJobsTests : IDisposable
 	{
 		private static readonly string s_Home = Path.Combine(Path.GetTempPath(), "lanvemex-tests-shell-" + Guid.NewGuid().ToString("N"));
@@ -58,11 +64,12 @@ namespace TorreNia.LanveMex.tests.shell
 			m_Form.Show();
 			TorreNia.LanveMex.common.App.MainForm = m_Form;
 			new PatientWorkspace(m_Form, false, false);
-			m_Ws.MethodFactory = new ShellMethodFactory();
+			m_Ws.MethodFactory = (IMethodFactory)MethodFactory.GetInstance();
 			m_Ws.MainAppForm = m_Form;
 			m_Ws.DatabaseHelper = new ShellDatabaseHelper(m_File);
 			m_Ws.TestHelper = new TestHelper(new ShellDeviceHelper(m_Form), null);
 			m_Ws.PhysioGuiHelper = m_Gui;
+			m_Gui.Container = m_Form;
 			m_Ws.PhysioMonitorHelper = new ShellMonitorHelper();
 			m_Ws.TestEvent += delegate(TestEventArgs a) { m_Events.Add(a.TestEvent); };
 			m_Ws.Open(true);
@@ -76,6 +83,11 @@ namespace TorreNia.LanveMex.tests.shell
 					if (f is XMessageBox && f.Visible)
 					{
 						m_Dialogs.Add(Text(f));
+						f.Close();
+					}
+					else if (f is PreviewForm && f.Visible)
+					{
+						m_Dialogs.Add("preview " + Pages(f));
 						f.Close();
 					}
 				}
@@ -101,6 +113,14 @@ namespace TorreNia.LanveMex.tests.shell
 			return s;
 		}
 
+		private static int Pages(Control c)
+		{
+			int n = c is PictureBox ? 1 : 0;
+			foreach (Control child in c.Controls)
+				n += Pages(child);
+			return n;
+		}
+
 		private static void Pump(Func<bool> done, int ms)
 		{
 			Stopwatch watch = Stopwatch.StartNew();
@@ -111,7 +131,9 @@ namespace TorreNia.LanveMex.tests.shell
 			}
 		}
 
-		private PatientsTeam NewTeam(string name)
+		private const int Intervals = 8;
+
+		private PatientsTeam NewTeam(string name, int intervals)
 		{
 			Patient patient = new Patient();
 			patient.Name = name;
@@ -119,8 +141,9 @@ namespace TorreNia.LanveMex.tests.shell
 			m_Ws.CurrentDbManager.GetDataInterface().AddPatient(patient);
 			PatientsTeam team = new SinglePatientTeam(patient);
 			AssignedMethodSet set = new AssignedMethodSet();
-			set.Add(ShellMethod.Info());
+			set.Add(m_Ws.MethodFactory.GetMethodInfo(MethodID.CardioMethodID));
 			team.AssignMethodSet(set);
+			((TestSettings)set[0].Settings[Category.Test]).m_IntervalCountLimit = intervals;
 			m_Ws.CurrentPatientsTeams.Add(team);
 			return team;
 		}
@@ -131,11 +154,10 @@ namespace TorreNia.LanveMex.tests.shell
 			TemporaryTestDataAndResultsContainer saved = null;
 			TestHelper.TestResultsSavedDelegate onSaved = delegate(TestHelper h, TemporaryTestDataAndResultsContainer c) { saved = c; };
 			m_Ws.TestHelper.TestResultsSaved += onSaved;
-			ShellMethod.Duration = 1000;
 			Assert.True(m_Ws.BeginNextTest(team));
 			Assert.Equal(AssignState.Preparing, team.Tests[0].State);
 			m_Gui.Start(Assert.Single(m_Gui.Preparing));
-			Pump(() => m_Events.Contains(TestEventType.InspectionFinished), 15000);
+			Pump(() => m_Events.Contains(TestEventType.InspectionFinished), 30000);
 			m_Ws.TestHelper.TestResultsSaved -= onSaved;
 			Assert.NotNull(saved);
 			return saved;
@@ -144,7 +166,7 @@ namespace TorreNia.LanveMex.tests.shell
 		[Fact]
 		public void TestOnTheSensorIsRecordedAndSavedAndWithoutSensorDoesNotStart()
 		{
-			PatientsTeam team = NewTeam("Ann");
+			PatientsTeam team = NewTeam("Ann", Intervals);
 			TemporaryTestDataAndResultsContainer saved = RunTest(team);
 
 			Assert.Equal(AssignState.Finished, team.Tests[0].State);
@@ -154,17 +176,17 @@ namespace TorreNia.LanveMex.tests.shell
 			Assert.Null(data.GetOpenInspections());
 			IContainer raw = PdsFactory.GetContainer(data.GetRawDataStream(saved.db_inspection_test_id));
 			TestInfo info = (TestInfo)raw.GetFirstObject(typeof(TestInfo), true);
-			Assert.Equal(ShellMethod.Id, info.MethodId);
+			Assert.Equal(MethodID.CardioMethodID, info.MethodId);
 			Assert.Equal("Ann", info.Patients[0].Name);
 			PatientPhysioData ppd = Assert.Single((PatientPhysioData[])raw.GetFirstObject(typeof(PatientPhysioData[]), true));
 			int samples = 0;
 			foreach (TorreNia.LanveMex.monitor.PhysioData.ChannelData channel in ppd.physio_data.m_channelsData.Values)
 				samples += channel.GetDataCount();
-			Assert.InRange(samples, 150, 400); // 200 Hz while the 1 s atom ran
+			Assert.InRange(samples, 200 * 0.65 * Intervals, 200 * 3.0 * Intervals); // 200 Hz while the set intervals came
 			Assert.NotNull(raw.GetFirstObject(typeof(TestResults), true));
 
 			Environment.SetEnvironmentVariable("LANVEMEX_SIM_RR", null);
-			PatientsTeam other = NewTeam("Bob");
+			PatientsTeam other = NewTeam("Bob", Intervals);
 			m_Gui.Preparing.Clear();
 			Assert.False(m_Ws.BeginNextTest(other));
 			Assert.Equal(AssignState.Assigned, other.Tests[0].State);
@@ -175,11 +197,10 @@ namespace TorreNia.LanveMex.tests.shell
 		[Fact]
 		public void StopOnUnplugKeepsTheInterruptedStateAndDeviceEventIsRaised()
 		{
-			PatientsTeam team = NewTeam("Carl");
+			PatientsTeam team = NewTeam("Carl", 100);
 			LogicalDeviceEventDetail detail = LogicalDeviceEventDetail.None;
 			// as ProgramContext handles it
 			m_Ws.DeviceEvent += delegate(LogicalDeviceEventArgs a) { detail = a.EventDetail; m_Ws.StopTest(team); };
-			ShellMethod.Duration = 60000;
 			Assert.True(m_Ws.BeginNextTest(team));
 			AssignedMethodInfo ami = team.Tests[0];
 			m_Gui.Start(ami);
@@ -189,10 +210,10 @@ namespace TorreNia.LanveMex.tests.shell
 			Pump(() => detail != LogicalDeviceEventDetail.None, 5000);
 
 			Assert.Equal(LogicalDeviceEventDetail.Disconnected, detail);
-			Assert.Equal(AssignState.InterruptedButStateSaved, ami.State);
-			Assert.NotNull(ami.m_RunningTestData.m_InterruptedTestState);
+			// the cardio test keeps no state to resume from: it is assigned again, to start anew
+			Assert.Equal(AssignState.Assigned, ami.State);
+			Assert.Null(ami.m_RunningTestData.m_InterruptedTestState);
 			Assert.Null(ami.m_RunningTestData.m_Test);
-			Assert.True(team.IsAnyTestInterrupted);
 			Assert.Contains(TestEventType.Stopped, m_Events);
 			Assert.Contains(TestEventType.InspectionAborted, m_Events);
 			Assert.DoesNotContain(TestEventType.Finished, m_Events);
@@ -201,11 +222,11 @@ namespace TorreNia.LanveMex.tests.shell
 		[Fact]
 		public void SavedTestOpensInTheTreeReusesItsCachedResultsAndPreviewsItsReport()
 		{
-			int id = RunTest(NewTeam("Dora")).db_inspection_test_id;
+			int id = RunTest(NewTeam("Dora", Intervals)).db_inspection_test_id;
 			IDbDataProvider data = m_Ws.CurrentDbManager.GetDataInterface();
 			Func<TemporaryTestDataAndResultsContainer> fromDb = delegate
 			{
-				InspectionTest test = new InspectionTest(id, DateTime.Now, DateTime.Now, ShellMethod.Id, string.Empty);
+				InspectionTest test = new InspectionTest(id, DateTime.Now, DateTime.Now, MethodID.CardioMethodID, string.Empty);
 				test.data = data.GetRawDataStream(id);
 				test.cached_results = data.GetProcessedDataStream(id);
 				return new TemporaryTestDataAndResultsContainer(test);
@@ -218,25 +239,27 @@ namespace TorreNia.LanveMex.tests.shell
 			m_Form.Controls.Add(doc);
 			m_Form.Controls.Add(tree);
 			PresentationHelper presentation = new PresentationHelper(tree, doc, m_Ws.DatabaseHelper, new DefaultMethodSettingsContextProvider());
-			ShellMethod.Runs = 0;
-			ShellMethod.Nodes.Clear();
-			ShellMethod.Cells.Clear();
 
+			// processed on opening and written back; the cache, marked, is what the second opening shows
 			presentation.OpenResults(new[] { fromDb() }, null);
-			Assert.Equal(1, ShellMethod.Runs);
-			ShellMethod.Output cached = (ShellMethod.Output)DatabaseHelper.ReadResultsCache(data.GetProcessedDataStream(id)).ProcessorOutputData;
-			Assert.InRange(cached.Samples, 150, 400);
+			IOutputDataCache cache = DatabaseHelper.ReadResultsCache(data.GetProcessedDataStream(id));
+			CardioResults cached = Assert.IsType<CardioResults>(cache.ProcessorOutputData);
+			Assert.InRange(cached.CRV_INTERVALS.Length, Intervals - 2, Intervals + 1);
+			cached.Inspection.Patients[0].Name = "Dora cached";
+			m_Ws.DatabaseHelper.UpdateTestResultsCache(id, cache);
 			presentation.OpenResults(new[] { fromDb() }, null);
-			Assert.Equal(1, ShellMethod.Runs);
-			Assert.Equal(new[] { cached.Samples.ToString(), cached.Samples.ToString() }, ShellMethod.Cells);
+			TreeNodeCollection roots = ((TreeView)tree.Controls.Find("m_internalTree", false)[0]).Nodes;
+			Assert.Equal(2, roots.Count);
+			Assert.StartsWith("Dora, ", roots[0].Text);
+			Assert.StartsWith("Dora cached, ", roots[1].Text);
 
-			// the "Samples" views of the two results
-			IPresentationTreeNode[] nodes = { ShellMethod.Nodes[0].SubNodes[0], ShellMethod.Nodes[1].SubNodes[0] };
+			// the conclusion views the results open with
 			Form[] views = new Form[2];
 			for (int i = 0; i < 2; i++)
 			{
-				nodes[i].ViewVisible = true;
-				views[i] = (Form)typeof(PresentationTreeNode).GetField("m_View", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(nodes[i]);
+				IPresentationTreeNode node = ((IPresentationTreeNode)roots[i].Tag).SubNodes[1];
+				Assert.True(node.ViewVisible, node.Text);
+				views[i] = (Form)typeof(PresentationTreeNode).GetField("m_View", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(node);
 			}
 			presentation.Cascade();
 			Application.DoEvents();
@@ -245,15 +268,15 @@ namespace TorreNia.LanveMex.tests.shell
 			Application.DoEvents();
 			Assert.False(views[0].Bounds.IntersectsWith(views[1].Bounds), views[0].Bounds + " " + views[1].Bounds);
 
-			ShellMethod.Previews = 0;
+			m_Dialogs.Clear();
 			presentation.MakeReportForSelectedResults();
-			Assert.Equal(1, ShellMethod.Previews);
+			Assert.Contains(m_Dialogs, d => d.StartsWith("preview ") && d != "preview 0");
 		}
 
 		[Fact]
 		public void TeamsAreSavedWhenTheDatabaseClosesAndLoadedWhenItOpens()
 		{
-			PatientsTeam team = NewTeam("Eve");
+			PatientsTeam team = NewTeam("Eve", Intervals);
 			team.DbInspectionId = 7;
 			team.InspectionEverStarted = true;
 			team.Tests[0].State = AssignState.InterruptedButStateSaved;
@@ -267,10 +290,10 @@ namespace TorreNia.LanveMex.tests.shell
 			Assert.Equal(7, read.DbInspectionId);
 			Assert.True(read.InspectionEverStarted);
 			AssignedMethodInfo ami = Assert.Single(read.Tests.Cast());
-			Assert.Equal(ShellMethod.Id, ami.id);
+			Assert.Equal(MethodID.CardioMethodID, ami.id);
 			Assert.Equal(AssignState.InterruptedButStateSaved, ami.State);
 			Assert.Same(read, ami.Owner.Owner);
-			Assert.IsType<BasicTestSettings>(ami.Settings[Category.Test]);
+			Assert.Equal(Intervals, Assert.IsType<TestSettings>(ami.Settings[Category.Test]).m_IntervalCountLimit);
 		}
 
 		private class RememberedBox : XMessageBox
@@ -347,20 +370,21 @@ namespace TorreNia.LanveMex.tests.shell
 		[Fact]
 		public void MethodSettingsAreSavedAndLoadedPerContext()
 		{
-			Context user1 = new Context("57778A66-FACF-41df-A892-7EB6ADABBB14", "set", 0, ShellMethod.Id, "shell test");
+			Context user1 = new Context("57778A66-FACF-41df-A892-7EB6ADABBB14", "set", 0, MethodID.CardioMethodID, "shell test");
 			user1.m_AuxId = "guid_1";
 			Context user2 = new Context(user1);
 			user2.m_AuxId = "guid_2";
-			ISettingsPack pack = new ShellMethod().GetMethodSettings();
-			((ShellMethod.CountSettings)pack[Category.Processing]).Scale = 3;
+			IMethod method = m_Ws.MethodFactory.CreateMethod(MethodID.CardioMethodID);
+			ISettingsPack pack = method.GetMethodSettings();
+			((ProcessingSettings)pack[Category.Processing]).personalNorm.NormalHeartRate = 61;
 			MethodSettingsManager.GetInstance().SaveSettings(user1, pack);
 
-			ISettingsPack read1 = new ShellMethod().GetMethodSettings(), read2 = new ShellMethod().GetMethodSettings();
+			ISettingsPack read1 = method.GetMethodSettings(), read2 = method.GetMethodSettings();
 			MethodSettingsManager.GetInstance().LoadSettings(new Context(user1), read1);
 			MethodSettingsManager.GetInstance().LoadSettings(user2, read2);
 
-			Assert.Equal(3, ((ShellMethod.CountSettings)read1[Category.Processing]).Scale);
-			Assert.Equal(1, ((ShellMethod.CountSettings)read2[Category.Processing]).Scale);
+			Assert.Equal(61, ((ProcessingSettings)read1[Category.Processing]).PersonalNorm.NormalHeartRate);
+			Assert.Equal(DefaultStateMatrix.GetHeartRateMidPointForSettings(), ((ProcessingSettings)read2[Category.Processing]).PersonalNorm.NormalHeartRate);
 			Assert.Equal(new[] { typeof(TorreNia.LanveMex.device.hardware.channels.IPPGChannel).FullName },
 				((BasicTestSettings)read1[Category.Test]).DeviceSettings.SignalTypes);
 		}

@@ -640,9 +640,9 @@ namespace TorreNia.LanveMex.shell.physio.common.workspace
         }
 
         /// <summary>
-        /// A method with no dynamics view drops the presentation. A group with a single result
-        /// returns early, without a node, when the view does not support single-result dynamics;
-        /// the presentation stays registered in that case.
+        /// A group with a single result returns early, without a node, when the view does not support
+        /// single-result dynamics; the presentation stays registered in that case, and so it does for
+        /// a method with no dynamics view, since its containers are those of the results' own views.
         /// </summary>
         private void OpenDynamicsPresentationGui(DataProcessingContainer proc_helper, Presentation present)
         {
@@ -677,10 +677,6 @@ namespace TorreNia.LanveMex.shell.physio.common.workspace
                         // EndAdd comes after MakePresentation, once the node is fully populated.
                         m_Presentations.m_PresentationTree.EndAdd(present.m_RootNode);
                     }
-                }
-                else
-                {
-                    m_Presentations.Remove(present);
                 }
             }
             catch (Exception e)

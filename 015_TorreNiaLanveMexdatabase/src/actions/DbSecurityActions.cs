@@ -18,7 +18,7 @@ namespace TorreNia.LanveMex.database.actions
     }
 
     /// <summary>
-    /// Viewers and mechanics are allowed by default, and every other user is denied.
+    /// Physiologists and operators are allowed by default, and every other user is denied.
     /// </summary>
     [DbSecurityActionGroup]
     [DefaultAccessRight( DefaultAccessor.Physiologists, Access.Allow, true )]

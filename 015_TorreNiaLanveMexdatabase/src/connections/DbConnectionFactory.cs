@@ -19,8 +19,7 @@ namespace TorreNia.LanveMex.database.connections
 		{
 			if (AllPluginsInCurrentAssembly == null)
 			{
-				// filled before it is published, so another thread never sees it half filled
-				Dictionary<DatabaseFormat, Type> plugins = new Dictionary<DatabaseFormat, Type>(5);
+				AllPluginsInCurrentAssembly = new Dictionary<DatabaseFormat, Type>(5);
 				
 				Assembly me = Assembly.GetExecutingAssembly();
 
@@ -32,10 +31,9 @@ namespace TorreNia.LanveMex.database.connections
 							type.GetCustomAttributes(typeof(SupportedDatabaseTypeAttribute),false);
 					if (atts.Length > 0)
 					{
-						plugins.Add(atts[0].SupportedDbFormat, type);
+						AllPluginsInCurrentAssembly.Add(atts[0].SupportedDbFormat, type);
 					}
 				}
-				AllPluginsInCurrentAssembly = plugins;
 			}
 
 			return AllPluginsInCurrentAssembly;

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using TorreNia.LanveMex.math.statistics;
 using TorreNia.LanveMex.methods.core.presentation.script.interfaces;
+using TorreNia.LanveMex.methods.core.presentation.script.style;
 using TorreNia.LanveMex.methods.core.presentation.screen.built_in;
 using TorreNia.LanveMex.methods.physio.cardio.processing;
 using HrvSpectrumAnalyzer = TorreNia.LanveMex.methods.physio.cardio.processing.HrvSpectrumAnalyzer;
