@@ -38,6 +38,9 @@ namespace TorreNia.LanveMex.shell.physio.common.workspace
 						lInspectionEvent = TestEventType.InspectionAborted;
 						break;
 					case TestEventType.Finished:
+						// A test stopped before its queued Finished arrived is not the running test any more.
+						if (ami.m_RunningTestData == null || ami.m_RunningTestData.m_Test != args.Sender)
+							break;
 						// Finished before saving, so the next test started from FinishTest is another one.
 						ami.State = AssignState.Finished;
 						FinishTest (ami);
@@ -52,7 +55,11 @@ namespace TorreNia.LanveMex.shell.physio.common.workspace
 						break;
 					case TestEventType.OperatorCancelled:
 						ami.NewStateFromTestEvent (args.TestEvent, false);
-						StopTest (lTeam);
+						// after the click that raised it, as the stop disposes the test's window
+						if (m_MainAppForm != null)
+							m_MainAppForm.BeginInvoke (new System.Action<PatientsTeam> (StopTest), lTeam);
+						else
+							StopTest (lTeam);
 						break;
 					default:
 						ami.NewStateFromTestEvent (args.TestEvent, false);
