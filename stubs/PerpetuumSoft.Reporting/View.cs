@@ -1,5 +1,6 @@
 // Stand-in for PerpetuumSoft Reporting (commercial report engine), namespace PerpetuumSoft.Reporting.View:
-// the preview window - the rendered pages as pictures in a scrolling viewer with print, save and zoom commands.
+// the preview window - the rendered pages as pictures in a scrolling viewer with print, export and zoom commands
+// (ShowSave and the other Show* settings name buttons this stand-in does not have; they are kept only).
 using System;
 using System.Drawing;
 using System.Drawing.Printing;
@@ -13,20 +14,17 @@ namespace PerpetuumSoft.Reporting.View {
     readonly ReportGenerator m_generator;
     readonly FlowLayoutPanel m_pages = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true, FlowDirection = FlowDirection.TopDown, WrapContents = false, BackColor = Color.Gray };
     readonly ToolStrip m_tools = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden };
-    readonly ToolStripButton m_save;
     float m_zoom = 1;
 
     public ReportViewer(ReportGenerator generator) {
       m_generator = generator;
       m_tools.Items.Add(new ToolStripButton("Print...", null, delegate { PrintWithDialog(); }));
-      m_save = new ToolStripButton("Save...", null, delegate { SaveWithDialog(); });
-      m_tools.Items.Add(m_save);
+      m_tools.Items.Add(new ToolStripButton("Export...", null, delegate { ExportWithDialog(); }));
       m_tools.Items.Add(new ToolStripSeparator());
       m_tools.Items.Add(new ToolStripButton("Zoom -", null, delegate { Zoom(m_zoom / 1.25f); }));
       m_tools.Items.Add(new ToolStripButton("Zoom +", null, delegate { Zoom(m_zoom * 1.25f); }));
       Controls.Add(m_pages); Controls.Add(m_tools);
       ShowDesigner = ShowFind = ShowRefresh = ShowOpen = false;
-      ShowSave = true;
       ShowPages();
     }
 
@@ -34,7 +32,7 @@ namespace PerpetuumSoft.Reporting.View {
     public bool ShowFind { get; set; }
     public bool ShowRefresh { get; set; }
     public bool ShowOpen { get; set; }
-    public bool ShowSave { get { return m_save.Visible; } set { m_save.Visible = value; } }
+    public bool ShowSave { get; set; }
 
     Document Document { get { return m_generator.Document ?? (m_generator.Document = m_generator.RenderDocument(null)); } }
 
@@ -54,7 +52,7 @@ namespace PerpetuumSoft.Reporting.View {
         if (d.ShowDialog(this) == DialogResult.OK) m_generator.Print(d.PrinterSettings);
     }
 
-    internal void SaveWithDialog() {
+    internal void ExportWithDialog() {
       using (SaveFileDialog d = new SaveFileDialog { Filter = "PDF (*.pdf)|*.pdf|Rich Text Format (*.rtf)|*.rtf|HTML (*.html)|*.html", FileName = Document.Name }) {
         if (d.ShowDialog(this) != DialogResult.OK) return;
         ExportFilter f = d.FilterIndex == 2 ? new Export.Rtf.RtfExportFilter() : d.FilterIndex == 3 ? (ExportFilter)new Export.Html.HtmlExportFilter() : new Export.Pdf.PdfExportFilter();
@@ -72,9 +70,8 @@ namespace PerpetuumSoft.Reporting.View {
       ReportViewer = new ReportViewer(generator) { Dock = DockStyle.Fill };
       ToolStripMenuItem file = new ToolStripMenuItem("File");
       file.DropDownItems.Add("Print...", null, delegate { ReportViewer.PrintWithDialog(); });
-      ToolStripItem save = file.DropDownItems.Add("Save...", null, delegate { ReportViewer.SaveWithDialog(); });
+      file.DropDownItems.Add("Export...", null, delegate { ReportViewer.ExportWithDialog(); });
       file.DropDownItems.Add("Close", null, delegate { Close(); });
-      file.DropDownOpening += delegate { save.Visible = ReportViewer.ShowSave; };
       m_menu.Items.Add(file);
       Controls.Add(ReportViewer); Controls.Add(m_menu);
       MainMenuStrip = m_menu;

@@ -197,9 +197,12 @@ namespace TorreNia.LanveMex.tests.database
 				int second = AddTest(data, patient, yesterday.AddHours(2), "other", "second");
 				AddTest(data, patient, DateTime.Today.AddDays(-20), "cardio", "old");
 
-				// the last week is searched on load; then only the method "Other"
+				// the last week (the filters chosen are kept in the shared settings); then only the method "Other"
 				SelectInspections browser = ShowBrowser(manager, null);
 				DbGrid tests = Find<DbGrid>(browser, "m_InspectionsTestsList");
+				Find<CheckBox>(browser, "m_UseFilterDatesCheckBox").Checked = true;
+				Find<RadioButton>(browser, "radioButtonLastWeekInspections").Checked = true;
+				browser.Find();
 				Assert.Equal(2, tests.CurrentView.Count);
 				Find<CheckBox>(browser, "m_UseFilterMethodicsCheckBox").Checked = true;
 				Find<CheckedListBox>(browser, "m_MethodicsListBox").SetItemChecked(1, true);

@@ -38,11 +38,13 @@ namespace TorreNia.LanveMex.tests.program
 		private readonly List<string> m_Messages = new List<string>();
 		private readonly Timer m_Timer = new Timer();
 		private MainForm m_Form;
+		private bool m_Pending;
 
-		// the settings folder is a temporary one (tests/AssemblyInfo.cs); RR files go here
 		static ProgramJobsTests()
 		{
 			Directory.CreateDirectory(s_Home);
+			Environment.SetEnvironmentVariable("HOME", s_Home);
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(s_Home, ".config"));
 			Environment.SetEnvironmentVariable("LANVEMEX_SIM_RR", null);
 		}
 
@@ -52,14 +54,16 @@ namespace TorreNia.LanveMex.tests.program
 			m_Timer.Interval = 150;
 			m_Timer.Tick += delegate
 			{
+				// the step's form must be the newest one shown (a message box on top of it comes first)
 				Form form = null;
 				foreach (Form f in Application.OpenForms)
-					if (m_Script.Count > 0 && m_Script.Peek().Key.IsInstanceOfType(f) && f.Visible)
+					if (f.Visible)
 						form = f;
-				if (form != null)
+				if (!m_Pending && form != null && m_Script.Count > 0 && m_Script.Peek().Key.IsInstanceOfType(form))
 				{
 					Action<Form> act = m_Script.Dequeue().Value;
-					form.BeginInvoke((MethodInvoker)delegate { act(form); });
+					m_Pending = true;
+					form.BeginInvoke((MethodInvoker)delegate { m_Pending = false; act(form); });
 					idle.Restart();
 				}
 				else if (idle.ElapsedMilliseconds > 60000)
@@ -261,7 +265,7 @@ namespace TorreNia.LanveMex.tests.program
 			m_Form = new MainForm();
 			m_Form.Init(new string[0]);
 			Assert.Equal("Pass User", m_Form.CurrentPatientName);
-			Assert.Equal(0, m_Script.Count);
+			Assert.Empty(m_Script);
 			ConfiguratorFactory.SharedConfigurator.GetNodeForType(typeof(DatabaseHelper).GetNestedType("AutoLoginSettings", BindingFlags.NonPublic))
 				.SetValue("AutoLoginEnabled", false);
 		}
@@ -301,7 +305,7 @@ namespace TorreNia.LanveMex.tests.program
 
 			Find<Button>(m_Form, "buttonViewResults").PerformClick();
 			Pump(() => Find<DbGrid>(m_Form, "m_InspectionsTestsList") != null, 10000);
-			Assert.Equal(1, Find<DbGrid>(m_Form, "m_InspectionsTestsList").CurrentView.Count);
+			Assert.Single(Find<DbGrid>(m_Form, "m_InspectionsTestsList").CurrentView);
 		}
 
 		[Fact]
@@ -327,11 +331,16 @@ namespace TorreNia.LanveMex.tests.program
 			m_Form.Show();
 			Pump(() => Visible("buttonStartHor") != null || Visible("btnStartVer") != null, 30000);
 			(Visible("buttonStartHor") ?? Visible("btnStartVer")).PerformClick();
-			Thread.Sleep(2000);
+			Pump(() => Visible("buttonStartHor") == null && Visible("btnStartVer") == null, 10000);
+			Answer("buttonOK");
+			Find<Button>(m_Form, "buttonViewResults").PerformClick();
+			Assert.Contains(strings.StopTheTestFirst, m_Messages[0]);
+			Assert.Equal("InspectionState", StateName);
+
 			SimulatedSensor.Unplug();
 			Answer("buttonOK");
-			Pump(() => m_Messages.Count > 0, 15000);
-			Assert.Contains(strings.HardwareDeviceDisconnected, m_Messages[0]);
+			Pump(() => m_Messages.Count > 1, 15000);
+			Assert.Contains(strings.HardwareDeviceDisconnected, m_Messages[1]);
 		}
 
 		[Fact]
@@ -377,8 +386,8 @@ namespace TorreNia.LanveMex.tests.program
 			{
 				TorreNia.LanveMex.common.gui.controls.FontSizeSelectionControl sizes = Find<TorreNia.LanveMex.common.gui.controls.FontSizeSelectionControl>(f, null);
 				sizes.SelectedFontSizeClass = TorreNia.LanveMex.common.gui.fonts.FontSizeClass.Large;
-				Find<ComboBox>(f, null).SelectedIndex = 0;
-				f.AcceptButton.PerformClick();
+				Find<ComboBox>(f, "comboBox1").SelectedIndex = 0;
+				Find<Button>(f, "btnOK").PerformClick();
 			});
 			Find<Button>(m_Form, "buttonSettings").PerformClick();
 			Assert.Equal(TorreNia.LanveMex.common.gui.fonts.FontSizeClass.Large, Settings.Load().shell_settings.FontSizeClass);

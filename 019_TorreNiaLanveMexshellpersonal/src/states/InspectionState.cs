@@ -111,12 +111,25 @@ namespace TorreNia.LanveMex.shell.personal.states
 			}
 		}
 
+		/// <summary>
+		/// The test counts as preparing (Preparing or Running to the workspace) while its start panel is
+		/// shown, and as recording once the panel has given way to the test's own window.
+		/// </summary>
+		bool IsTestPreparing
+		{
+			get
+			{
+				PatientsTeam team = Context.CurrentPatientsTeam;
+				return team != null && team.RunningTest != null && team.RunningTest.m_RunningTestData.m_PhysioGuiContainerControl is helpers.ITestStartControl;
+			}
+		}
+
 		bool IsTestRecording
 		{
 			get
 			{
 				PatientsTeam team = Context.CurrentPatientsTeam;
-				return team != null && team.RunningTest != null && team.RunningTest.State == AssignState.Running;
+				return team != null && team.RunningTest != null && !IsTestPreparing;
 			}
 		}
 
@@ -151,9 +164,7 @@ namespace TorreNia.LanveMex.shell.personal.states
 		/// </summary>
 		public override bool KeyPressed(Keys key)
 		{
-			PatientsTeam team = Context.CurrentPatientsTeam;
-			if ((key == Keys.Space || key == Keys.Enter) && Form.ActiveForm == MainForm && team != null
-				&& team.RunningTest != null && team.RunningTest.State == AssignState.Preparing)
+			if ((key == Keys.Space || key == Keys.Enter) && Form.ActiveForm == MainForm && IsTestPreparing)
 			{
 				m_PhysioGuiHelper.StartRecording();
 				return true;
