@@ -323,6 +323,17 @@ namespace TorreNia.LanveMex.database.gui
 			base.OnEnter(e);
 		}
 
+		/// <summary>
+		/// Mono's DataGrid ends the edit of the current cell on leaving even when its list has no
+		/// rows, and a bool column then asks the bounds of a row that is not there: skipped then.
+		/// </summary>
+		protected override void OnLeave(EventArgs e)
+		{
+			CurrencyManager manager = GetListManager();
+			if (manager == null || manager.Count > 0)
+				base.OnLeave(e);
+		}
+
 		#region scrolling
 		public void ScrollLeft(int position)
 		{

@@ -25,6 +25,8 @@ namespace TorreNia.LanveMex.shell.personal.states
 			PresentationTreeCtrl tree = new PresentationTreeCtrl();
 			tree.Dock = DockStyle.Fill;
 			m_PresentationView.Panel1.Controls.Add(tree);
+			// a new SplitContainer is 150 px wide and would clamp the distance
+			m_PresentationView.Width = MainForm.ClientSize.Width;
 			m_PresentationView.SplitterDistance = 220;
 			m_PresentationView.FixedPanel = FixedPanel.Panel1;
 			UserResultsSupport support = new UserResultsSupport(Context);
