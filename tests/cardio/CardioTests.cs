@@ -46,8 +46,6 @@ namespace CardioTests
 		public CardioTests()
 		{
 			Directory.CreateDirectory(s_home);
-			Environment.SetEnvironmentVariable("HOME", s_home);
-			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(s_home, ".config"));
 		}
 
 		public void Dispose()

@@ -23,14 +23,6 @@ namespace TorreNia.LanveMex.tests.common
 	/// </summary>
 	public class CommonJobsTests
 	{
-		static CommonJobsTests()
-		{
-			string home = Path.Combine(Path.GetTempPath(), "lanvemex-tests-common-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(home);
-			Environment.SetEnvironmentVariable("HOME", home);
-			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(home, ".config"));
-		}
-
 		private static string SettingsFile
 		{
 			get { return Path.Combine(ConfigManager.GetBaseSettingsFolderForCurrentProduct(), ConfigManager.GetMainSettingsFileName()); }

@@ -27,7 +27,7 @@ namespace TorreNia.LanveMex.tests.database
 	{
 		static DatabaseFormsTests()
 		{
-			DatabaseFixture.SetHome();
+			DatabaseFixture.MakeFolder();
 		}
 
 		// Runs act on the first visible form that match accepts, from the message loop.

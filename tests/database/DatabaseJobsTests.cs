@@ -18,7 +18,7 @@ namespace TorreNia.LanveMex.tests.database
 	{
 		static DatabaseJobsTests()
 		{
-			DatabaseFixture.SetHome();
+			DatabaseFixture.MakeFolder();
 		}
 
 		private readonly string m_File = DatabaseFixture.NewFile();
@@ -134,14 +134,12 @@ namespace TorreNia.LanveMex.tests.database
 	{
 		private static string s_Folder;
 
-		internal static void SetHome()
+		internal static void MakeFolder()
 		{
 			if (s_Folder != null)
 				return;
 			s_Folder = Path.Combine(Path.GetTempPath(), "lanvemex-tests-database-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(s_Folder);
-			Environment.SetEnvironmentVariable("HOME", s_Folder);
-			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(s_Folder, ".config"));
 		}
 
 		internal static string NewFile()

@@ -20,14 +20,12 @@ namespace DeviceLayerTests
 	public class DeviceTests : IDisposable
 	{
 		private static readonly string[] PPG = { typeof(IPPGChannel).FullName };
-		// One settings home for the run: the settings file stays cached by the program's configurator.
+		// the RR file of the simulated sensor lies here
 		private static readonly string s_home = Path.Combine(Path.GetTempPath(), "device-tests-" + Guid.NewGuid().ToString("N"));
 
 		public DeviceTests()
 		{
 			Directory.CreateDirectory(s_home);
-			Environment.SetEnvironmentVariable("HOME", s_home);
-			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(s_home, ".config"));
 			File.WriteAllLines(Path.Combine(s_home, "rr.txt"), new[] { "800", "1000", "650" });
 			Environment.SetEnvironmentVariable("LANVEMEX_SIM_RR", Path.Combine(s_home, "rr.txt"));
 			SimulatedSensor.Plug();

@@ -31,14 +31,6 @@ namespace TorreNia.LanveMex.tests.gui
 	/// </summary>
 	public class GuiJobsTests
 	{
-		static GuiJobsTests()
-		{
-			string home = Path.Combine(Path.GetTempPath(), "lanvemex-tests-gui-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(home);
-			Environment.SetEnvironmentVariable("HOME", home);
-			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(home, ".config"));
-		}
-
 		// Runs act on the first shown form of type T, from the message loop (the caller blocks in ShowDialog).
 		private static void OnDialog<T>(Action<T> act) where T : Form
 		{

@@ -45,8 +45,6 @@ namespace TorreNia.LanveMex.tests.methods
 		public MethodsCoreTests()
 		{
 			Directory.CreateDirectory(m_Home);
-			Environment.SetEnvironmentVariable("HOME", m_Home);
-			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(m_Home, ".config"));
 		}
 
 		public void Dispose()

@@ -29,8 +29,6 @@ namespace MonitorTests
 		public MonitorTests()
 		{
 			Directory.CreateDirectory(m_home);
-			Environment.SetEnvironmentVariable("HOME", m_home);
-			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(m_home, ".config"));
 			File.WriteAllLines(Path.Combine(m_home, "rr.txt"), new[] { "800", "1000", "650" });
 			Environment.SetEnvironmentVariable("LANVEMEX_SIM_RR", Path.Combine(m_home, "rr.txt"));
 			SimulatedSensor.Plug();

@@ -41,14 +41,6 @@ namespace TorreNia.LanveMex.tests.present
 	/// </summary>
 	public class PresentationTests
 	{
-		static PresentationTests()
-		{
-			string home = Path.Combine(Path.GetTempPath(), "lanvemex-tests-present-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(home);
-			Environment.SetEnvironmentVariable("HOME", home);
-			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(home, ".config"));
-		}
-
 		private static Form View(IPresentationTreeNode node)
 		{
 			return (Form)typeof(PresentationTreeNode).GetField("m_View", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(node);

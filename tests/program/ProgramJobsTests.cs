@@ -43,8 +43,6 @@ namespace TorreNia.LanveMex.tests.program
 		static ProgramJobsTests()
 		{
 			Directory.CreateDirectory(s_Home);
-			Environment.SetEnvironmentVariable("HOME", s_Home);
-			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(s_Home, ".config"));
 			Environment.SetEnvironmentVariable("LANVEMEX_SIM_RR", null);
 		}
 

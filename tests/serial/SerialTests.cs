@@ -53,14 +53,6 @@ namespace TorreNia.LanveMex.tests.serial
 
 	public class SerialTests
 	{
-		static SerialTests()
-		{
-			string home = Path.Combine(Path.GetTempPath(), "lanvemex-tests-serial-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(home);
-			Environment.SetEnvironmentVariable("HOME", home);
-			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(home, ".config"));
-		}
-
 		private static Node MakeGraph(bool withPart)
 		{
 			Node root = new Node();

@@ -54,8 +54,6 @@ namespace TorreNia.LanveMex.tests.shell
 		public ShellJobsTests()
 		{
 			Directory.CreateDirectory(s_Home);
-			Environment.SetEnvironmentVariable("HOME", s_Home);
-			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(s_Home, ".config"));
 			File.WriteAllLines(Path.Combine(s_Home, "rr.txt"), new[] { "800", "1000", "650" });
 			Environment.SetEnvironmentVariable("LANVEMEX_SIM_RR", Path.Combine(s_Home, "rr.txt"));
 			SimulatedSensor.Plug();
