@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.Windows.Forms;
 using TorreNia.LanveMex.common.settings;
+using TorreNia.LanveMex.methods.core.settings;
 using strings = TorreNia.LanveMex.common.settings.strings;
 
 namespace TorreNia.LanveMex

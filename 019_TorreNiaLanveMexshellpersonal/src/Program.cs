@@ -6,6 +6,7 @@ using log4net;
 using TorreNia.LanveMex.common.config;
 using TorreNia.LanveMex.common.log;
 using TorreNia.LanveMex.common.gui.messagebox;
+using TorreNia.LanveMex.shell.physio.common.settings;
 
 namespace TorreNia.LanveMex.shell.personal
 {
@@ -49,6 +50,9 @@ namespace TorreNia.LanveMex.shell.personal
 
 			try
 			{
+				// The settings are read before the main form is built, so it takes the chosen font size
+				// when it loads.
+				Settings.WorkInstance.shell_settings.Update();
 				using (MainForm form = new MainForm())
 				{
 					try

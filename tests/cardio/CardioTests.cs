@@ -421,7 +421,9 @@ namespace CardioTests
 			Assert.Equal(new[] { 250, 250 }, new[] { kept.m_IntervalCountLimit, kept.m_StoredCustomIntervalCountLimit });
 			Assert.Equal(TestSettings.TestDurationLimitType.IntervalCountLimit, kept.m_TestDurationLimitType);
 			Find<TextBox>(c, "txtTestIntervalCount").Text = "49";
-			Assert.Throws<TorreNia.LanveMex.common.settings.InvalidUserInputException>(() => page.GetPreferences());
+			var refused = Assert.Throws<TorreNia.LanveMex.methods.core.settings.InvalidUserInputException>(() => page.GetPreferences());
+			Assert.Equal("Enter a whole number between 50 and 100000.", refused.Message);
+			Assert.Same(Find<TextBox>(c, "txtTestIntervalCount"), refused.m_FailingControl);
 
 			ProcessingSettings processing = new ProcessingSettings();
 			processing.personalNorm.NormalHeartRate = 65;

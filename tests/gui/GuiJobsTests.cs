@@ -105,6 +105,30 @@ namespace TorreNia.LanveMex.tests.gui
 		}
 
 		[Fact]
+		public void MessageBoxButtonsGrowToShowTheirTextInTheChosenFontSize()
+		{
+			int height = 0, needed = 1;
+			ConfigManager.DefaultProgramFontSize = 10f;
+			try
+			{
+				OnDialog<XMessageBox>(box =>
+				{
+					Button yes = Find<Button>(box, "buttonYes");
+					height = yes.Height;
+					// the text with the button's borders and focus frame above and below it
+					needed = TextRenderer.MeasureText(yes.Text, yes.Font).Height + 8;
+					yes.PerformClick();
+				});
+				XMessageBox.ShowDialog("Delete the user?", MessageBoxButtons.YesNo, MessageBoxDefaultButton.Button1, MessageBoxIcon.Question);
+			}
+			finally
+			{
+				ConfigManager.DefaultProgramFontSize = 8.25f;
+			}
+			Assert.True(height >= needed, height + " < " + needed);
+		}
+
+		[Fact]
 		public void ErrorMessageBoxDetailsButtonShowsTheException()
 		{
 			string details = null;

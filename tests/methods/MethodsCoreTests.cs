@@ -353,7 +353,7 @@ public class PlugMethod : IMethod {
 				ui.SetPreferences(pack[Category.Test]);
 				Assert.Equal("9", box.Text);
 				box.Text = "21";
-				var refused = Assert.Throws<TorreNia.LanveMex.common.settings.InvalidUserInputException>(() => ui.GetPreferences());
+				var refused = Assert.Throws<TorreNia.LanveMex.methods.core.settings.InvalidUserInputException>(() => ui.GetPreferences());
 				Assert.Same(box, refused.m_FailingControl);
 				Assert.Contains("20", refused.Message);
 			}

@@ -9,6 +9,8 @@ using System.Resources;
 
 using log4net;
 
+using TorreNia.LanveMex.methods.core.settings;
+
 namespace TorreNia.LanveMex.common.settings
 {
     /// <summary>

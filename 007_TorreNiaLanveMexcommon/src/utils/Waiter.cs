@@ -7,7 +7,7 @@ namespace TorreNia.LanveMex.common.utils
 {
 	/// <summary>
 	/// Waits on the GUI thread while keeping its windows alive: the thread's messages are pumped
-	/// between short waits.
+	/// between short waits. A thread that runs no message loop (a worker) only waits.
 	/// </summary>
 	public static class Waiter
 	{
@@ -21,6 +21,11 @@ namespace TorreNia.LanveMex.common.utils
 
 		public static void WaitAndDoEvents(WaitHandle handle)
 		{
+			if (!RunsMessageLoop)
+			{
+				handle.WaitOne();
+				return;
+			}
 			while (!handle.WaitOne(PumpIntervalMs, false))
 			{
 				DoEventsForCurrentThread(true);
@@ -28,11 +33,24 @@ namespace TorreNia.LanveMex.common.utils
 		}
 
 		/// <summary>
-		/// Processes the messages waiting for the current thread. With bEatExceptions an exception
+		/// WinForms installs its synchronization context on a thread that creates windows; a worker
+		/// thread has none, and pumping there would take the GUI thread's events.
+		/// </summary>
+		private static bool RunsMessageLoop
+		{
+			get { return SynchronizationContext.Current is WindowsFormsSynchronizationContext; }
+		}
+
+		/// <summary>
+		/// Processes the messages waiting for the current thread, if it runs a message loop. With bEatExceptions an exception
 		/// thrown by a message handler is logged instead of passed on.
 		/// </summary>
 		public static void DoEventsForCurrentThread(bool bEatExceptions)
 		{
+			if (!RunsMessageLoop)
+			{
+				return;
+			}
 			try
 			{
 				Application.DoEvents();

@@ -22,7 +22,7 @@ namespace TorreNia.LanveMex.methods.core.settings
         {
             this.m_FailingControl = FailingControl;
         }
-        public InvalidUserInputException(Control FailingControl, string ErrorMessage)
+        public InvalidUserInputException(Control FailingControl, string ErrorMessage) : base(ErrorMessage)
         {
             this.m_FailingControl = FailingControl;
             this.m_ErrorMessage = ErrorMessage;
