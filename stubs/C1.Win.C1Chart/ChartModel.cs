@@ -200,7 +200,8 @@ namespace C1.Win.C1Chart {
         try { return DateTime.FromOADate(v).ToString(string.IsNullOrEmpty(m_annoFormatString) ? "HH:mm:ss" : m_annoFormatString); }
         catch (ArgumentException) { }
       }
-      if (effMajor > 0 && !m_log) v = Math.Round(v / effMajor * 1000) * effMajor / 1000;
+      // no format set: as many decimals as the first two significant digits of the major step need
+      if (effMajor > 0 && !m_log) v = Math.Round(v, Math.Max(0, Math.Min(15, 1 - (int)Math.Floor(Math.Log10(effMajor)))));
       return v.ToString("G10");
     }
   }

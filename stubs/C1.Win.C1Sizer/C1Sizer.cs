@@ -88,25 +88,38 @@ namespace C1.Win.C1Sizer {
     }
 
     public void BeginInit() { m_init++; }
-    public void EndInit() { if (m_init > 0) m_init--; PerformLayout(); }
+    /// <summary>At the end of initialization each child takes its cell from the designer layout.</summary>
+    public void EndInit() {
+      if (m_init > 0 && --m_init == 0) {
+        int[] ys = Grid.Rows.Edges(m_border), xs = Grid.Columns.Edges(m_border);
+        foreach (Control c in Controls) Cell(c, xs, ys);
+      }
+      PerformLayout();
+    }
 
     protected override void OnControlRemoved(ControlEventArgs e) { m_cells.Remove(e.Control); base.OnControlRemoved(e); }
     protected override void OnSizeChanged(EventArgs e) { base.OnSizeChanged(e); PerformLayout(); }
 
-    /// <summary>Each child keeps the cell its centre was in when it was first laid out, and is stretched over it.</summary>
+    /// <summary>Each child is stretched over its cell.</summary>
     protected override void OnLayout(LayoutEventArgs e) {
       base.OnLayout(e);
       if (m_init > 0) return;
       int[] ys = Grid.Rows.Edges(m_border), xs = Grid.Columns.Edges(m_border);
       foreach (Control c in Controls) {
-        Point cell;
-        if (!m_cells.TryGetValue(c, out cell)) {
-          Point mid = new Point(c.Left + c.Width / 2, c.Top + c.Height / 2);
-          cell = new Point(Find(xs, mid.X), Find(ys, mid.Y));
-          m_cells[c] = cell;
-        }
+        Point cell = Cell(c, xs, ys);
         c.SetBounds(xs[cell.X], ys[cell.Y], xs[cell.X + 1] - xs[cell.X] - m_splitter, ys[cell.Y + 1] - ys[cell.Y] - m_splitter);
       }
+    }
+
+    /// <summary>A child keeps the cell its centre was in when it was first placed (at EndInit, or its first layout).</summary>
+    Point Cell(Control c, int[] xs, int[] ys) {
+      Point cell;
+      if (!m_cells.TryGetValue(c, out cell)) {
+        Point mid = new Point(c.Left + c.Width / 2, c.Top + c.Height / 2);
+        cell = new Point(Find(xs, mid.X), Find(ys, mid.Y));
+        m_cells[c] = cell;
+      }
+      return cell;
     }
 
     static int Find(int[] edges, int v) {

@@ -1,6 +1,7 @@
 // Stand-in for the USB finger pulse sensor behind ICSharpCode.USBlib: one simulated sensor on the simulated bus.
 // It is attached only while the environment variable LANVEMEX_SIM_RR names a text file of RR intervals in ms
-// (one a line) and Unplug() has not been called. It answers the project's rb_18/rb_20 protocol:
+// (one a line) and Unplug() has not been called. The file taken away (renamed, deleted) pulls the sensor out as
+// Unplug() does: open handles fail and the bus no longer lists it, until the file is there again. It answers the project's rb_18/rb_20 protocol:
 //   host -> sensor   SYN code ENQ
 //   sensor -> host   SYN code ACK|NAK n payload[n]             (reply to a command; unknown codes get none)
 //                    SYN START SYN n sample[n] (16 bit, LE)    (pulse wave block, after START until STOP)
@@ -113,10 +114,7 @@ namespace ICSharpCode.USBlib
 			{
 				lock (m_lock)
 				{
-					if (m_gone)
-					{
-						throw new UsbException("device disconnected");
-					}
+					CheckAttached();
 					for (int i = 0; i + 2 < data.Length; i += 3)
 					{
 						if (data[i] == SYN && data[i + 2] == ENQ)
@@ -127,6 +125,19 @@ namespace ICSharpCode.USBlib
 					Monitor.PulseAll(m_lock);
 				}
 				return data.Length;
+			}
+
+			/// <summary>A handle whose sensor has been pulled out (its RR file gone) stays dead, as after Unplug().</summary>
+			private void CheckAttached()
+			{
+				if (!IsAttached)
+				{
+					m_gone = true;
+				}
+				if (m_gone)
+				{
+					throw new UsbException("device disconnected");
+				}
 			}
 
 			private void Answer(byte code)
@@ -164,10 +175,7 @@ namespace ICSharpCode.USBlib
 				{
 					while (true)
 					{
-						if (m_gone)
-						{
-							throw new UsbException("device disconnected");
-						}
+						CheckAttached();
 						Generate();
 						if (m_out.Count > 0)
 						{

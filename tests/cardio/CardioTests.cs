@@ -401,6 +401,16 @@ namespace CardioTests
 				string file = Path.Combine(s_home, "report.pdf");
 				report.Save(new Site(), ReportFormat.Pdf, file, false);
 				Assert.True(new FileInfo(file).Length > 10000);
+
+				// as painted: each table's title ends where its grid begins, and all rows fit in the grid
+				foreach (ITable t in tables)
+				{
+					Control sizer = ((Control)t).Controls[0];
+					Control title = sizer.Controls.OfType<Label>().Single(), grid = sizer.Controls.OfType<C1.Win.C1FlexGrid.C1FlexGrid>().Single();
+					Assert.Equal(title.Bottom, grid.Top);
+					Assert.True(Enumerable.Range(0, t.RowCount).Sum(i => t.GetRow(i).Height) <= grid.Height, t.Title);
+				}
+				Assert.True(elements.OfType<ITextBox>().Single(b => b.Title == "Conclusion").TitleHeight > 0);
 			}
 		}
 

@@ -335,10 +335,15 @@ namespace TorreNia.LanveMex.tests.program
 			Assert.Contains(strings.StopTheTestFirst, m_Messages[0]);
 			Assert.Equal("InspectionState", StateName);
 
-			SimulatedSensor.Unplug();
+			// the RR file taken away pulls the sensor out; when it is back, a new test starts
+			File.Move(rr, rr + ".away");
 			Answer("buttonOK");
 			Pump(() => m_Messages.Count > 1, 15000);
 			Assert.Contains(strings.HardwareDeviceDisconnected, m_Messages[1]);
+			Pump(() => StateName == "LoggedInState", 15000);
+			File.Move(rr + ".away", rr);
+			Find<Button>(m_Form, "buttonNewInspection").PerformClick();
+			Pump(() => Visible("buttonStartHor") != null || Visible("btnStartVer") != null, 30000);
 		}
 
 		[Fact]

@@ -37,10 +37,26 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.report.elements
 			set { DrawElement.TitleFont = value; }
 		}
 
+		/// <summary>
+		/// The drawn control takes the size of the box's content, the rectangle it is painted in
+		/// (internal units), so that what it lays out from its own size (rows, title) fits the box.
+		/// </summary>
+		public override float Width
+		{
+			get { return base.Width; }
+			set { base.Width = value; DrawElement.Width = (float)((Box)m_Control).ContentRectangle.Width; }
+		}
+
+		public override float Height
+		{
+			get { return base.Height; }
+			set { base.Height = value; DrawElement.Height = (float)((Box)m_Control).ContentRectangle.Height; }
+		}
+
 		public override float TitleHeight
 		{
-			get { return DrawElement.TitleHeight; }
-			set { DrawElement.TitleHeight = value; }
+			get { return back_convert(DrawElement.TitleHeight); }
+			set { DrawElement.TitleHeight = convert(value); }
 		}
 	}
 }
