@@ -1,7 +1,8 @@
 // Stand-in for the USB finger pulse sensor behind ICSharpCode.USBlib: one simulated sensor on the simulated bus.
 // It is attached only while the environment variable LANVEMEX_SIM_RR names a text file of RR intervals in ms
 // (one a line) and Unplug() has not been called. The file taken away (renamed, deleted) pulls the sensor out as
-// Unplug() does: open handles fail and the bus no longer lists it, until the file is there again. It answers the project's rb_18/rb_20 protocol:
+// Unplug() does: open handles fail and the bus no longer lists it, until the file is there again.
+// It answers the project's rb_18/rb_20 protocol:
 //   host -> sensor   SYN code ENQ
 //   sensor -> host   SYN code ACK|NAK n payload[n]             (reply to a command; unknown codes get none)
 //                    SYN START SYN n sample[n] (16 bit, LE)    (pulse wave block, after START until STOP)

@@ -42,8 +42,8 @@ namespace TorreNia.LanveMex.common.utils
 		}
 
 		/// <summary>
-		/// Processes the messages waiting for the current thread, if it runs a message loop. With bEatExceptions an exception
-		/// thrown by a message handler is logged instead of passed on.
+		/// Processes the messages waiting for the current thread, if it runs a message loop. With
+		/// bEatExceptions an exception thrown by a message handler is logged instead of passed on.
 		/// </summary>
 		public static void DoEventsForCurrentThread(bool bEatExceptions)
 		{
