@@ -16,6 +16,7 @@ using TorreNia.LanveMex.database.gui.DbGridFilters;
 using Xunit;
 using CheckedListBox = TorreNia.LanveMex.common.gui.controls.CheckedListBox;
 using Timer = System.Windows.Forms.Timer;
+using static TorreNia.LanveMex.tests.TestControls;
 
 namespace TorreNia.LanveMex.tests.database
 {
@@ -49,17 +50,6 @@ namespace TorreNia.LanveMex.tests.database
 				}
 			};
 			timer.Start();
-		}
-
-		private static T Find<T>(Control parent, string name) where T : Control
-		{
-			foreach (Control control in parent.Controls)
-			{
-				T found = control is T && (name == null || control.Name == name) ? (T)control : Find<T>(control, name);
-				if (found != null)
-					return found;
-			}
-			return null;
 		}
 
 		// Answers the next file dialog with path.

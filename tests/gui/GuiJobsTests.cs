@@ -16,6 +16,7 @@ using Microsoft.CSharp;
 using Xunit;
 using MessageBox = TorreNia.LanveMex.common.gui.messagebox.MessageBox;
 using Timer = System.Windows.Forms.Timer;
+using static TorreNia.LanveMex.tests.TestControls;
 
 namespace TorreNia.LanveMex.tests.gui
 {
@@ -50,20 +51,6 @@ namespace TorreNia.LanveMex.tests.gui
 				}
 			};
 			timer.Start();
-		}
-
-		// the control of type T with the given name (any name when null), searched through all children
-		private static T Find<T>(Control parent, string name) where T : Control
-		{
-			foreach (Control control in parent.Controls)
-			{
-				T found = control is T && (name == null || control.Name == name) ? (T)control : Find<T>(control, name);
-				if (found != null)
-				{
-					return found;
-				}
-			}
-			return null;
 		}
 
 		[Fact]

@@ -15,6 +15,7 @@ using TorreNia.LanveMex.monitor;
 using TorreNia.LanveMex.monitor.plotter;
 using Xunit;
 using LogicalDevice = TorreNia.LanveMex.device.logical.IDevice;
+using static TorreNia.LanveMex.tests.TestControls;
 
 namespace MonitorTests
 {
@@ -44,17 +45,6 @@ namespace MonitorTests
 		{
 			return DeviceManager.MakeDevice(DeviceManager.EnumerationModesFactory.ForceEnumerateAllDevices,
 				new[] { typeof(IPPGChannel).FullName }, new string[0]);
-		}
-
-		private static T Find<T>(Control parent, string name = null) where T : Control
-		{
-			foreach (Control c in parent.Controls)
-			{
-				T found = c is T && (name == null || c.Name == name) ? (T)c : Find<T>(c, name);
-				if (found != null)
-					return found;
-			}
-			return null;
 		}
 
 		private class Recorder : IDataListener

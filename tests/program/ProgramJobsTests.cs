@@ -23,6 +23,7 @@ using Xunit;
 using Timer = System.Windows.Forms.Timer;
 using User = TorreNia.LanveMex.shell.personal.users.User;
 using strings = TorreNia.LanveMex.shell.personal.strings;
+using static TorreNia.LanveMex.tests.TestControls;
 
 namespace TorreNia.LanveMex.tests.program
 {
@@ -105,17 +106,6 @@ namespace TorreNia.LanveMex.tests.program
 			foreach (Control child in c.Controls)
 				s += " " + Text(child);
 			return s;
-		}
-
-		private static T Find<T>(Control parent, string name) where T : Control
-		{
-			foreach (Control control in parent.Controls)
-			{
-				T found = control is T && (name == null || control.Name == name) ? (T)control : Find<T>(control, name);
-				if (found != null)
-					return found;
-			}
-			return null;
 		}
 
 		private static void Pump(Func<bool> done, int ms)

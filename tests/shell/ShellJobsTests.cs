@@ -31,6 +31,7 @@ using TorreNia.LanveMex.shell.physio.common.workspace;
 using Xunit;
 using PatientWorkspace = TorreNia.LanveMex.shell.patient.common.workspace.Workspace;
 using Timer = System.Windows.Forms.Timer;
+using static TorreNia.LanveMex.tests.TestControls;
 
 namespace TorreNia.LanveMex.tests.shell
 {
@@ -298,17 +299,6 @@ namespace TorreNia.LanveMex.tests.shell
 		{
 			public static void Remember(string id) { SetLastResult(id, DialogResult.Yes); }
 			public static DialogResult Last(string id) { return GetLastResult(id); }
-		}
-
-		private static T Find<T>(Control parent, string name) where T : Control
-		{
-			foreach (Control c in parent.Controls)
-			{
-				T found = c is T && c.Name == name ? (T)c : Find<T>(c, name);
-				if (found != null)
-					return found;
-			}
-			return null;
 		}
 
 		[Fact]
