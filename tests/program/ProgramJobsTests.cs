@@ -190,6 +190,24 @@ namespace TorreNia.LanveMex.tests.program
 			return b != null && b.Visible ? b : null;
 		}
 
+		// the start button of a test, while it is shown
+		private Button StartButton
+		{
+			get { return Visible("buttonStartHor") ?? Visible("btnStartVer"); }
+		}
+
+		// with the simulated sensor reading the RR file: the user is made, logs in and starts a test
+		private void LogInAndStartTest(string rr, string name)
+		{
+			Environment.SetEnvironmentVariable("LANVEMEX_SIM_RR", rr);
+			SimulatedSensor.Plug();
+			AddUser(name, "");
+			StartAndLogIn(name);
+			m_Form.Show();
+			Pump(() => StartButton != null, 30000);
+			StartButton.PerformClick();
+		}
+
 		[Fact]
 		public void StartShowsSplashThenListsUsersAndCancelledLoginEndsTheProgram()
 		{
@@ -280,13 +298,7 @@ namespace TorreNia.LanveMex.tests.program
 			for (int i = 0; i < 40; i++)
 				lines.Add((480 + 40 * (i % 3)).ToString());
 			File.WriteAllLines(rr, lines.ToArray());
-			Environment.SetEnvironmentVariable("LANVEMEX_SIM_RR", rr);
-			SimulatedSensor.Plug();
-			AddUser("Test User", "");
-			StartAndLogIn("Test User");
-			m_Form.Show();
-			Pump(() => Visible("buttonStartHor") != null || Visible("btnStartVer") != null, 30000);
-			(Visible("buttonStartHor") ?? Visible("btnStartVer")).PerformClick();
+			LogInAndStartTest(rr, "Test User");
 			Pump(() => StateName == "PresentationState", 180000);
 			PresentationTreeCtrl tree = Find<PresentationTreeCtrl>(m_Form, null);
 			Pump(() => Find<TreeView>(tree, null).Nodes.Count > 0, 30000);
@@ -312,14 +324,8 @@ namespace TorreNia.LanveMex.tests.program
 		{
 			string rr = Path.Combine(s_Home, "rr2.txt");
 			File.WriteAllLines(rr, new[] { "600", "700" });
-			Environment.SetEnvironmentVariable("LANVEMEX_SIM_RR", rr);
-			SimulatedSensor.Plug();
-			AddUser("Unplug User", "");
-			StartAndLogIn("Unplug User");
-			m_Form.Show();
-			Pump(() => Visible("buttonStartHor") != null || Visible("btnStartVer") != null, 30000);
-			(Visible("buttonStartHor") ?? Visible("btnStartVer")).PerformClick();
-			Pump(() => Visible("buttonStartHor") == null && Visible("btnStartVer") == null, 10000);
+			LogInAndStartTest(rr, "Unplug User");
+			Pump(() => StartButton == null, 10000);
 			Answer("buttonOK");
 			Find<Button>(m_Form, "buttonViewResults").PerformClick();
 			Assert.Contains(strings.StopTheTestFirst, m_Messages[0]);
@@ -333,7 +339,7 @@ namespace TorreNia.LanveMex.tests.program
 			Pump(() => StateName == "LoggedInState", 15000);
 			File.Move(rr + ".away", rr);
 			Find<Button>(m_Form, "buttonNewInspection").PerformClick();
-			Pump(() => Visible("buttonStartHor") != null || Visible("btnStartVer") != null, 30000);
+			Pump(() => StartButton != null, 30000);
 		}
 
 		[Fact]
