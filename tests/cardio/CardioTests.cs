@@ -15,6 +15,7 @@ using TorreNia.LanveMex.methods.core.data;
 using TorreNia.LanveMex.methods.core.factory;
 using TorreNia.LanveMex.methods.core.presentation.report.built_in;
 using TorreNia.LanveMex.methods.core.presentation.script;
+using TorreNia.LanveMex.methods.core.presentation.script.controls;
 using TorreNia.LanveMex.methods.core.presentation.script.interfaces;
 using TorreNia.LanveMex.methods.core.presentation.script.report.controls;
 using TorreNia.LanveMex.methods.core.settings;
@@ -353,6 +354,33 @@ namespace CardioTests
 					Form view = (Form)typeof(PresentationTreeNode).GetField("m_View", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(node);
 					Assert.True(view.Visible && ((PresentationViewForm)view).PresentationControlsCount > 0, node.Text);
 				}
+			}
+		}
+
+		[Fact]
+		public void ConclusionWrapsInItsBoxAfterTheNewUserFormsDatePickerHasPainted()
+		{
+			using (Form details = new TorreNia.LanveMex.shell.personal.users.UserDetailForm())
+			{
+				details.Show();
+				Application.DoEvents();
+			}
+			CardioResults r = Process(RhythmFile());
+			using (Form host = new Form())
+			{
+				PresentationTreeCtrl tree = new PresentationTreeCtrl();
+				host.Controls.Add(tree);
+				tree.PresentationFormsManager = new PresentationFormsManager(host);
+				host.Show();
+				IPresentationTreeNode root = tree.AddNode("");
+				IMethod method = StaticMethodFactory.CreateMethod();
+				method.CreateMethodDataPresentation().MakePresentation(r, root, method.GetMethodSettings());
+				tree.EndAdd(root);
+				root.SubNodes.Single(n => n.Text == "Conclusion").ViewVisible = true;
+				Application.DoEvents();
+
+				CustomLabel text = host.Controls.Find("m_Text", true).OfType<CustomLabel>().Single(l => l.Text == r.CRV_CONCLUSION);
+				Assert.True(text.GetPreferredHeight(200) > 2 * text.Font.GetHeight(), text.Text);
 			}
 		}
 

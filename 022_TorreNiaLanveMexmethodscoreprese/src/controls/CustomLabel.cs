@@ -22,6 +22,9 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 			this.SetStyle(ControlStyles.AllPaintingInWmPaint, true);
 			this.SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
 			this.SetStyle(ControlStyles.UserPaint, true);
+			// Under Mono GenericTypographic is one shared object, and a painted DateTimePicker sets
+			// NoWrap and MeasureTrailingSpaces on it; the copy drops them so the text still wraps.
+			stringFormat.FormatFlags &= ~(StringFormatFlags.NoWrap | StringFormatFlags.MeasureTrailingSpaces);
 			// NoClip lets glyphs that overhang the layout rectangle still be drawn.
 			stringFormat.FormatFlags |= StringFormatFlags.NoClip;
 
