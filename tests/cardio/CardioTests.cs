@@ -320,26 +320,33 @@ namespace CardioTests
 			Assert.Equal(new CrvTwoDimConclusionDatabase_Personal().GetConclusion(3, 1), r.CRV_CONCLUSION);
 		}
 
+		/// <summary>The results' presentation tree as the results view shows it: the tree on the left, its views beside it.</summary>
+		private static IPresentationTreeNode Present(CardioResults r, Form host)
+		{
+			Panel doc = new Panel();
+			doc.Dock = DockStyle.Fill;
+			PresentationTreeCtrl tree = new PresentationTreeCtrl();
+			tree.Dock = DockStyle.Left;
+			host.Controls.Add(doc);
+			host.Controls.Add(tree);
+			tree.PresentationFormsManager = new PresentationFormsManager(doc);
+			host.Size = new Size(1000, 760);
+			host.Show();
+			IPresentationTreeNode root = tree.AddNode("");
+			IMethod method = StaticMethodFactory.CreateMethod();
+			Assert.True(method.CreateMethodDataPresentation().MakePresentation(r, root, method.GetMethodSettings()));
+			tree.EndAdd(root);
+			Application.DoEvents();
+			return root;
+		}
+
 		[Fact]
 		public void ResultTreeHasTheNodesOfTheHomePresentationEachWithItsView()
 		{
 			CardioResults r = Process(RhythmFile());
 			using (Form host = new Form())
 			{
-				Panel doc = new Panel();
-				doc.Dock = DockStyle.Fill;
-				PresentationTreeCtrl tree = new PresentationTreeCtrl();
-				tree.Dock = DockStyle.Left;
-				host.Controls.Add(doc);
-				host.Controls.Add(tree);
-				tree.PresentationFormsManager = new PresentationFormsManager(doc);
-				host.Size = new Size(1000, 760);
-				host.Show();
-				IPresentationTreeNode root = tree.AddNode("");
-				IMethod method = StaticMethodFactory.CreateMethod();
-				Assert.True(method.CreateMethodDataPresentation().MakePresentation(r, root, method.GetMethodSettings()));
-				tree.EndAdd(root);
-				Application.DoEvents();
+				IPresentationTreeNode root = Present(r, host);
 
 				Assert.StartsWith("Ann Test, ", root.Text);
 				Assert.Equal(new[] { "Detailed information", "Conclusion", "Tachogram", "Histogram of cardio interval lengths", "Probability density",
@@ -368,15 +375,7 @@ namespace CardioTests
 			CardioResults r = Process(RhythmFile());
 			using (Form host = new Form())
 			{
-				PresentationTreeCtrl tree = new PresentationTreeCtrl();
-				host.Controls.Add(tree);
-				tree.PresentationFormsManager = new PresentationFormsManager(host);
-				host.Show();
-				IPresentationTreeNode root = tree.AddNode("");
-				IMethod method = StaticMethodFactory.CreateMethod();
-				method.CreateMethodDataPresentation().MakePresentation(r, root, method.GetMethodSettings());
-				tree.EndAdd(root);
-				root.SubNodes.Single(n => n.Text == "Conclusion").ViewVisible = true;
+				Present(r, host).SubNodes.Single(n => n.Text == "Conclusion").ViewVisible = true;
 				Application.DoEvents();
 
 				CustomLabel text = host.Controls.Find("m_Text", true).OfType<CustomLabel>().Single(l => l.Text == r.CRV_CONCLUSION);
