@@ -99,7 +99,7 @@ namespace TorreNia.LanveMex.common.gui.controls
 				int h = 50;
 				if(this.DropDownControl!=null)
 				{
-					h = DropDownControl.Height;
+					h = this.Height;
 				}
 				this.Size = new Size(ctrl.Width, h);
 			}
