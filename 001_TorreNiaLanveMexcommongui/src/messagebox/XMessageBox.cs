@@ -456,6 +456,7 @@ namespace TorreNia.LanveMex.common.gui.messagebox
 			}
 			set
 			{
+				m_bUseDontShowAnyMoreCheckBox = value;
 				cbDontShowAnyMore.Visible = value;
 				UpdateLayout();
 			}
