@@ -60,20 +60,27 @@ namespace TorreNia.LanveMex.common.gui.status
 			if ( StatusLabel == sender )
 			{
 				log.Debug( "left click on status label == correct sender" );
+				int count;
+				StatusStripMessage single = null;
 				lock ( this )
 				{
-					// With no messages pending, a click does nothing; with exactly one, its
-					// details open directly.
-					if ( 0 < StatusMessages.Count )
+					count = StatusMessages.Count;
+					if ( 1 == count )
 					{
-						if ( 1 < StatusMessages.Count )
-						{
-							ShowEventList();
-						}
-						else
-						{
-							ProcessMessageDetails( StatusMessages[0] );
-						}
+						single = StatusMessages[0];
+					}
+				}
+				// With no messages pending, a click does nothing; with exactly one, its
+				// details open directly.
+				if ( 0 < count )
+				{
+					if ( 1 < count )
+					{
+						ShowEventList();
+					}
+					else
+					{
+						ProcessMessageDetails( single );
 					}
 				}
 			}
