@@ -33,6 +33,12 @@ namespace TorreNia.LanveMex.common.rpc
 
 			Type thisType = GetProxiedType();
 			Type[] argsTypes = queryTypes(methodMessage.Args);
+			ParameterInfo[] parameters = methodMessage.MethodBase.GetParameters();
+			for (int i = 0; i < argsTypes.Length; i++)
+			{
+				if (argsTypes[i] == null)
+					argsTypes[i] = parameters[i].ParameterType;
+			}
 			object[] args = processArgs(methodMessage.Args, argsTypes);
 			MethodInfo methodInfo = thisType.GetMethod(methodMessage.MethodName, argsTypes);
 
@@ -56,7 +62,7 @@ namespace TorreNia.LanveMex.common.rpc
 				System.Threading.Monitor.Exit(method);
 			}
 
-			if (!typeof(void).Equals(methodInfo.ReturnType))
+			if (result is Exception || !typeof(void).Equals(methodInfo.ReturnType))
 			{
 				// Check for exception
 				if (result != null)
@@ -120,7 +126,7 @@ namespace TorreNia.LanveMex.common.rpc
 			int count = (args == null ? 0 : args.Length);
 			Type[] types = new Type[count];
 			for (int i = 0; i < types.Length; i++)
-				types[i] = args[i].GetType();
+				types[i] = (args[i] == null ? null : args[i].GetType());
 
 			return types;
 		}
