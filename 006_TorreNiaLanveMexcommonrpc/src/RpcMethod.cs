@@ -39,15 +39,21 @@ namespace TorreNia.LanveMex.common.rpc {
 				Type servantType = (servant != null ? servant.GetType() : ReferenceRepository.GetServantType(__m_ObjectReference));
 				object[] args = processArgs(m_Args);
 				Type[] argsTypes = queryTypes(args);
-				MethodInfo methodInfo = servantType.GetMethod(__m_MethodReference, argsTypes);
+				// A null argument has no type, so the default binder picks the method that accepts it.
+				if (Array.IndexOf(argsTypes, null) >= 0) {
+					returnValue = servantType.InvokeMember(__m_MethodReference, BindingFlags.InvokeMethod | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static, null, servant, args);
+				} else {
+					MethodInfo methodInfo = servantType.GetMethod(__m_MethodReference, argsTypes);
 
-				returnValue = methodInfo.Invoke(servant, args);
+					returnValue = methodInfo.Invoke(servant, args);
+				}
 				if (returnValue != null) {
 					returnValue = processResult(returnValue);
 				}
             } catch (Exception exception) {
-            	log.Error(exception.InnerException);
-            	returnValue = exception.InnerException;
+            	Exception cause = (exception.InnerException != null ? exception.InnerException : exception);
+            	log.Error(cause);
+            	returnValue = cause;
             }
 
 			return new RpcResult(returnValue, this);
@@ -142,13 +148,13 @@ namespace TorreNia.LanveMex.common.rpc {
 			int count = (args == null ? 0 : args.Length);
 			Type[] types = new Type[count];
 			for (int i = 0; i < types.Length; i++)
-				types[i] = args[i].GetType();
+				types[i] = (args[i] == null ? null : args[i].GetType());
 			
 			return types;
 		}
 
 		private object[] processArgs(object[] args) {
-			object[] newArgs = new object[args.Length];
+			object[] newArgs = new object[args == null ? 0 : args.Length];
 			for (int i = 0; i < newArgs.Length; i++) {
 				if (typeof(RpcReference).IsInstanceOfType(args[i])) {
 					newArgs[i] = ReferenceRepository.GetServant(((RpcReference)args[i]).GetObjectReference(), m_context);
