@@ -55,7 +55,18 @@ namespace TorreNia.LanveMex.common.rpc
 
 			method.onSend(this);
 			AddMethod(method);
-			WriteObject(method);
+			try
+			{
+				WriteObject(method);
+			}
+			catch (IOException exc)
+			{
+				if (RemoveMethod(method.GetSequenceNumber()) != null)
+				{
+					method.SetResult(new RpcResult(new RpcException(exc), method));
+					method.GetHandler().OnRpcResult(method);
+				}
+			}
 		}
 
 		public void Stop()
@@ -215,6 +226,7 @@ namespace TorreNia.LanveMex.common.rpc
 				{
 					log.Error(exc);
 					OnTransportFailure();
+					throw;
 				}
 			}
 		}
