@@ -31,7 +31,10 @@ namespace TorreNia.LanveMex.common.config
 		}
 
 		~Configurator() {
-			this.Dispose();
+			try {
+				this.Dispose();
+			} catch (Exception) {
+			}
 		}
 
 		public void Dispose()
