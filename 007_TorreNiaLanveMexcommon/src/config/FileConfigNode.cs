@@ -371,7 +371,7 @@ namespace TorreNia.LanveMex.common.config
         {
             m_Nodes = nodes;
             m_Parent = parent;
-            m_curIndex = 0;
+            m_curIndex = -1;
         }
 
         /// <summary>
@@ -382,7 +382,7 @@ namespace TorreNia.LanveMex.common.config
         {
             get
             {
-                if (m_Nodes != null && m_curIndex < m_Nodes.Length)
+                if (m_Nodes != null && m_curIndex >= 0 && m_curIndex < m_Nodes.Length)
                     return new RegistryNode(m_Nodes[m_curIndex], m_Parent);
                 return null;
             }
@@ -390,7 +390,7 @@ namespace TorreNia.LanveMex.common.config
 
         public void Reset()
         {
-            m_curIndex = 0;
+            m_curIndex = -1;
         }
 
         public bool MoveNext()
