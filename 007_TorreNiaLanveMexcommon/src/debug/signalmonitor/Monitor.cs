@@ -133,7 +133,7 @@ namespace TorreNia.LanveMex.common.debug.signalmonitor
             holder.thread.Start();
             // Polls at 50 ms until the thread runs, then until the window exists or the thread
             // exits. The constructor returns null if creation fails.
-            while (holder.threadRunning == false)
+            while (holder.threadRunning == false && holder.thread.IsAlive == true)
             {
                 Thread.Sleep(50);
             }
