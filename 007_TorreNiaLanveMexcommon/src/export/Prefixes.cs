@@ -30,12 +30,12 @@ namespace TorreNia.LanveMex.common.export
         }
 
         /// <summary>
-        /// Only the caption prefix is applied to the name, joined with "."; for example prefix "A"
+        /// Only the name prefix is applied to the name, joined with "."; for example prefix "A"
         /// and "col" give "A.col".
         /// </summary>
         public string GetNameWithPrefix(string colname)
         {
-            return AppendPrefix(m_col_caption_prefix, colname, name_separator);
+            return AppendPrefix(m_col_name_prefix, colname, name_separator);
         }
 
         public string GetCaptionWithPrefix(string caption)
