@@ -122,9 +122,9 @@ namespace TorreNia.LanveMex.common.export
         {
             Type elType = t.GetElementType();
             string newname = string.Empty;
-            // A primitive element takes the member's name, while other elements take the element
-            // type's name, so two arrays of the same non-primitive type map to the same columns.
-            if (elType.IsPrimitive)
+            // An element that maps to a single column takes the member's name, while other elements
+            // take the element type's name and are walked through their own members.
+            if (IsLeafType(elType))
             {
                 newname = name;
             }
@@ -163,9 +163,17 @@ namespace TorreNia.LanveMex.common.export
             HandleExportable(elType, parent, newname, table, bFormat, elval, param, prefixes);
         }
 
+        private static bool IsLeafType(Type t)
+        {
+            Type u = Nullable.GetUnderlyingType(t) ?? t;
+            return u.IsPrimitive || u.IsEnum || u.Equals(typeof(decimal)) || u.Equals(typeof(Guid))
+                || u.Equals(typeof(string)) || u.Equals(typeof(System.TimeSpan)) || u.Equals(typeof(System.DateTime));
+        }
+
         /// <summary>
-        /// Arrays recurse on their element, while primitives, string, TimeSpan and DateTime become
-        /// columns or values. Every other type recurses into its own members.
+        /// Arrays recurse on their element, while primitives, enums, decimal, Guid, string, TimeSpan,
+        /// DateTime and their nullable forms become columns or values. Every other type recurses
+        /// into its own members.
         /// </summary>
         public void HandleExportable(Type t, Type parent, string name, DataTable table, bool bFormat, Object val, Object param, Prefixes prefixes)
         {
@@ -173,11 +181,11 @@ namespace TorreNia.LanveMex.common.export
             {
                 HandleArray(t, parent, name, table, bFormat, val, param, prefixes);
             }
-            else if (t.IsPrimitive || t.Equals(typeof(string)) || t.Equals(typeof(System.TimeSpan)) || t.Equals(typeof(System.DateTime)))
+            else if (IsLeafType(t))
             {
                 if (bFormat == true)
                 {
-                    this.AddColumn(name, t, parent, table, param, prefixes);
+                    this.AddColumn(name, Nullable.GetUnderlyingType(t) ?? t, parent, table, param, prefixes);
                 }
                 else
                 {
