@@ -90,8 +90,8 @@ namespace TorreNia.LanveMex.common.log
 
         /// <summary>
         /// Tries exe.log first, then exe_1.log through exe_101.log. After that, each retry uses a
-        /// new GUID suffix. Only IOException moves on to the next name; other exceptions propagate.
-        /// The loop ends only when an appender has been created.
+        /// new GUID suffix. Only IOException moves on to the next name; other exceptions propagate,
+        /// as do a missing folder or drive. Otherwise the loop ends only when an appender has been created.
         /// </summary>
         public static log4net.Appender.IAppender GetLogFileAppenderForCurrentExecutable()
         {
@@ -139,6 +139,14 @@ namespace TorreNia.LanveMex.common.log
                     fLog.ActivateOptions();
 
                     logFile = fLog;
+                }
+                catch (DirectoryNotFoundException)
+                {
+                    throw;
+                }
+                catch (DriveNotFoundException)
+                {
+                    throw;
                 }
                 catch (IOException)
                 {
