@@ -140,6 +140,7 @@ namespace TorreNia.LanveMex.common.settings
             catch (Exception ex)
             {
                 log.Error(ex);
+                return false;
             }
             return true;
         }
