@@ -145,11 +145,18 @@ namespace TorreNia.LanveMex.script.engine
 
 		#region Work with code
 		/// <summary>
-		/// Recurses through Reference children, so two packages that reference each other recurse
-		/// without end.
+		/// Package IDs whose code has already been gathered.
+		/// </summary>
+		private System.Collections.ArrayList m_VisitedPackages = new System.Collections.ArrayList();
+
+		/// <summary>
+		/// Recurses through Reference children; a package already visited is skipped.
 		/// </summary>
 		private void GetAllCode(string ID, XmlDocument doc)
 		{
+			if (m_VisitedPackages.Contains(ID))
+				return;
+			m_VisitedPackages.Add(ID);
 			XmlNodeList pkgs = doc.GetElementsByTagName(ConstNames.NodeNames.nPackage);//выбираем все пакеты
 
 			foreach (XmlNode pkg in pkgs)
@@ -263,9 +270,9 @@ namespace TorreNia.LanveMex.script.engine
 			}
 			catch (Exception ex)
 			{
-				// An exception is logged and swallowed; the result is whatever m_IsCompiled
-				// already held.
+				// An exception is logged and swallowed; the result is false.
 				LogManager.GetLogger(typeof(Compiler)).Error(ex);
+				m_IsCompiled = false;
 			}
 			return m_IsCompiled;
 		}
