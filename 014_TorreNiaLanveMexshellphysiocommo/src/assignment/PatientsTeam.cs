@@ -275,7 +275,7 @@ namespace TorreNia.LanveMex.shell.physio.common.assignment
         {
             lock (this)
                 foreach (DictionaryEntry pair in m_PatientsList)
-                    array.SetValue(pair, index++);
+                    array.SetValue(pair.Key, index++);
         }
         #endregion
 
