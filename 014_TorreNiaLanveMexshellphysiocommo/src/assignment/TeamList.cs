@@ -449,13 +449,13 @@ namespace TorreNia.LanveMex.shell.physio.common.assignment
                     objOutput.AddOverrider(typeof(AssignedMethodSetOverrider));
         		    objOutput.AddOverrider(typeof(AssignedMethodInfoOverrider));
                     objOutput.WriteObject(team);
-                    // A team that fails to serialize is logged and skipped. Its partial bytes stay
-                    // in each_team_data, though, and end up in the next record.
+                    // A team that fails to serialize is logged and skipped; its partial bytes are
+                    // discarded.
                     writer.Write((int)each_team_data.Length);
                     each_team_data.WriteTo(whole_physio_data);
                     // Reset the per-team buffer so each length prefix covers just one team.
                     each_team_data.SetLength(0);
-                } catch (Exception e) { log.Warn(e); }
+                } catch (Exception e) { each_team_data.SetLength(0); log.Warn(e); }
             }
             // write the whole buffer to permanent storage
             writer.Flush();
@@ -517,6 +517,7 @@ namespace TorreNia.LanveMex.shell.physio.common.assignment
                     }
                     catch (Exception e)
                     {
+                        ms.SetLength(0);
                         log.Error(e);
                         continue;
                     }
