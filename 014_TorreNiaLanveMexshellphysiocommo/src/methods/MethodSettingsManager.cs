@@ -76,7 +76,8 @@ namespace TorreNia.LanveMex.shell.physio.common.methods
 				{
 					// Every category is emptied first, so a category whose load fails stays null
 					// in the pack rather than keeping stale data.
-					pack[settings.GetCategory()] = null;
+					if ( settings != null )
+						pack[settings.GetCategory()] = null;
 				}
 
 				foreach( ISettings settings in carcass )
