@@ -66,6 +66,10 @@ namespace TorreNia.LanveMex.shell.physio.common.workspace
 					PatientGuiHelper helper = (PatientGuiHelper)remote_object_factory.CreateInstance(typeof(PatientGuiHelper));
 					helper.ShowMessage(message, timeout);
 				}
+				catch (System.Exception)
+				{
+					// A workplace that cannot show the message must not end the application.
+				}
 				finally
 				{
 					Interlocked.Decrement(ref finished_counter.count);
