@@ -128,7 +128,7 @@ namespace TorreNia.LanveMex.shell.physio.common.workspace
         {
             // The stream is opened for reading and handed on to the container, so it is not
             // disposed here.
-            Stream ios = new FileStream(filename, FileMode.Open);
+            Stream ios = new FileStream(filename, FileMode.Open, FileAccess.Read);
             return GetPdsContainerForStream(ios);
         }
 
