@@ -694,9 +694,8 @@ namespace TorreNia.LanveMex.shell.physio.common.workspace
                     // The 40 KB value (1024 * 40 = 40960 bytes) is only the starting capacity; the
                     // stream grows as needed.
                     MemoryStream memory_stream = new MemoryStream(1024 * 40);
-                    // Any saving failure is only logged; teardown and the finished message below
-                    // still run, but the event is raised only if a container exists, and a failure
-                    // after it was built still raises the event.
+                    // A saving failure is logged, devices are torn down and the exception is
+                    // rethrown, so neither the finished message nor the event follows it.
                     try
                     {
                         IContainer c = PdsFactory.GetContainer();
@@ -738,6 +737,8 @@ namespace TorreNia.LanveMex.shell.physio.common.workspace
                     catch(Exception ex)
                     {
                         log.Error(ex);
+                        DestroyPhysioMeasurementSubsystem( ami );
+                        throw;
                     }
 
                     // Devices are fully closed only after their data has been gathered by
