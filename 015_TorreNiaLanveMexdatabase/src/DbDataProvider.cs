@@ -73,7 +73,7 @@ namespace TorreNia.LanveMex.database {
 		public int SaveProcessedTestData(int inspections_tests_id, byte[] processed_data) {
 			IDbCommand comm = m_Connection.CreateCommand();
 			string comm_text = "UPDATE INSPECTIONS_TESTS " +
-				"SET PROCESSING_RESULTS = @processed_data, " +
+				"SET PROCESSING_RESULTS = " + (processed_data != null ? "@processed_data" : "null") + ", " +
 				"PROCESSING_RESULTS_COMPRESSION_METHOD = @compression_method " + 
 				"WHERE ID=@iid";
 			comm.CommandText = comm_text;
@@ -178,12 +178,12 @@ namespace TorreNia.LanveMex.database {
 			DateTime start, DateTime finish, string setID, bool bComplex) {
 			StringBuilder str = new StringBuilder(128);
 			str.Append("SELECT COUNT(*) FROM INSPECTIONS WHERE ");
-			str.Append(" START_DATE = @Start AND FINISH_DATE = @finish AND SET_ID =");
+			str.Append(" START_DATE = @Start AND FINISH_DATE = @finish AND SET_ID ");
 			if (setID != null) {
-				str.Append('\'').Append(EscapeSql(setID)).Append('\'');
+				str.Append("= '").Append(EscapeSql(setID)).Append('\'');
 			}
 			else {
-				str.Append("NULL");
+				str.Append("IS NULL");
 			}
 			str.Append(" AND TYPE ");
 			str.Append(bComplex ? "=1" : " is null");
@@ -298,7 +298,11 @@ namespace TorreNia.LanveMex.database {
             int data_length = 0;
 			Stream strm = DecompressData(compressed_data, compression_method, out data_length);
             byte[] res = new byte[data_length];
-            strm.Read(res, 0, data_length);
+            int offset = 0;
+            int read;
+            while (offset < data_length && (read = strm.Read(res, offset, data_length - offset)) > 0) {
+                offset += read;
+            }
             return res;
         }
 
