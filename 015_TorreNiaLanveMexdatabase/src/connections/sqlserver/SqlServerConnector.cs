@@ -54,7 +54,7 @@ namespace TorreNia.LanveMex.database.connections.sqlserver
 
 		public string GetDateAsSQLString(DateTime dt)
 		{
-			return "to_date'"+dt.ToString("MM/dd/yyyy")+", 'dd/mm/yyyy')";
+			return "'"+dt.ToString("dd/MM/yyyy")+"'";
 			
 		}
 
