@@ -51,9 +51,9 @@ namespace TorreNia.LanveMex.database.connections.vistadb
                              false,
                              false,
                              null);
-            // Stores the user password, not the derived one passed to PackDatabase, so a later
-            // open with m_Password pairs the user form with the derived form.
-            m_Password = vdbParameters.NewPassword; 
+            // Stores the derived password passed to PackDatabase, so a later open with m_Password
+            // uses the same form the file is now encrypted with.
+            m_Password = Utils.GetDbmsPasswordFromUserPassword( vdbParameters.NewPassword ); 
         }
 
         public void BackupDatabaseToFile(string BackupFileName)
@@ -62,11 +62,13 @@ namespace TorreNia.LanveMex.database.connections.vistadb
             {
                 IVistaDBDDA dda = VistaDBEngine.Connections.OpenDDA();
 
-                // BackupFileName is not passed to this call, and any failure is swallowed.
+                // Packs the file in place, then copies it to BackupFileName; failures reach the caller.
                 dda.PackDatabase(m_DataBaseFileName, m_Password, true, null);
+                System.IO.File.Copy(m_DataBaseFileName, BackupFileName, true);
             }
             catch
             {
+                throw;
             }
         }
 
