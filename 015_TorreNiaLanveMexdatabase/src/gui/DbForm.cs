@@ -252,7 +252,7 @@ namespace TorreNia.LanveMex.database.gui
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing)
+            if (disposing && !this.IsDisposed)
             {
                 INode node = null;
                 if (m_PersistWindowState != null)
@@ -371,12 +371,12 @@ namespace TorreNia.LanveMex.database.gui
 				return Convert.ToString(value, CultureInfo.InvariantCulture);
 			}
 
-			// A non-numeric value such as a string is still emitted bare when its invariant text
-			// parses as a decimal, so "42" becomes 42 and "1,000" becomes 1000. Anything that
-			// fails to parse is quoted, so O'Brien becomes 'O''Brien'.
+			// A non-numeric value other than a string is still emitted bare when its invariant text
+			// parses as a decimal. Strings and anything that fails to parse are quoted, so O'Brien
+			// becomes 'O''Brien'.
 			string text = Convert.ToString(value, CultureInfo.InvariantCulture);
 			decimal number;
-			if (decimal.TryParse(text, NumberStyles.Number, CultureInfo.InvariantCulture, out number))
+			if (!(value is string) && decimal.TryParse(text, NumberStyles.Number, CultureInfo.InvariantCulture, out number))
 			{
 				return number.ToString(CultureInfo.InvariantCulture);
 			}
