@@ -512,6 +512,7 @@ namespace TorreNia.LanveMex.database.gui
 				catch(Exception err)
 				{
 					ErrorMessage(err.Message);
+					return false;
 				}
 			}
 			return true;
@@ -567,7 +568,7 @@ namespace TorreNia.LanveMex.database.gui
             {
                 //Retrieve current value
                 DataView currentView = grid.CurrentView;
-                if (currentView == null)
+                if (currentView == null || hitTestInfo.Row >= currentView.Count)
                     return;
                 DataGridTableStyle dataGridTableStyle = grid.GetDataGridTableStyle();
                 GridColumnStylesCollection gridColumnStyles = null;
