@@ -420,12 +420,13 @@ namespace TorreNia.LanveMex.methods.core
 		}
 
 		/// <summary>
-		/// Unlike the interface copy, this one also keeps the source's assembly.
+		/// Unlike the interface copy, this one also keeps the source's assembly and conclusion-only flag.
 		/// </summary>
 		public MethodInfo(MethodInfo src)
 		{
 			CopyFrom(src);
 			m_strAssembly = src.m_strAssembly;
+			m_bConclusionOnly = src.m_bConclusionOnly;
 		}
 
 
