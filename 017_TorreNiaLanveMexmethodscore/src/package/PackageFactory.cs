@@ -141,6 +141,11 @@ namespace TorreNia.LanveMex.methods.core.package
 
          return true;
       }
+
+      public override int GetHashCode()
+      {
+         return (null == m_id ? 0 : m_id.GetHashCode()) ^ m_order;
+      }
    }
 
 
