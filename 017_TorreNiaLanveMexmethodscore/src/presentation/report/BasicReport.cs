@@ -130,10 +130,17 @@ namespace TorreNia.LanveMex.methods.core.presentation.report
 			if( fsStyleSheetFileName != null && fsStyleSheetFileName.Length > 0 )
 			{
 				XmlTextReader reader = new XmlTextReader(new StreamReader(fsStyleSheetFileName));
-				// With a null XmlResolver, external entities and DTD references in the style sheet
-				// are not resolved.
-				reader.XmlResolver = null;
-				template.StyleSheet	= ( new XSerializationManager()).Deserialize(reader) as StyleSheet;
+				try
+				{
+					// With a null XmlResolver, external entities and DTD references in the style sheet
+					// are not resolved.
+					reader.XmlResolver = null;
+					template.StyleSheet	= ( new XSerializationManager()).Deserialize(reader) as StyleSheet;
+				}
+				finally
+				{
+					reader.Close();
+				}
 			}
 
 			return template;
@@ -212,7 +219,8 @@ namespace TorreNia.LanveMex.methods.core.presentation.report
 				viewer.ShowSave				= false;
 				viewer.ShowOpen				= false;
 
-				renderingSite.RenderingComplete();
+				if (renderingSite != null)
+					renderingSite.RenderingComplete();
 				if (bModal == true)
 					pf.ShowDialog(App.MainForm);
 				else
