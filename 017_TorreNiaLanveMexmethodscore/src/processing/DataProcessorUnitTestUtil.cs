@@ -50,8 +50,6 @@ namespace TorreNia.LanveMex.methods.core.processing
 
 				using (IContainer container = OldPdsAdaptor.GetContainterForOldPdsFile(filename, method))
 				{
-					OpenPdsContainer(processor, container);
-
 					InputData inputData = new InputData(new IContainer[] { container }, null);
 					processor.ProcessData(inputData);
 				}
