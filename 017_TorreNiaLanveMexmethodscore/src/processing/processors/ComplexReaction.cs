@@ -34,7 +34,7 @@ namespace TorreNia.LanveMex.methods.core.processing.processors
 				ret_val += m_reactions[i].GetReactionValue() * m_weights[i];
 			}
 
-			return ret_val / m_reactions.Length;
+			return ret_val;
 		}
 	}
 }
