@@ -148,6 +148,8 @@ namespace TorreNia.LanveMex.methods.core.processing.processors
     public class SgrProcessor : PhysioProcessor
     {
         private Hashtable m_reactions_hash = new Hashtable();
+        // The raw (not normalised) descriptor of each stored reaction, keyed by atom like m_reactions_hash.
+        private Hashtable m_descr_hash = new Hashtable();
 
         public SgrProcessor()
             : base()
@@ -188,8 +190,13 @@ namespace TorreNia.LanveMex.methods.core.processing.processors
                 m_reactions_hash[a] = reaction;
             }
 
-			// This runs over every reaction in the hash, so reactions kept from an earlier call
-			// are normalised again together with the new ones.
+			// Reactions kept from an earlier call are refilled with their raw factors, so all stored
+			// reactions are normalised together from raw values.
+			foreach (DictionaryEntry e in m_descr_hash)
+			{
+				SgrReaction r = (SgrReaction)m_reactions_hash[e.Key];
+				FillReactionFromSgrDescriptor(ref r, (SgrDescriptor)e.Value);
+			}
 			AverageAllReactionFactors(m_reactions_hash.Values);
 		}
 
@@ -210,6 +217,7 @@ namespace TorreNia.LanveMex.methods.core.processing.processors
             // Passes the data to the math-library processor of the same name. The sampling rate is
             // narrowed to float.
             SgrDescriptor descr = TorreNia.LanveMex.math.psa.sgr.SgrProcessor.ProcessSignal(data.GetDataAsFloat(), (float)data.SamplingRate);
+            m_descr_hash[atom] = descr;
             this.FillReactionFromSgrDescriptor(ref reaction, descr);
         }
 
