@@ -204,6 +204,10 @@ namespace TorreNia.LanveMex.methods.core.settings
 					throw new ArgumentException( msg );
 				}
 			}
+			catch ( ArgumentException )
+			{
+				throw;
+			}
 			catch ( Exception e )
 			{
 				log.Error( e );
