@@ -888,7 +888,7 @@ namespace TorreNia.LanveMex.shell.personal.helpers.database
 			InputSet.db_type = DatabaseFormat.FormatVistaDB;
 			InputSet.friendly_string = filename;
 
-			// The loop starts over only after a failed backup or upgrade. Every exit by exception
+			// A failed backup or upgrade also ends the loop with an exception. Every exit by exception
 			// disposes the manager created in that pass.
 			while (true)
 			{
@@ -933,7 +933,7 @@ namespace TorreNia.LanveMex.shell.personal.helpers.database
 								catch (System.Exception div_exc)
 								{
 									m_Log.Error(div_exc);
-									continue;
+									throw;
 								}
 							}
 
