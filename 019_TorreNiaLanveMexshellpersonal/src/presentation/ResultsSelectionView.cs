@@ -41,7 +41,7 @@ namespace TorreNia.LanveMex.shell.personal.presentation {
             selectInspectionsParams.AllowedFilters = FiltersEnum.None;
             selectInspectionsParams.m_bDisplayPatientsInSelectedInspection = false;
             selectInspectionsParams.m_bEnableComplexMethods = false;
-            selectInspectionsParams.m_bEnableExportImportButton = true;
+            selectInspectionsParams.m_bEnableExportImportButton = m_EnableExportImportButton;
             selectInspectionsParams.m_bEnableSoundExportImportOperations = false;
             selectInspectionsParams.m_bEnableMultiSelection = true;
             selectInspectionsParams.m_bEnableProcessFromFile = true;
