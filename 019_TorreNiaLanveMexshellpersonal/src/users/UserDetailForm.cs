@@ -68,7 +68,8 @@ namespace TorreNia.LanveMex.shell.personal.users
                 // Focus moves to the first password box before throwing, so the user lands on the
                 // field to retype.
                 textBoxPassword1.Focus();
-                throw new Exception(global::TorreNia.LanveMex.shell.personal.users.strings.passwords_do_not_match);
+                MessageBox.Show(global::TorreNia.LanveMex.shell.personal.users.strings.passwords_do_not_match);
+                throw new InvalidUserDataException();
             }
         }
 
@@ -667,10 +668,9 @@ namespace TorreNia.LanveMex.shell.personal.users
             textBoxName.Text = aPatient.Name;
             textBoxPassword1.Text = String.Empty;
             textBoxPassword2.Text = String.Empty;
-            // Only Male and Female are keys in the gender dictionary, so aPatient.Gender must be
-            // one of them; any other value, Unknown included, makes the indexer throw
-            // KeyNotFoundException.
-            comboBoxGender.SelectedItem = _mGenderListBoxItems[aPatient.Gender];
+            // Only Male and Female are keys in the gender dictionary; any other value, Unknown
+            // included, leaves the combo box with no selection.
+            comboBoxGender.SelectedItem = _mGenderListBoxItems.ContainsKey(aPatient.Gender) ? _mGenderListBoxItems[aPatient.Gender] : null;
             dateTimePickerBirthDate.Value = aPatient.BirthDate;
 
             m_bUserHasPassword = aUser.HasPassword;
