@@ -304,9 +304,11 @@ namespace TorreNia.LanveMex.common.data
             if (this == p)
                 return 0;
 
-            // Patients are ordered by dbID. Different patients with equal ids each sort before the
-            // other.
-            if (this.GetHashCode() <= p.GetHashCode())
+            // Patients are ordered by dbID. Different patients with equal ids compare as equal.
+            if (this.GetHashCode() == p.GetHashCode())
+                return 0;
+
+            if (this.GetHashCode() < p.GetHashCode())
                 return -1;
 
             return 1;
