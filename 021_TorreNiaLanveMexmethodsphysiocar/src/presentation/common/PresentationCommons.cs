@@ -314,9 +314,9 @@ namespace TorreNia.LanveMex.methods.physio.cardio.presentation.common
             oTable.HeaderRows = 0;
             oTable.HeaderCols = 0;
             // Each column pair splits its width 3:1 between the name and the value. Example: width
-            // 800 with 4 columns gives DATA_COL_WIDTH 150, so the name column is 450 wide and the
-            // value column 150. This assumes ColCount is even.
-            int DATA_COL_WIDTH = (int)(oTable.Width / oTable.ColCount * 3 / 4);
+            // 800 with 4 columns gives DATA_COL_WIDTH 100, so the name column is 300 wide and the
+            // value column 100. This assumes ColCount is even.
+            int DATA_COL_WIDTH = (int)(oTable.Width / oTable.ColCount / 2);
             for (int j = 0; j < oTable.ColCount; j += 2)
             {
                 oTable[0, j] = strings.Parameter;
