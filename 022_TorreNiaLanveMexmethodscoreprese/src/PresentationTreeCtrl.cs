@@ -209,10 +209,10 @@ namespace TorreNia.LanveMex.methods.core.presentation.script
             {
                 PresentationTreeNode target = rootNode as PresentationTreeNode;
 
-                ExecuteForAllNodes(target.m_ctrlNode, clean);
                 TreeNode root = target.m_ctrlNode;
                 if (root != null)
                 {
+                    ExecuteForAllNodes(root, clean);
                     // m_ctrlNode is still read here because clean(root) has not yet nulled it.
                     target.m_ctrlNode.Nodes.Clear();
                     clean(root);
