@@ -204,13 +204,13 @@ namespace TorreNia.LanveMex.methods.core.presentation.script
                         // Must be captured before Location and Size are overwritten, or restore
                         // would return the maximized bounds.
                         normal_rect = new Rectangle(Location, Size);
-                        Location = new Point(0, 0);
 
                         // A top-level form fills the screen's working area. A child form fills its
                         // parent's client area instead.
                         Rectangle r = Screen.FromControl(this).WorkingArea;
                         if (Parent != null)
 						    r = Parent.ClientRectangle;
+                        Location = r.Location;
                         this.Size = r.Size;
 
                         is_maximazed = true;
@@ -567,7 +567,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script
                     }
                     else
                     {
-                        int sum = original_click.X + e.X;
+                        int sum = e.X - original_click.X;
                         // The new left must stay at zero or more and the width at least
                         // MinimumSize, otherwise the step is skipped entirely.
                         if (Left + sum >= 0)
@@ -603,7 +603,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script
                     }
                     else
                     {
-                        int sum = original_click.Y + e.Y;
+                        int sum = e.Y - original_click.Y;
                         if (Top + sum >= 0)
                         {
                             if (Height - sum >= MinimumSize.Height)

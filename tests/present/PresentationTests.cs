@@ -103,6 +103,12 @@ namespace TorreNia.LanveMex.tests.present
 				tree.ArrangeTile();
 				Application.DoEvents();
 				Assert.False(va.Bounds.IntersectsWith(vb.Bounds), va.Bounds + " " + vb.Bounds);
+				// Dragging a view's left edge 10 px to the right moves that edge by 10 px.
+				Rectangle before = va.Bounds;
+				Call(va, "MouseDownHandler", va, new MouseEventArgs(MouseButtons.Left, 1, 1, 60, 0));
+				Call(va, "MouseMoveHandler", va, new MouseEventArgs(MouseButtons.Left, 0, 11, 60, 0));
+				Call(va, "MouseUpHandler", va, new MouseEventArgs(MouseButtons.Left, 1, 11, 60, 0));
+				Assert.Equal(Rectangle.FromLTRB(before.Left + 10, before.Top, before.Right, before.Bottom), va.Bounds);
 
 				a.ViewVisible = false;
 				Application.DoEvents();
