@@ -66,6 +66,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 				foreBrush.Dispose();
 			}
 			foreBrush = new SolidBrush(this.ForeColor);
+			base.OnForeColorChanged(e);
 		}
 
 		protected override void OnBackColorChanged(EventArgs e)
@@ -75,6 +76,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 				bkBrush.Dispose();
 			}
 			bkBrush = new SolidBrush(this.BackColor);
+			base.OnBackColorChanged(e);
 		}
 
 		public StringFormat StringFormat
