@@ -52,7 +52,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 				StringBuilder sb = new StringBuilder();
 				// Minutes are shown only when nonzero, and seconds then get a leading zero, so 65
 				// s gives "1м05с" and 9 s gives "9с".
-				if( time.Minutes > 0 ){ sb.Append( time.Minutes.ToString() ); sb.Append( "м" ); if( time.Seconds < 10 ) sb.Append( "0" ); }
+				if( ( int )time.TotalMinutes > 0 ){ sb.Append( ( ( int )time.TotalMinutes ).ToString() ); sb.Append( "м" ); if( time.Seconds < 10 ) sb.Append( "0" ); }
 				sb.Append( time.Seconds.ToString() ); sb.Append( "с" );
 				return sb.ToString();
 			}
