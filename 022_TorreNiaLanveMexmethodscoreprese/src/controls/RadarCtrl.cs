@@ -131,10 +131,15 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 
         private void DrawTitle(Graphics g)
         {
+            DrawTitle(g, this.ClientRectangle);
+        }
+
+        private void DrawTitle(Graphics g, Rectangle area)
+        {
             StringFormat sf = new StringFormat();
             sf.LineAlignment = sf.Alignment = StringAlignment.Center;
 
-            Rectangle rect = new Rectangle(this.ClientRectangle.Left, this.ClientRectangle.Top, this.ClientRectangle.Width, (int)this.TitleHeight);
+            Rectangle rect = new Rectangle(area.Left, area.Top, area.Width, (int)this.TitleHeight);
             if (Title.Length != 0)
                 g.DrawString(Title, TitleFont, SystemBrushes.ControlText, rect, sf);
         }
@@ -226,7 +231,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
             dp[9, 0, 1] = (size / 2);
             dp[9, 1, 1] = 0;
 
-            DrawTitle(g);
+            DrawTitle(g, rect);
 
             // Four axes at 45 degree steps give the eight scales; each axis carries an opposing
             // letter pair from scaleMark.
