@@ -142,7 +142,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 		private StateMatrixStyle m_style = StateMatrixStyle.ColorCells;
 
 		private Color[] m_colors = new Color[]{ Color.Black, Color.White };
-		private float[] m_BlendRate = new float[]{ 0.0f, 1.2f };
+		private float[] m_BlendRate = new float[]{ 0.0f, 1.0f };
 
 		//---------------------------------------------------------------------
 		private Color m_StateColor = Color.WhiteSmoke;
@@ -332,9 +332,8 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 				return;
 			}
 			
-			// Every cell needs its own colour entry. Extra entries are still painted by
-			// DrawSimpleMatrix, so they must not exceed n·m either, or the cell index goes out of
-			// range.
+			// Every cell needs its own colour entry. Extra entries are not painted: DrawSimpleMatrix
+			// stops at n·m.
 			if ( n * m > colors_array_size )
 			{
 				m_Log.Error( "Number of cells is greater than the number of colors specified!" );
@@ -445,7 +444,11 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 			float deltaY = (yLmax - yLmin) / m;
 			RectangleF [,] cell_boundaries = GetCellBoundaries( rect2, m_style, m, n );
 			// The cell array is indexed [row, col], so the selected cell's Y comes first.
-			RectangleF state_cell = cell_boundaries[ SelectedСell.Y, SelectedСell.X ];
+			RectangleF state_cell = RectangleF.Empty;
+			if ( SelectedСell.Y >= 0 && SelectedСell.Y < m && SelectedСell.X >= 0 && SelectedСell.X < n )
+			{
+				state_cell = cell_boundaries[ SelectedСell.Y, SelectedСell.X ];
+			}
 
 			m_Log.DebugFormat( StringsVerifier.LoggedDebugString( "StateMatrixStyle is {0}." ), m_style );
 			if ( m_style == StateMatrixStyle.ColorCells )
@@ -718,7 +721,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 			Brush brush;
 			Color color;
 			int row, col;
-			int n = m_ColorsArray.Length;
+			int n = Math.Min( m_ColorsArray.Length, m_RowsCount * m_ColumnsCount );
 			for ( int i = 0; i < n; i++ )
 			{
 				color = m_ColorsArray[i];
@@ -1029,6 +1032,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 				g.InterpolationMode = InterpolationMode.Bicubic;
 				Image temp = new Bitmap( image, ( int )( width ), ( int )( height ) );
 				g.DrawImage( temp, absolute_x, absolute_y, ( int )width, ( int )height );
+				temp.Dispose();
 			}
 			m_Log.Debug( "DrawStateMark: exited" + Environment.NewLine );
 		}
@@ -1055,8 +1059,11 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 
         public void SetMatrixParams(int cols, int rows)
         {
-            Color[] v = new Color[1];
-            v[0] = BackColor;
+            Color[] v = new Color[cols * rows];
+            for (int i = 0; i < v.Length; i++)
+            {
+                v[i] = BackColor;
+            }
             SetColorMatrix(new ColorsMatrix(v, cols, rows));
         }
 
