@@ -402,7 +402,13 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 			{
 				for (int i=row1; i<=row2; i++)
 					for (int j=col1; j<=col2; j++)
-						table.SetCellStyle(i, j, table.Styles.Fixed);
+					{
+						C1.Win.C1FlexGrid.CellStyle a = table.Styles.Add(
+							string.Format("cell_{0}_{1}", i, j),
+							table.Styles.Fixed);
+						a.UserData = this;
+						table.SetCellStyle(i, j, a);
+					}
 			}
 
 			/// <summary>
