@@ -89,9 +89,9 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 							this.m_Text.Text, (float)rect.Width, (float)text_hght, this.m_Text.Font, this.m_MaxFontEmSize, this.m_Text.StringFormat);
 					}					
 				}
-				// The text top is the title height alone, not rect.Top plus it, so a rect with a
-				// nonzero Top draws text overlapping the title area.
-				this.m_Text.Draw(g, new Rectangle(rect.Left, (int)title_hght, rect.Width, (int)text_hght));
+				// The text top is rect.Top plus the title height, so the text starts directly
+				// below the title.
+				this.m_Text.Draw(g, new Rectangle(rect.Left, rect.Top+(int)title_hght, rect.Width, (int)text_hght));
 
 				// Stored only after a successful draw; after an exception the next paint measures
 				// again.
