@@ -158,6 +158,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 
 			
 			// The size found for the title is never above the title font's own size.
+			if (fltCoef > 0)
 			font = new Font(font.FontFamily,				
 				fltCoef,
 				font.Style,
@@ -165,15 +166,15 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 	
 			brush.Color = Color.Black;
 
-			e.Graphics.DrawString(strTitle,	font, brush, rectTitle, format);
+			if (fltCoef > 0) e.Graphics.DrawString(strTitle,	font, brush, rectTitle, format);
 
 			font = this.Font;
 			fltCoef = GetFontSize(strConclusionText, font, rect.Size, e.Graphics, format);
-			font = new Font(font.FontFamily,	fltCoef,font.Style,	font.Unit);
+			if (fltCoef > 0) font = new Font(font.FontFamily,	fltCoef,font.Style,	font.Unit);
 
 			brush.Color = Color.Black;
 
-			e.Graphics.DrawString(strConclusionText, font, brush, rect, format);
+			if (fltCoef > 0) e.Graphics.DrawString(strConclusionText, font, brush, rect, format);
 
 			font = this.Font;
 
