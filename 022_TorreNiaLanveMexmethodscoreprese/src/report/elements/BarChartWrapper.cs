@@ -11,9 +11,9 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.report.elements
 		private IBarChart m_BarChart;
 		public BarChartWrapper(ReportControlComponentWrapper control) : base(control)
 		{
-		    // The control object itself must implement IBarChart or this cast throws; the other
-		    // constructor uses its DrawControl instead.
-		    m_BarChart = (IBarChart)(object)control;
+		    // The bar chart is taken from the control's DrawControl, as in the other
+		    // constructor.
+		    m_BarChart = control.DrawControl as IBarChart;
 		}
 		
 		public BarChartWrapper(ReportControlComponentWrapper control,
