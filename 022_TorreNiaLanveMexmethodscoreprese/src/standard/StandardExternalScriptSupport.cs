@@ -29,8 +29,8 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.standard
                 }
 	        }
 
-	        // The configured path is not passed on; enumeration always uses the assembly folder.
-	        return new StandardExternalScriptEnumerator(strMethodId, strMethodAssemblyPath);
+	        // The configured path is used; the assembly folder is used when none is configured.
+	        return new StandardExternalScriptEnumerator(strMethodId, String.IsNullOrEmpty(strScriptPath) ? strMethodAssemblyPath : strScriptPath);
 	    }
 	    
 	    public static IStandardScriptEnumerator GetStdExtScriptEnumeratorForMethod(string strMethodId, System.Reflection.Assembly assy)
