@@ -86,6 +86,9 @@ namespace TorreNia.LanveMex.monitor
 			Marker marker = m_markersHash[marker_id] as Marker;
             
 			Marker.ChannelMark channelMark = marker.m_channelMarks[channel.ChannelName] as Marker.ChannelMark;
+            // A channel added after the marker has no mark: the marker lies before its first sample.
+            if (channelMark == null)
+                return TimeSpan.Zero;
             
 			double time = (double)channel.GetDataCount() / channel.SamplingRate * 1000000;
             double time_mark = channelMark.count;
@@ -390,6 +393,7 @@ namespace TorreNia.LanveMex.monitor
                     Marker.ChannelMark mark =
                         left_marker.m_channelMarks[channel_data.ChannelName] as
                         Marker.ChannelMark;
+                    if (mark != null)
                     left_index = (int)Math.Max(
                         Math.Floor((double)mark.count + mark.offset / 1000000d * channel_data.SamplingRate) - 1, 
                         left_index);
@@ -400,9 +404,10 @@ namespace TorreNia.LanveMex.monitor
                     Marker.ChannelMark mark =
                         right_marker.m_channelMarks[channel_data.ChannelName] as
                         Marker.ChannelMark;
-                    right_index = (int)Math.Min(
+                    if (mark != null)
+                    right_index = (int)Math.Max(Math.Min(
                         Math.Floor((double)mark.count + mark.offset / 1000000d * channel_data.SamplingRate) - 1, 
-                        right_index);
+                        right_index), -1);
                 }
 
                 // The cut copies indices left to right inclusive, under the source lock so no data
@@ -544,12 +549,12 @@ namespace TorreNia.LanveMex.monitor
 			private ILog log = LogManager.GetLogger(typeof(PhysioData));
 
 			/// <summary>
-			/// After a rebuffer the values in m_timestamps and the last-timestamp count still refer
-			/// to positions in m_data before it was cleared.
+			/// The values in m_timestamps and the last-timestamp count are positions in all data
+			/// received, so they stay valid after a rebuffer.
 			/// </summary>
 			public void ReBufferReceivedData()
 			{
-				lock (m_data)
+				lock (this)
 				{
 					if (m_data.Count > 0)
 					{
@@ -565,11 +570,14 @@ namespace TorreNia.LanveMex.monitor
 			/// <returns>data count</returns>
 			public int GetDataCount()
 			{
-				return m_data_buffer.Length + m_data.Count; 
+				lock (this)
+				{
+					return m_data_buffer.Length + m_data.Count; 
+				}
 			}
 			/// <summary>
 			/// This method is not thread-safe.
-			/// It must be called within lock (m_data) block.
+			/// It must be called within lock (this) block.
 			/// </summary>
 			/// <returns>joined data</returns>
 			private int[] JoinBuffers()
@@ -696,7 +704,10 @@ namespace TorreNia.LanveMex.monitor
 
 			public int[] GetData()
 			{
-				return JoinBuffers();
+				lock (this)
+				{
+					return JoinBuffers();
+				}
 			}
 
 			public int[] GetDataBuffer()
@@ -756,11 +767,11 @@ namespace TorreNia.LanveMex.monitor
 				lock (this)
 				{
 					this.m_data.AddRange(data);
-					m_timestamps[timestamp] = (long)m_data.Count;
+					m_timestamps[timestamp] = (long)(m_data_buffer.Length + m_data.Count);
 					// Stores the local clock time of this block so a marker can later tell how
 					// long after it the mark was made.
 					this.m_last_timestamp_pc_time = DeviceSupport.GetCurrentMicroseconds();
-					this.m_last_timestamp_data_count = this.m_data.Count;
+					this.m_last_timestamp_data_count = this.m_data_buffer.Length + this.m_data.Count;
 				}
 			}
 
