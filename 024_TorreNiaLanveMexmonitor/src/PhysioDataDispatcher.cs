@@ -81,8 +81,11 @@ namespace TorreNia.LanveMex.monitor
             // Pending samples are folded into each channel's main buffer so later reads and cuts
             // see all data received before the stop.
             m_monitor.Stop();
-            m_data.ReBufferReceivedData();
             m_device.Stop();
+            if (m_data != null)
+            {
+                m_data.ReBufferReceivedData();
+            }
         }
 
         public IMonitor GetMonitor()
