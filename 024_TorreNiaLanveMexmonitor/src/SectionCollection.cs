@@ -198,8 +198,10 @@ namespace TorreNia.LanveMex.monitor
             foreach (Section si in List)
             {
                 // Survivors grow in proportion to fill the gap: removing 25 from 25/25/50 turns 50
-                // into 50 + 50*25/75 = 66.67. The removed section is scaled too before removal,
+                // into 50 + 50*25/75 = 66.67. The removed section is skipped,
                 // and a section of size 100 divides by zero.
+                if (si == asection)
+                    continue;
                 si.Size += (si.Size * asection.Size) / (100 - asection.Size);
                 si.SetBounds(dLower, dLower + si.Size);
                 dLower += si.Size;
@@ -213,8 +215,10 @@ namespace TorreNia.LanveMex.monitor
             if (index < 0)
                 return;
             Section section = (Section)CurrentSection;
-            // Size grows before the check below, so a rejected increment still leaves this section
-            // enlarged.
+            // Size grows before the check below; a rejected increment restores it.
+            double dOldSize = section.Size;
+            double dOldLower = section.GetLowerBound();
+            double dOldUpper = section.GetUpperBound();
             section.Size += dIncrement;
 
             if (bToUpperBound)
@@ -228,7 +232,11 @@ namespace TorreNia.LanveMex.monitor
                 // The increment must fit in the sections after this one, or they are left
                 // unchanged.
                 if (dIncrement > prevSizes)
+                {
+                    section.Size = dOldSize;
+                    section.SetBounds(dOldLower, dOldUpper);
                     return;
+                }
                 // Neighbour bounds begin one unit past this upper bound, so bounds drift from the
                 // summed sizes.
                 double dLower = section.GetUpperBound() + 1.0;
@@ -254,7 +262,11 @@ namespace TorreNia.LanveMex.monitor
                 }
                 // Same limit as above, applied to the sections before this one.
                 if (dIncrement > nextSizes)
+                {
+                    section.Size = dOldSize;
+                    section.SetBounds(dOldLower, dOldUpper);
                     return;
+                }
                 double dUpper = section.GetLowerBound() - 1.0;
                 for (int i = index - 1; i >= 0; i--)
                 {
