@@ -298,9 +298,9 @@ namespace TorreNia.LanveMex.monitor
             {
                 Cursor = Cursors.Default;
             }
-            // Checks only the left button, not bTracking, so a left drag that began off an edge
-            // still calls InflateSection with a null section, which it ignores.
-            if (e.Button == MouseButtons.Left)
+            // Resizes only while tracking, so a left drag that began off an edge changes no
+            // sections.
+            if (bTracking && e.Button == MouseButtons.Left)
             {
                 bool bToUpperBound = false;
                 double dWidth = 0;
