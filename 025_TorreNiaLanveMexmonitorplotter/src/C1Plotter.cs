@@ -157,7 +157,7 @@ namespace TorreNia.LanveMex.monitor.plotter
             sync_info sync = channel_sync_info[channel];
 
             // At what point (relative to this channel) did the marker arrive?
-            double data_count_diff = (ulong)(mark_count - (long)(sync.count));
+            double data_count_diff = (double)(mark_count - (long)(sync.count));
 
             // when the last data packet arrived?
             long ts = sync.timestamp + (long)((data_count_diff / channel.GetSamplingRate()) * 1000000);
@@ -398,7 +398,20 @@ namespace TorreNia.LanveMex.monitor.plotter
                 }
                 // After a jump only this channel's old points are cleared. Marks left of the new
                 // window are removed as well.
+                List<PointF> kept = new List<PointF>();
+                for (int i = 0; i < channel.PointData.Length; ++i)
+                {
+                    PointF old_pt = (PointF)channel.PointData[i];
+                    if (old_pt.X >= c1Chart1.ChartArea.AxisX.Min)
+                    {
+                        kept.Add(old_pt);
+                    }
+                }
                 channel.PointData.Clear();
+                foreach (PointF kept_pt in kept)
+                {
+                    channel.PointData.Add(kept_pt);
+                }
                 ClearInvisibleScreenLabels();
             }
         }
@@ -731,7 +744,7 @@ namespace TorreNia.LanveMex.monitor.plotter
                         int finish = start + sampling_period;
                         // Stops before reading past the input. Groups that are never reached keep
                         // their default zeros.
-                        if (finish >= range)
+                        if (finish > range)
                         {
                             break;
                         }
@@ -754,7 +767,7 @@ namespace TorreNia.LanveMex.monitor.plotter
                         local_data[pi] = _data[start];
                         local_data[pi + 1] = min;
                         local_data[pi + 2] = max;
-                        local_data[pi + 3] = _data[finish];
+                        local_data[pi + 3] = _data[finish - 1];
                     }
 
                     sampling_rate = coefficient;

@@ -166,5 +166,21 @@ namespace MonitorTests
 			Assert.True(denoised.Sum(v => Math.Abs(v)) < noise.Sum(v => Math.Abs(v)) / 2);
 			device.Close();
 		}
+
+		[Fact]
+		public void ThePointsThatOpenANewWindowStayShown()
+		{
+			LogicalDevice device = MakePpgDevice();
+			IPlotter plotter = PlotterFactory.CreatePlotter(typeof(IPlotterPersonal), device);
+			IChannel channel = device.GetChannels()[0];
+			ChartDataSeries series = Find<C1Chart>(plotter.GetControl()).ChartGroups.Group0.ChartData.SeriesList[0];
+			int[] block = Enumerable.Range(0, 200).Select(i => 2000 + i).ToArray();
+			// six 1-second blocks at 200 Hz: the sixth (5-6 s) opens the 5-10 s window
+			for (int s = 1; s <= 6; s++)
+				plotter.AddData(channel, block, 0, block.Length, s * 1000000L);
+			Assert.Equal(200, series.PointData.Length);
+			plotter.GetControl().Dispose();
+			device.Close();
+		}
 	}
 }
