@@ -721,6 +721,7 @@ namespace TorreNia.LanveMex.pds
 		ILog log = LogManager.GetLogger(typeof(PdsContainer));
 		
 		protected IObjectInput m_Reader;
+		internal bool m_bOwningReader = false;
 		protected Dictionary<string, List<pds_object_ref>> m_ObjectsStorage = new Dictionary<string, List<pds_object_ref>>();
 		protected List<IBindingHelper> m_BindingHelpers = new List<IBindingHelper>(10);
 		
@@ -1026,6 +1027,8 @@ namespace TorreNia.LanveMex.pds
 			
 			foreach(object obj in objs)
 			{
+				if (obj == null)
+					continue;
 				Type type = obj.GetType(); 
 				if(!valName.Contains(type))
 					valName.Add(type);
@@ -1037,6 +1040,13 @@ namespace TorreNia.LanveMex.pds
 		public void Close()
 		{
 			m_ObjectsStorage.Clear();
+			if (m_bOwningReader && m_Reader != null)
+			{
+				IDisposable disposable = m_Reader as IDisposable;
+				m_Reader = null;
+				if (disposable != null)
+					disposable.Dispose();
+			}
 		}
 
 		#region IDisposable Members
@@ -1108,7 +1118,9 @@ namespace TorreNia.LanveMex.pds
 		
 		public static IContainer GetContainer(string path)
 		{
-			return new TorreNia.LanveMex.pds.PdsContainer(GetReader(path));
+			TorreNia.LanveMex.pds.PdsContainer container = new TorreNia.LanveMex.pds.PdsContainer(GetReader(path));
+			container.m_bOwningReader = true;
+			return container;
 		}
 		
 		public static IContainer GetContainer(Stream stream)
