@@ -87,7 +87,10 @@ namespace TorreNia.LanveMex.update.win
 		{
 			Init();
 
-			KjsUpdateController.DownloadUpdate();
+			if (KjsUpdateController.CheckForUpdate())
+			{
+				KjsUpdateController.DownloadUpdate();
+			}
 		}
 
 		/// <summary>
@@ -153,7 +156,8 @@ namespace TorreNia.LanveMex.update.win
 				}
 				else
 				{
-					platform_spoecific_update_location = (new Uri(uri, platform_specific_subfolder_name)).ToString();
+					System.Uri base_uri = uri.AbsoluteUri.EndsWith("/") ? uri : new Uri(uri.AbsoluteUri + "/");
+					platform_spoecific_update_location = (new Uri(base_uri, platform_specific_subfolder_name)).ToString();
 				}
 
 				log.DebugFormat(StringsVerifier.LoggedDebugString("Platform-specific UpdateLocation is '{0}'"), platform_spoecific_update_location);
