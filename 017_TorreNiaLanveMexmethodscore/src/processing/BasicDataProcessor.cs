@@ -390,7 +390,7 @@ namespace TorreNia.LanveMex.methods.core.processing
 			for ( int i = 0; i < objs.Length; i++ )
 			{
 				object obj = objs[ i ];
-				if ( replaceFirstOnly && !replaced && ( obj.GetType().Equals( Type_PatientPhysioData ) ) )
+				if ( obj != null && replaceFirstOnly && !replaced && ( obj.GetType().Equals( Type_PatientPhysioData ) ) )
 				{
 					PatientPhysioData[] pp_data_arr = (PatientPhysioData[]) objs[ i ];
 					foreach ( PatientPhysioData data in pp_data_arr )
