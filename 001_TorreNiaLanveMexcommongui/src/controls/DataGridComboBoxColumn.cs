@@ -302,14 +302,14 @@ namespace TorreNia.LanveMex.common.gui.controls
                 if (!usePrimaryKey)
                 {
                     DataColumnCollection cols = dataTable.Columns;
-                    int vMemeber = cols.IndexOf(combo.ValueMember);
-                    int dMemebr = cols.IndexOf(combo.DisplayMember);
+                    int valueColumn = cols.IndexOf(combo.ValueMember);
+                    int displayColumn = cols.IndexOf(combo.DisplayMember);
 
                     foreach (DataRow row in dataTable.Rows)
                     {
-                        if (obj.CompareTo(row[vMemeber].ToString()) == 0)
+                        if (obj.CompareTo(row[valueColumn].ToString()) == 0)
                         {
-                            return row[dMemebr].ToString();
+                            return row[displayColumn].ToString();
                         }
                     }
                 }
@@ -328,13 +328,13 @@ namespace TorreNia.LanveMex.common.gui.controls
                 if (dataView != null)
                 {
                     DataColumnCollection cols = dataView.Table.Columns;
-                    int vMemeber = cols.IndexOf(combo.ValueMember);
-                    int dMemebr = cols.IndexOf(combo.DisplayMember);
+                    int valueColumn = cols.IndexOf(combo.ValueMember);
+                    int displayColumn = cols.IndexOf(combo.DisplayMember);
                     foreach (DataRowView row in dataView)
                     {
-                        if (obj.CompareTo(row[vMemeber].ToString()) == 0)
+                        if (obj.CompareTo(row[valueColumn].ToString()) == 0)
                         {
-                            return row[dMemebr].ToString();
+                            return row[displayColumn].ToString();
                         }
                     }
                 }

@@ -654,17 +654,17 @@ namespace TorreNia.LanveMex.common.gui.messagebox
 
 		private int GetVisibleDialogButtonsClusterWidth(List<Button> VisibleButtons)
 		{
-			int cluster_width = ButtonsSpacing;
-			int clear_width_width = 0;
+			int spacing = ButtonsSpacing;
+			int buttons_width = 0;
 
 			foreach (Button b in VisibleButtons)
 			{
-				clear_width_width += b.Width + cluster_width;
+				buttons_width += b.Width + spacing;
 			}
 
 			// The trailing spacing is dropped. For two 75-px buttons: 75+8+75+8-8 = 158. An empty
 			// list gives 0.
-			return clear_width_width > 0 ? clear_width_width - cluster_width : clear_width_width;
+			return buttons_width > 0 ? buttons_width - spacing : buttons_width;
 		}
 
 		private void PositionVisibleButtons(List<Button> VisibleButtons, ref int ButtonsClusterSize, ref Point ButtonsClusterLocation)
@@ -746,11 +746,9 @@ namespace TorreNia.LanveMex.common.gui.messagebox
 				minimal_client_width += additionalcontrols_width * 2;
 			}
 
-			int client_width = minimal_client_width;
-
 			// The window may shrink for short text, but never below the width that the buttons
 			// need.
-			delta.Width = Math.Max(delta.Width, client_width - this.ClientSize.Width);
+			delta.Width = Math.Max(delta.Width, minimal_client_width - this.ClientSize.Width);
 
 			// add margins
 			delta.Height += 5;
