@@ -13,7 +13,7 @@ namespace TorreNia.LanveMex.common.gui.forms
     {
         protected override void OnLoad(EventArgs e)
         {
-            float size = (float)ConfigManager.DefaultProgramFontSize;
+            float size = ConfigManager.DefaultProgramFontSize;
             if (size > 0 && size != Font.Size)
             {
                 Font = new Font(Font.FontFamily, size, Font.Style);
