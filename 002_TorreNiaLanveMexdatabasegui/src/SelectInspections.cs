@@ -785,8 +785,8 @@ namespace TorreNia.LanveMex.database.gui
             }
             
             {
-                string o;
-                o = null;
+                string selectedItems;
+                selectedItems = null;
                 this.m_MethodicsListBox.RestoreSelection();
                 if (m_MethodicsListBox.CheckedItems.Count > 0)
                 {
@@ -800,12 +800,12 @@ namespace TorreNia.LanveMex.database.gui
                     {
                         // Drops the trailing comma.
                         sb.Length -= 1;
-                        o = sb.ToString();
+                        selectedItems = sb.ToString();
                     }
                 }
-                if (o != null)
+                if (selectedItems != null)
                 {
-                    node.SetValue(m_MethodicsListBox.Name + Path.DirectorySeparatorChar + "SelectedItems", o);
+                    node.SetValue(m_MethodicsListBox.Name + Path.DirectorySeparatorChar + "SelectedItems", selectedItems);
                 }
                 else
                 {
@@ -814,8 +814,8 @@ namespace TorreNia.LanveMex.database.gui
             }
 
             {
-                string o;
-                o = null;
+                string selectedItems;
+                selectedItems = null;
                 if (this.m_DepartmentsTreeView != null)
                 {
                     StringBuilder sb = new StringBuilder();
@@ -823,12 +823,12 @@ namespace TorreNia.LanveMex.database.gui
                     if (sb.Length != 0)
                     {
                         sb.Length -= 1;
-                        o = sb.ToString();
+                        selectedItems = sb.ToString();
                     }
                 }
-                if (o != null)
+                if (selectedItems != null)
                 {
-                    node.SetValue(this.m_DepartmentsTreeView.Name + Path.DirectorySeparatorChar + "SelectedItems", o);
+                    node.SetValue(this.m_DepartmentsTreeView.Name + Path.DirectorySeparatorChar + "SelectedItems", selectedItems);
                 }
                 else
                 {
@@ -837,35 +837,35 @@ namespace TorreNia.LanveMex.database.gui
             }
 
             {
-                string o;
-                o = null;
+                string selectedItems;
+                selectedItems = null;
                 if (null != this.m_PatientsList)
                 {
                     DataView view = this.m_PatientsList.DataSource as DataView;
                     if (view != null)
                     {
                         int index = view.Table.Columns[m_CheckColumnName].Ordinal;
-                        int index2 = view.Table.Columns["ID"].Ordinal;
-                        StringBuilder builder3 = new StringBuilder();
+                        int idIndex = view.Table.Columns["ID"].Ordinal;
+                        StringBuilder ids = new StringBuilder();
 
                         foreach (DataRowView row in view)
                         {
                             if ((bool)row[index])
                             {
-                                builder3.Append(row[index2].ToString()).Append(',');
+                                ids.Append(row[idIndex].ToString()).Append(',');
                             }
                         }
 
-                        if (builder3.Length > 0)
+                        if (ids.Length > 0)
                         {
-                            builder3.Length -= 1;
-                            o = builder3.ToString();
+                            ids.Length -= 1;
+                            selectedItems = ids.ToString();
                         }
                     }
                 }
-                if (o != null)
+                if (selectedItems != null)
                 {
-                    node.SetValue(this.m_PatientsList.Name + Path.DirectorySeparatorChar + "SelectedItems", o);
+                    node.SetValue(this.m_PatientsList.Name + Path.DirectorySeparatorChar + "SelectedItems", selectedItems);
                 }
                 else
                 {
@@ -877,7 +877,7 @@ namespace TorreNia.LanveMex.database.gui
             node.SetValue(m_TabControlFilters.Name + Path.DirectorySeparatorChar + "SelectedIndex", m_TabControlFilters.SelectedIndex);
 
             node.Save();
-            ((IDisposable)node).Dispose();
+            node.Dispose();
        }
 
         
@@ -999,9 +999,9 @@ namespace TorreNia.LanveMex.database.gui
                             // its former filter is put back.
                             view.RowFilter = "id in (" + s + ')';
                             int index = view.Table.Columns[m_CheckColumnName].Ordinal;
-                            foreach (DataRowView view2 in view)
+                            foreach (DataRowView row in view)
                             {
-                                view2[index] = true;
+                                row[index] = true;
                             }
                             view.RowFilter = filter;
                         }
@@ -1009,8 +1009,8 @@ namespace TorreNia.LanveMex.database.gui
                 
 
                     {
-                        string aa = node.GetValue("QueryMode", ORDINAL_MODE_STRING);
-                        bool bOrdinal = (0 == SelectInspections.ORDINAL_MODE_STRING.CompareTo(aa));
+                        string queryMode = node.GetValue("QueryMode", ORDINAL_MODE_STRING);
+                        bool bOrdinal = (0 == SelectInspections.ORDINAL_MODE_STRING.CompareTo(queryMode));
                         this.m_RadioButtonOrdinalMethods.Checked = bOrdinal;
                         this.m_RadioButtonComplexMethods.Checked = !bOrdinal;
                     }
@@ -1190,10 +1190,9 @@ namespace TorreNia.LanveMex.database.gui
                     nMaxSplitterDistance = 4 * ClientSize.Height / 5;
                     int min = ClientSize.Height / 5;
                     int def = ClientSize.Height / 3;
-                    int splitterdistance = def;
                     if (!TopBottomSplitter_TopPanel_Collapsed)
                     {
-                        splitTopBottom.SplitterDistance = Math.Min(nMaxSplitterDistance,Math.Max(min, splitterdistance));
+                        splitTopBottom.SplitterDistance = Math.Min(nMaxSplitterDistance,Math.Max(min, def));
                     }
                     
 
@@ -1412,19 +1411,19 @@ namespace TorreNia.LanveMex.database.gui
             {
                 return 0;
             }
-            int index2 = view.Table.Columns["ID"].Ordinal;
+            int idIndex = view.Table.Columns["ID"].Ordinal;
             int index = view.Table.Columns[m_CheckColumnName].Ordinal;
             int nCount = 0;
-            foreach (DataRowView view2 in view)
+            foreach (DataRowView row in view)
             {
                 if (!bSelected)
                 {
-                    sb.Append(view2[index2]).Append(',');
+                    sb.Append(row[idIndex]).Append(',');
                     nCount ++;
                 }
-                else if ((bool)view2[index])
+                else if ((bool)row[index])
                 {
-                    sb.Append(view2[index2]).Append(',');
+                    sb.Append(row[idIndex]).Append(',');
                     nCount ++;
                 }
             }
@@ -1463,7 +1462,7 @@ namespace TorreNia.LanveMex.database.gui
             }
             else if (view.RowFilter != null)
             {
-                view.RowFilter = (string)null;
+                view.RowFilter = null;
             }
 
         }
@@ -1538,13 +1537,11 @@ namespace TorreNia.LanveMex.database.gui
             DateTime value = this.m_BeginDateDateTimePicker.Value;
             if (radioButtonLastWeekInspections.Checked)
             {
-                DateTime t = DateTime.Now;
-                value = t.AddDays(-6);
+                value = DateTime.Now.AddDays(-6);
             }
             else if (radioButtonLastMonthInspections.Checked)
             {
-                DateTime t = DateTime.Now;
-                value = t.AddMonths(-1);
+                value = DateTime.Now.AddMonths(-1);
             }
             // The result is midnight of the start day minus one second, so the strict ">" in the
             // query still includes records at 00:00:00. For example, a start day of 10.03 gives
@@ -1629,8 +1626,8 @@ namespace TorreNia.LanveMex.database.gui
                 return;
             }
             int index = this.m_MethodicsDataTable.Columns["CODE"].Ordinal;
-            int index2 = this.m_MethodicsDataTable.Columns["IS_COMPLEX"].Ordinal;
-            int num = 0;
+            int isComplexIndex = this.m_MethodicsDataTable.Columns["IS_COMPLEX"].Ordinal;
+            int firstGroupCount = 0;
             bool bIsComplex;
             foreach (DataRowView view in this.m_MethodicsListBox.CheckedItems)
             {
@@ -1638,7 +1635,7 @@ namespace TorreNia.LanveMex.database.gui
                 // complex codes go into the SET_ID group; in tests mode only non-complex codes go
                 // into METHOD_ID. The other kind is matched below through a subquery on the
                 // related table.
-                bIsComplex = (bool)view[index2];
+                bIsComplex = (bool)view[isComplexIndex];
                 if (bInspections)
                 {
                     if (!bIsComplex)
@@ -1654,19 +1651,19 @@ namespace TorreNia.LanveMex.database.gui
                     }
                 }
 
-                if (num == 0)
+                if (firstGroupCount == 0)
                 {
                     sb.Append((len == sb.Length) ? " WHERE " : " AND ").Append(" ( ");
                     sb.Append(bInspections ? "SET_ID" : "METHOD_ID");
                     sb.Append((1 == nSelectedCount) ? "=" : " IN (");
                 }
-                num++;
+                firstGroupCount++;
                 // Codes are written as quoted SQL literals, with embedded single quotes doubled.
                 // Every value is followed by a comma, and the last comma is overwritten once the
                 // list ends.
                 sb.Append('\'').Append(view[index].ToString().Replace("'", "''")).Append('\'').Append(',');
             }
-            if (num > 0)
+            if (firstGroupCount > 0)
             {
                 // Closes the first group: with exactly one checked method the trailing comma
                 // becomes a space after the "=" comparison, otherwise it becomes the ")" that ends
@@ -1680,12 +1677,12 @@ namespace TorreNia.LanveMex.database.gui
                 int count = 0;
                 // The checked methods of the other kind are those not written in the first group.
                 // For example, 5 checked with 3 written above leaves 2 for this subquery.
-                int nSelectedCount2 = nSelectedCount - num;
+                int nSelectedCount2 = nSelectedCount - firstGroupCount;
                 if (nSelectedCount2 > 0)
                 {
                     foreach (DataRowView view in this.m_MethodicsListBox.CheckedItems)
                     {
-                        bIsComplex = (bool)view[index2];
+                        bIsComplex = (bool)view[isComplexIndex];
                         if (bInspections)
                         {
                             if (bIsComplex)
@@ -1714,7 +1711,7 @@ namespace TorreNia.LanveMex.database.gui
                                 // parenthesis opened before the first group stays open until the
                                 // final ")" below, so the OR stays inside it. With no first group,
                                 // the subquery is ANDed onto the earlier filters instead.
-                                sb.Append((num > 0) ? " OR " : " AND ");
+                                sb.Append((firstGroupCount > 0) ? " OR " : " AND ");
                             }
                             if (bInspections)
                             {
@@ -1754,7 +1751,7 @@ namespace TorreNia.LanveMex.database.gui
                     sb.Append(')').Append(')');
                 }
                 // Closes the " ( " opened with the first group, which also encloses the OR branch.
-                if (num > 0)
+                if (firstGroupCount > 0)
                 {
                     sb.Append(')');
                 }
@@ -2358,7 +2355,7 @@ namespace TorreNia.LanveMex.database.gui
             DataView view = grid.DataSource as DataView;
             if (view == null)
             {
-                view = (grid as DbGrid).CurrentView;
+                view = grid.CurrentView;
                 if (view == null)
                 {
                     return null;
@@ -2536,8 +2533,7 @@ namespace TorreNia.LanveMex.database.gui
 
         private void SelectInspections_KeyUp(object sender, KeyEventArgs e)
         {
-            Keys KeyCode = e.KeyCode;
-            if ((KeyCode != Keys.Escape))
+            if ((e.KeyCode != Keys.Escape))
             {
                 return;
             }
@@ -2569,14 +2565,14 @@ namespace TorreNia.LanveMex.database.gui
             {
                 return;
             }
-            bool bVisible = true;
+            bool bEnabled = true;
             if (this.m_SelectContextMenu.SourceControl == m_InspectionsList || this.m_SelectContextMenu.SourceControl == m_InspectionsTestsList)
             {
-                bVisible = false;
+                bEnabled = false;
             }
             foreach (MenuItem menuitem in this.m_SelectContextMenu.MenuItems)
             {
-                menuitem.Enabled = bVisible;
+                menuitem.Enabled = bEnabled;
             }
         }
 
