@@ -51,7 +51,7 @@ namespace TorreNia.LanveMex.security
 			if (types == null)
 				return new Action[]{};
 
-			ArrayList	ab = new ArrayList();
+			ArrayList	actions = new ArrayList();
 			foreach (Type t in types)
 			{
 				if (t == typeof(Action) )
@@ -60,10 +60,10 @@ namespace TorreNia.LanveMex.security
 				try
 				{
 					object	o = Activator.CreateInstance(t, true);
-					if (ab.Contains(o))
+					if (actions.Contains(o))
 						throw new ArgumentException("duplicate Actions");
 
-					ab.Add(Activator.CreateInstance(t,true));
+					actions.Add(Activator.CreateInstance(t,true));
 
 				}
 				catch(Exception e)
@@ -76,8 +76,8 @@ namespace TorreNia.LanveMex.security
 				}
 			}
 
-			Action[] result = new Action[ab.Count];
-			ab.CopyTo(result);
+			Action[] result = new Action[actions.Count];
+			actions.CopyTo(result);
 			return result;
 		}
 

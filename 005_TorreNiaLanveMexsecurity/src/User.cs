@@ -229,14 +229,14 @@ namespace TorreNia.LanveMex.security
 
 		public static string		HashPassword(string password)
 		{
-			HashAlgorithm md5 = HashAlgorithm.Create();
+			HashAlgorithm hasher = HashAlgorithm.Create();
 
 			byte[] res = new byte[0];
 			byte[] source = Encoding.Unicode.GetBytes(password);
 
-			byte[] hased = md5.ComputeHash(source);
+			byte[] hashed = hasher.ComputeHash(source);
 
-			return Encoding.Unicode.GetString(hased);
+			return Encoding.Unicode.GetString(hashed);
 		}
 
 		public bool				CheckPassword(string password)
