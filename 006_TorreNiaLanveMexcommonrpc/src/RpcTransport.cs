@@ -118,7 +118,7 @@ namespace TorreNia.LanveMex.common.rpc
 						}
 						catch (LogicException exc)
 						{
-							Object loadedObject = ((BasicException)exc).PartiallyLoadedObject;
+							Object loadedObject = exc.PartiallyLoadedObject;
 							log.Error("error deserializing object: " + loadedObject, exc);
 
 							if (loadedObject == null)
