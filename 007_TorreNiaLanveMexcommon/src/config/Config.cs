@@ -73,7 +73,7 @@ namespace TorreNia.LanveMex.common.config
 			XmlDocument doc = new XmlDocument ();
 			doc.XmlResolver = null;
 			doc.LoadXml (sXml);
-			XmlElement newNode = (XmlElement)doc.DocumentElement;
+			XmlElement newNode = doc.DocumentElement;
 			// Records that the caller's text had an XML declaration so LoadXmlString can put it
 			// back, since the imported element cannot carry one.
 			if (doc.FirstChild.NodeType == XmlNodeType.XmlDeclaration)
@@ -147,8 +147,7 @@ namespace TorreNia.LanveMex.common.config
 			System.Xml.XmlDocument newDocument = new System.Xml.XmlDocument ();
 			newDocument.LoadXml (strObjectXml);
 			newDocument.DocumentElement.SetAttribute (sConfigGuidName, sCfgGUID);
-			System.Xml.XmlNode newNode = newDocument.DocumentElement;
-			Save (newNode, sCfgGUID, sSect, sSubSect);
+			Save (newDocument.DocumentElement, sCfgGUID, sSect, sSubSect);
 		}
 		public string LoadXmlString (string sCfgGUID)
 		{
@@ -289,9 +288,9 @@ namespace TorreNia.LanveMex.common.config
 							}
 							else
 							{
-								XmlElement sSubSection = newDocument.CreateElement (sSect);
-								sSubSection.AppendChild (subsect);
-								newDocument.DocumentElement.AppendChild (sSubSection);
+								XmlElement sectionElement = newDocument.CreateElement (sSect);
+								sectionElement.AppendChild (subsect);
+								newDocument.DocumentElement.AppendChild (sectionElement);
 							}
 						}
 					}
@@ -426,9 +425,9 @@ namespace TorreNia.LanveMex.common.config
 				key = key.ToLower ();
 				if (!Dictionary.Contains (key))
 				{
-					Config var = new Config (path);
-					Dictionary [key] = var;
-					return var;
+					Config config = new Config (path);
+					Dictionary [key] = config;
+					return config;
 				}
 				return (Config)Dictionary [key];
 			}

@@ -318,18 +318,18 @@ namespace TorreNia.LanveMex.common.config
 				{
 					// Each path segment goes to SelectNodes as an XPath expression, so segments
 					// should be plain element names.
-					XmlNodeList addXmlNodesToTheList                 = crawlingXmlElement.SelectNodes( nodeSubpaths[i] );
-					List<XmlElement> addXmlElementToTheList          = new List<XmlElement>( 2 );
+					XmlNodeList matchingNodes                        = crawlingXmlElement.SelectNodes( nodeSubpaths[i] );
+					List<XmlElement> matchingElements                = new List<XmlElement>( 2 );
 
-					foreach( XmlNode node in addXmlNodesToTheList )
+					foreach( XmlNode node in matchingNodes )
 					{
 						if( node is XmlElement )
 						{
-							addXmlElementToTheList.Add( (XmlElement)node );
+							matchingElements.Add( (XmlElement)node );
 						}
 					}
 
-					if( addXmlElementToTheList.Count == 0 )
+					if( matchingElements.Count == 0 )
 					{
 						XmlElement newElement = m_Doc.CreateElement( nodeSubpaths[i] ); // make new element
 						crawlingXmlElement.AppendChild( newElement );
@@ -337,12 +337,12 @@ namespace TorreNia.LanveMex.common.config
 					}
 					else
 					{
-						if( 1 < addXmlElementToTheList.Count )
+						if( 1 < matchingElements.Count )
 						{
 							log.ErrorFormat( StringsVerifier.LoggedString(resources.XmlConfigFileWarningMultipleElementsOfTheSameNameFormat), crawlingPath, nodeSubpaths[i] );
 						}
 						// When several elements share the name, the first one is used.
-						crawlingXmlElement = addXmlElementToTheList[0];
+						crawlingXmlElement = matchingElements[0];
 					}
 
 					
@@ -363,22 +363,22 @@ namespace TorreNia.LanveMex.common.config
 		{
 			string[] nodeSubpaths = fullPath.Split( pathDelimiterChars );
 
-			XmlConfigNode index = m_RootNode;
+			XmlConfigNode ancestor = m_RootNode;
 			for( int i = 1; i < nodeSubpaths.Length; ++i )
 			{
-				string lookingForPath = index.Path + pathDelimiter + nodeSubpaths[i]; 
+				string lookingForPath = ancestor.Path + pathDelimiter + nodeSubpaths[i]; 
 				if( !openNodes.ContainsKey(lookingForPath) )
 				{
-					return index;
+					return ancestor;
 				}
 				else
 				{
-					index = openNodes[lookingForPath];
+					ancestor = openNodes[lookingForPath];
 				}
 			}
 
 			// must be the last node - leaf
-			return index;
+			return ancestor;
 		}
 
 		/// <summary>
