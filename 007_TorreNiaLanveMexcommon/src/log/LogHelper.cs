@@ -178,7 +178,7 @@ namespace TorreNia.LanveMex.common.log
             long max_file_lenght = MaxLogFileLength_Default;
             if (ConfigNode != null)
             {
-                max_file_lenght = (long)ConfigNode.GetValue(MaxLogFileLength_Name, MaxLogFileLength_Default);
+                max_file_lenght = ConfigNode.GetValue(MaxLogFileLength_Name, MaxLogFileLength_Default);
                 if (max_file_lenght == MaxLogFileLength_Default)
                     ConfigNode.SetValue(MaxLogFileLength_Name, MaxLogFileLength_Default);
             }

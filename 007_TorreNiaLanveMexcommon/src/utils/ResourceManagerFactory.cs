@@ -150,7 +150,7 @@ namespace TorreNia.LanveMex.common.utils
 				{
 					// GetString without a culture resolves against the thread's CurrentUICulture,
 					// not ProductCulture.
-					string text = ((ResourceManager)rm).GetString(strID);
+					string text = rm.GetString(strID);
 
 					if (text == null)
 						return strDefault;
@@ -177,7 +177,7 @@ namespace TorreNia.LanveMex.common.utils
 			{
 				try
 				{
-					return ((ResourceManager)rm).GetString(strID);
+					return rm.GetString(strID);
 				}
 				catch (Exception e)
 				{
