@@ -194,7 +194,7 @@ namespace TorreNia.LanveMex.script.engine
 								{
 									if (_file != null)
 									{
-										((IDisposable)_file).Dispose();
+										_file.Dispose();
 									}
 								}
 
@@ -311,9 +311,8 @@ namespace TorreNia.LanveMex.script.engine
 		/// </summary>
 		public static void FillGlobalsContainer(ParamArray globals, Assembly compiledAssembly)
 		{
-			Assembly asm = compiledAssembly;
 			string name = "globals";
-			Type t = asm.GetType(name);
+			Type t = compiledAssembly.GetType(name);
 
 			if (t == null)
 			{
