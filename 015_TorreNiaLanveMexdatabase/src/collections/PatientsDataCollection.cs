@@ -208,17 +208,17 @@ namespace TorreNia.LanveMex.database.collections
 			patient.sportCategory = DbConnectionFactory.GetInt32(reader
 				, "SPORT_CATEGORY_ID", patient.sportCategory);
 
-			int applicantsSex = 0;
+			int number = 0;
 			// A level of 0 counts as absent, unlike the other ids below, which use -1 as their
 			// absent value.
-			applicantsSex = DbConnectionFactory.GetInt32(reader,"EDUCATIONAL_LEVEL_ID",0);
-			if (applicantsSex != 0)
+			number = DbConnectionFactory.GetInt32(reader,"EDUCATIONAL_LEVEL_ID",0);
+			if (number != 0)
 			{
 				if (patient.education == null)
 				{
 					patient.education = new Education();
 				}
-				patient.education.educationalLevel = applicantsSex;
+				patient.education.educationalLevel = number;
 			}
 			int id = -1;
 			id = DbConnectionFactory.GetInt32(reader,"EDUCATIONAL_INSTITUTION_ID" , -1);
@@ -257,14 +257,14 @@ namespace TorreNia.LanveMex.database.collections
 			patient.familyStatus = DbConnectionFactory.GetInt32(reader, "FAMILY_STATUS_ID", patient.familyStatus);
 			patient.childrenCount = DbConnectionFactory.GetInt32(reader, "CHILDREN_COUNT", patient.childrenCount);
 
-			applicantsSex = DbConnectionFactory.GetInt32(reader,"DOCUMENT_TYPE_ID",-1);
-			if (applicantsSex != -1)
+			number = DbConnectionFactory.GetInt32(reader,"DOCUMENT_TYPE_ID",-1);
+			if (number != -1)
 			{
 				if (patient.document == null)
 				{
 					patient.document = new IdentityCard();
 				}
-				patient.document.Type = applicantsSex;
+				patient.document.Type = number;
 			}
 			date = DbConnectionFactory.GetDateTime(reader,"DOCUMENT_ISSUE_DATE",DateTime.MinValue);
 			if (date.CompareTo(DateTime.MinValue) != 0)
@@ -296,41 +296,41 @@ namespace TorreNia.LanveMex.database.collections
 				}
 				patient.document.Number = text;
 			}
-			applicantsSex = DbConnectionFactory.GetInt32(reader,"MILITARY_SERVICE_ID",-1);
-			if (applicantsSex != -1)
+			number = DbConnectionFactory.GetInt32(reader,"MILITARY_SERVICE_ID",-1);
+			if (number != -1)
 			{
 				if (patient.military_service == null)
 				{
 					patient.military_service = new MilitaryService();
 				}
-				patient.military_service.serviceType = applicantsSex;
+				patient.military_service.serviceType = number;
 			}
-			applicantsSex = DbConnectionFactory.GetInt32(reader,"FORCE_ID",-1);
-			if (applicantsSex != -1)
+			number = DbConnectionFactory.GetInt32(reader,"FORCE_ID",-1);
+			if (number != -1)
 			{
 				if (patient.military_service == null)
 				{
 					patient.military_service = new MilitaryService();
 				}
-				patient.military_service.forceType = applicantsSex;
+				patient.military_service.forceType = number;
 			}
-			applicantsSex = DbConnectionFactory.GetInt32(reader,"TROOP_ID",-1);
-			if (applicantsSex != -1)
+			number = DbConnectionFactory.GetInt32(reader,"TROOP_ID",-1);
+			if (number != -1)
 			{
 				if (patient.military_service == null)
 				{
 					patient.military_service = new MilitaryService();
 				}
-				patient.military_service.troopsType = applicantsSex;
+				patient.military_service.troopsType = number;
 			}
-			applicantsSex = DbConnectionFactory.GetInt32(reader,"MILITARY_RANK_ID",-1);
-			if (applicantsSex != -1)
+			number = DbConnectionFactory.GetInt32(reader,"MILITARY_RANK_ID",-1);
+			if (number != -1)
 			{
 				if (patient.military_service == null)
 				{
 					patient.military_service = new MilitaryService();
 				}
-				patient.military_service.rank = applicantsSex;
+				patient.military_service.rank = number;
 			}
 			date = DbConnectionFactory.GetDateTime(reader,"MILITARY_DRAFT_DATE",DateTime.MinValue);
 			if (date.CompareTo(DateTime.MinValue) != 0)
@@ -369,14 +369,14 @@ namespace TorreNia.LanveMex.database.collections
 				}
 				patient.labor_activity.delivery_date = date;
 			}
-			applicantsSex = DbConnectionFactory.GetInt32(reader,"ORGANIZATION_ID",-1);
-			if (applicantsSex != -1)
+			number = DbConnectionFactory.GetInt32(reader,"ORGANIZATION_ID",-1);
+			if (number != -1)
 			{
 				if (patient.labor_activity == null)
 				{
 					patient.labor_activity = new LaborActivity();
 				}
-				patient.labor_activity.organization_id = applicantsSex;
+				patient.labor_activity.organization_id = number;
 			}
 			text = DbConnectionFactory.GetString(reader,"ORGANIZATION_NAME",null);
 			if (text != null)
@@ -388,23 +388,23 @@ namespace TorreNia.LanveMex.database.collections
 				patient.labor_activity.organization = text;
 			}
 
-			applicantsSex = DbConnectionFactory.GetInt32(reader,"ADDRESS_SETTLEMENT_ID",-1);
-			if (applicantsSex != -1)
+			number = DbConnectionFactory.GetInt32(reader,"ADDRESS_SETTLEMENT_ID",-1);
+			if (number != -1)
 			{
 				if (patient.address == null)
 				{
 					patient.address = new Address();
 				}
-				patient.address.SettlementID = applicantsSex;
+				patient.address.SettlementID = number;
 			}
-			applicantsSex = DbConnectionFactory.GetInt32(reader,"BIRTH_PLACE_SETTLEMENT_ID",-1);
-			if (applicantsSex != -1)
+			number = DbConnectionFactory.GetInt32(reader,"BIRTH_PLACE_SETTLEMENT_ID",-1);
+			if (number != -1)
 			{
 				if (patient.address == null)
 				{
 					patient.address = new Address();
 				}
-				patient.address.BirthPlaceSettlementId = applicantsSex;
+				patient.address.BirthPlaceSettlementId = number;
 			}
 			text = DbConnectionFactory.GetString(reader,"ADDRESS_DETAILS",null);
 			if (text != null)
@@ -415,15 +415,15 @@ namespace TorreNia.LanveMex.database.collections
 				}
 				patient.address.Details = text;
 			}
-			applicantsSex 
+			number 
 				= DbConnectionFactory.GetInt32(reader, "POSITION_ID", -1);
-			if (-1 != applicantsSex)
+			if (-1 != number)
 			{
 				if (patient.Position == null)
 				{
 					patient.Position = new Position();
 				}
-				patient.Position.id = applicantsSex;
+				patient.Position.id = number;
 			}
 			text = DbConnectionFactory.GetString(reader,"POSITION_NAME",null);
 			if (text != null)
@@ -434,7 +434,7 @@ namespace TorreNia.LanveMex.database.collections
 				}
 				patient.Position.name = text;
 			}
-			applicantsSex 
+			number 
 				= DbConnectionFactory.GetInt32(reader, "DEPARTMENT_ID", -1);
 			// Department is always created, unlike the other sub-objects. Its id becomes -1 when
 			// the patient has no department.
@@ -442,10 +442,10 @@ namespace TorreNia.LanveMex.database.collections
 			{
 				patient.Department = new Department();
 			}
-			patient.Department.id = applicantsSex;
+			patient.Department.id = number;
 			// PARENT_ID comes from the joined DEPARTMENTS row. It is -1 when there is no matching
 			// department.
-			applicantsSex 
+			number 
 				= DbConnectionFactory.GetInt32(reader, "PARENT_ID", -1);
 			// Department was already created above, so this branch does not create a second
 			// object.
@@ -453,7 +453,7 @@ namespace TorreNia.LanveMex.database.collections
 			{
 				patient.Department = new Department();
 			}
-			patient.Department.parent_id = applicantsSex;
+			patient.Department.parent_id = number;
 			text 
 				= DbConnectionFactory.GetString(reader, "DEPARTMENT_NAME", null);
 			if (text != null)

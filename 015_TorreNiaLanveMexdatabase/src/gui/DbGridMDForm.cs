@@ -332,12 +332,12 @@ namespace TorreNia.LanveMex.database.gui
 
                 if (System.Windows.Forms.DialogResult.Yes == YesNoMessage(StandardStrings_OnChangeDataQuestion))
                 {
-                    ICollection row_updating_handlers = null;
+                    ICollection keysList = null;
                     // Only a DataSet with relations is written to the database. Otherwise
                     // AcceptChanges runs without any adapter Update.
                     if (m_DataSet.Relations.Count > 0)
                     {
-                        row_updating_handlers = this.beforeDataChanged(m_DataSet);
+                        keysList = this.beforeDataChanged(m_DataSet);
 
                         DataRelation relation = m_DataSet.Relations[m_RelationName];
                         if (relation != null)
@@ -364,7 +364,7 @@ namespace TorreNia.LanveMex.database.gui
 
                     // This runs only after the user confirms with Yes; answering No leaves the
                     // changes pending in the DataSet.
-                    AcceptChanges(m_DataSet, row_updating_handlers);
+                    AcceptChanges(m_DataSet, keysList);
                 }
             }
         }

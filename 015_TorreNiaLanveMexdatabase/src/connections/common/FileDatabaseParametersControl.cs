@@ -21,9 +21,9 @@ namespace TorreNia.LanveMex.database.connections.common
 		private TextBox m_Password = new TextBox();
 		private TextBox m_PasswordConfirmation = new TextBox();
 
-		public FileDatabaseParametersControl(bool useSecurity, string filenameVerifierString, string fileFilter)
+		public FileDatabaseParametersControl(bool useSecurity, string defaultExtension, string fileFilter)
 		{
-			m_DefaultExtension = filenameVerifierString;
+			m_DefaultExtension = defaultExtension;
 			m_FileFilter = fileFilter;
 			m_BasicSettingsUI = this;
 
