@@ -35,18 +35,18 @@ namespace TorreNia.LanveMex.shell.physio.common.assignment
         /// Backing delegate for DataChanged; add and remove are synchronized on the instance so
         /// subscription changes cannot lose handlers.
         /// </summary>
-        private TeamsChangedDelegate g;
+        private TeamsChangedDelegate m_DataChanged;
         public event TeamsChangedDelegate DataChanged
         {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             add
             {
-                g += value;
+                m_DataChanged += value;
             }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             remove
             {
-                g -= value;
+                m_DataChanged -= value;
             }
         }
         /// <summary>
@@ -55,9 +55,9 @@ namespace TorreNia.LanveMex.shell.physio.common.assignment
         /// </summary>
         private void OnDataChanged()
         {
-            if (g != null)
+            if (m_DataChanged != null)
             {
-                g(this);
+                m_DataChanged(this);
             }
         }
 

@@ -495,13 +495,13 @@ namespace TorreNia.LanveMex.shell.physio.common.methods
         /// <returns></returns>
         private MethodSet GetMethodSetForInstalledMethods()
         {
-            string alias	= str::strings.raw_method_set_name;
-            string title    = str::strings.raw_method_set_alias;
+            string name	= str::strings.raw_method_set_name;
+            string alias    = str::strings.raw_method_set_alias;
             string comment  = str::strings.raw_method_set_comment;
 
-            MethodSet ms = new MethodSet(MethodSetType.Raw, alias);
+            MethodSet ms = new MethodSet(MethodSetType.Raw, name);
             ms.comment = comment;
-            ms.alias     = title;
+            ms.alias     = alias;
 
             ms.set_id = m_RawMethodSetId;
 
