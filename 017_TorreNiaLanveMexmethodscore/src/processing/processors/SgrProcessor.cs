@@ -197,7 +197,7 @@ namespace TorreNia.LanveMex.methods.core.processing.processors
 				SgrReaction r = (SgrReaction)m_reactions_hash[e.Key];
 				FillReactionFromSgrDescriptor(ref r, (SgrDescriptor)e.Value);
 			}
-			AverageAllReactionFactors(m_reactions_hash.Values);
+			NormalizeAllReactionFactors(m_reactions_hash.Values);
 		}
 
         private void ProcessSingleReaction(Atom atom, PhysioData.ChannelData sgr_data, PhysioData sync_data, ref SgrReaction reaction)
@@ -235,7 +235,7 @@ namespace TorreNia.LanveMex.methods.core.processing.processors
         /// Divides each factor by its sum over all reactions, so every factor sums to 1. For
         /// example, A values 2, 3 and 5 sum to 10 and become 0.2, 0.3 and 0.5.
         /// </summary>
-        private void AverageAllReactionFactors(ICollection reactions)
+        private void NormalizeAllReactionFactors(ICollection reactions)
         {
             double sumA = 0;
             double sumD = 0;
