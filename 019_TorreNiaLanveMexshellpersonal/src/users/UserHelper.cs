@@ -71,9 +71,9 @@ namespace TorreNia.LanveMex.shell.personal.users
         /// <summary>
         /// Unlike loading, write errors are not caught and reach the caller.
         /// </summary>
-        public void SaveUserListInFile(List<User> userss, string filename)
+        public void SaveUserListInFile(List<User> userList, string filename)
         {
-            User[] users = userss.ToArray();
+            User[] users = userList.ToArray();
             XmlSerializer serializer = new XmlSerializer(typeof(User[]));
             XmlTextWriter xmlWriter = new XmlTextWriter(filename, Encoding.UTF8);
             xmlWriter.Formatting = Formatting.Indented;

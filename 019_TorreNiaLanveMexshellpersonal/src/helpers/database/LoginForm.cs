@@ -265,9 +265,9 @@ namespace TorreNia.LanveMex.shell.personal.helpers.database
             if(SelectedUser == null)
                 return;
             ListViewItem selectHit = listViewPatients.GetItemAt(e.X, e.Y);
-            User sele = (User)(selectHit.Tag);
+            User clickedUser = (User)(selectHit.Tag);
             // Logs in only when the double-clicked row is the focused one.
-            if(sele == SelectedUser) {
+            if(clickedUser == SelectedUser) {
                 OnLoginEvent();
             }
         }
