@@ -45,7 +45,7 @@ namespace TorreNia.LanveMex.shell.physio.common.settings
 						logger.Info(strings.LoadingWorkspaceSettings);
 
 						// Load from file
-						instance = ( Settings )Settings.Load();
+						instance = Settings.Load();
 									
 					}
 					catch

@@ -150,7 +150,7 @@ namespace TorreNia.LanveMex.methods.core.processing
 			}
 
 			//выходные параметры физиологических измерений
-			System.Collections.ICollection physio_data_attributes = (object[]) methodInputData.container.GetObjects( typeof( PatientPhysioData[] ), true );
+			System.Collections.ICollection physio_data_attributes = methodInputData.container.GetObjects( typeof( PatientPhysioData[] ), true );
 			// When no physio arrays are found, signals also keep the value from an earlier call.
 			if ( physio_data_attributes != null )
 			{

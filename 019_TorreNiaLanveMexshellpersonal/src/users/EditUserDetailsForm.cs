@@ -58,14 +58,13 @@ namespace TorreNia.LanveMex.shell.personal.users
         /// <summary>
         /// Returns true at the first difference in name, birth date, gender, interval count limit
         /// or processing settings. The password is not compared here; IsPasswordModified covers it.
-        /// The casts throw if initial_data holds other types.
         /// </summary>
         public bool CheckForModifications(UserDetailForm.UserPersonalInformationAndSettings initial_data)
         {
-            User user = (User)initial_data.user;
-            Patient patient = (Patient)initial_data.patient;
-            TestSettings testSettings = (TestSettings)initial_data.testSettings;
-            ProcessingSettings processingSettings = (ProcessingSettings)initial_data.processingSettings;
+            User user = initial_data.user;
+            Patient patient = initial_data.patient;
+            TestSettings testSettings = initial_data.testSettings;
+            ProcessingSettings processingSettings = initial_data.processingSettings;
 
             Patient patientWork = new Patient();
             User userWork = new User();
