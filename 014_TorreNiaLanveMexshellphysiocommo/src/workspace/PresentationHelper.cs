@@ -599,10 +599,8 @@ namespace TorreNia.LanveMex.shell.physio.common.workspace
         {
             TestInfo dynamics_test_info = null;
 
-            List<DataProcessingContainer> proc_helper_list = dynamics_data;
-
             // AddDynamic returning null is taken to mean the method is not installed.
-            Presentation present = m_Presentations.AddDynamic(proc_helper_list.ToArray());
+            Presentation present = m_Presentations.AddDynamic(dynamics_data.ToArray());
 
             if (present == null)
             {

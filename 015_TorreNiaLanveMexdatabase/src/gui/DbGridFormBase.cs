@@ -54,12 +54,10 @@ namespace TorreNia.LanveMex.database.gui
 
 		protected virtual void FillDataGrid(DbGrid datagrid, DataSet dataset, string bindname, BindingManagerBase bindManager, GuiAccessMode accessMode)
 		{
-            string bindNameCopy = bindname;
-
             // DataSource and DataMember are set before the view is read, so the binding manager's
             // list points at this table.
             datagrid.DataSource = dataset;
-			datagrid.DataMember = bindNameCopy;
+			datagrid.DataMember = bindname;
 
 			DataView view = GetDataView(bindManager);
 			initGridView(datagrid, view, accessMode);
