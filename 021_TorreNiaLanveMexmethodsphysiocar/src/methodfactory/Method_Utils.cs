@@ -42,9 +42,9 @@ namespace TorreNia.LanveMex.methods.physio.cardio.methodfactory
 		/// </summary>
 		public static void LoadMethodInfoData( MethodInfo mi )
 		{
-			string sabc = typeof ( Method_Utils ).Namespace;
+			string resourceNamespace = typeof ( Method_Utils ).Namespace;
 
-			System.Resources.ResourceManager rm = ResourceManagerFactory.GetInstance( sabc + ".MethodInfo", System.Reflection.Assembly.GetExecutingAssembly() );
+			System.Resources.ResourceManager rm = ResourceManagerFactory.GetInstance( resourceNamespace + ".MethodInfo", System.Reflection.Assembly.GetExecutingAssembly() );
 			if ( rm != null )
 			{
 				mi.m_Alias = rm.GetString( "Method.Alias" );
@@ -54,7 +54,7 @@ namespace TorreNia.LanveMex.methods.physio.cardio.methodfactory
 				mi.m_InfoURL = rm.GetString( "Method.InfoURL" );
 			}
 
-			System.Resources.ResourceManager resmngr_vendor = ResourceManagerFactory.GetInstance( sabc + ".VendorInfo", System.Reflection.Assembly.GetExecutingAssembly() );
+			System.Resources.ResourceManager resmngr_vendor = ResourceManagerFactory.GetInstance( resourceNamespace + ".VendorInfo", System.Reflection.Assembly.GetExecutingAssembly() );
 			if ( resmngr_vendor != null )
 			{
 				mi.m_Vendor = resmngr_vendor.GetString( "VendorName" );
