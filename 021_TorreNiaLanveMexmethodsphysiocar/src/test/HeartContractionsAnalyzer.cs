@@ -50,7 +50,7 @@ namespace TorreNia.LanveMex.methods.physio.cardio.test
 		public CardioIntervalInformation AddHeartContraction( double sample_count )
 		{
 			m_HeartContractions.Add( sample_count );
-			double SampleCountToMilliseconds = sample_count / m_SamplingRate;
+			double SampleCountToSeconds = sample_count / m_SamplingRate;
 
 			CardioIntervalInformation intervalInformation = null;
 
@@ -60,16 +60,16 @@ namespace TorreNia.LanveMex.methods.physio.cardio.test
 				intervalInformation.IsValid = false;
 
 				int last_hc_index = m_HeartContractions.Count - 1;
-				double EndOfCycle_ms = m_HeartContractions[ last_hc_index ] / m_SamplingRate;
-				double StartOfCycle_ms = m_HeartContractions[ last_hc_index-1 ] / m_SamplingRate;
+				double EndOfCycle_s = m_HeartContractions[ last_hc_index ] / m_SamplingRate;
+				double StartOfCycle_s = m_HeartContractions[ last_hc_index-1 ] / m_SamplingRate;
 				//Интервал между сердечными сокращениями, в мс
-				double duration_ms = ( EndOfCycle_ms - StartOfCycle_ms ) * 1000.0;
+				double duration_ms = ( EndOfCycle_s - StartOfCycle_s ) * 1000.0;
 
 				intervalInformation.Duration = duration_ms;
 
 				// The divisions above give seconds, so start and end are scaled to milliseconds
 				// here.
-				cardio_interval new_interval = new cardio_interval( StartOfCycle_ms * 1000.0, EndOfCycle_ms * 1000.0, 0, 0 );
+				cardio_interval new_interval = new cardio_interval( StartOfCycle_s * 1000.0, EndOfCycle_s * 1000.0, 0, 0 );
 				// Rejected intervals are kept too, so this list holds every detected interval.
 				m_AllDetectedCardioIntervals.Add( new_interval );
 				if ( IsNewIntervalValid( new_interval ) )
