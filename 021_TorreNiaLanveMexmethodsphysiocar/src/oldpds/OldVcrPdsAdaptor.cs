@@ -179,16 +179,16 @@ namespace TorreNia.LanveMex.methods.physio.cardio.oldpds
 
             // Первую отметку добавляем искусственно
             // Первая метка соответствует первому значению сигнала - нулевому значению
-            cd.AddData(new int[] { ppg_channel.Data[0] }, (long)(((double)0 / (double)ppg_channel.SamplingFrequency) * 1000.0 * 1000.0));
+            cd.AddData(new int[] { ppg_channel.Data[0] }, (long)(((double)0 / ppg_channel.SamplingFrequency) * 1000.0 * 1000.0));
             markers.Add(physio_data.CreateMarker());
 
             foreach (ChannelData cd_old in ppg_channel_data_list)
             {
-                // Each timestamp is in microseconds, even though the name says ms. It is the count
+                // Each timestamp is in microseconds. It is the count
                 // of samples already stored divided by the frequency. For example, 1001 samples at
                 // 100 Hz gives 10 010 000 µs.
-                long current_time_ms = (long)((double)cd.GetData().Length / (double)ppg_channel.SamplingFrequency * 1000.0 * 1000.0);
-                cd.AddData(cd_old.Data, current_time_ms);
+                long current_time_us = (long)((double)cd.GetData().Length / ppg_channel.SamplingFrequency * 1000.0 * 1000.0);
+                cd.AddData(cd_old.Data, current_time_us);
 
                 // После каждого блока данных добавляется новая отметка
                 PhysioData.Marker marker = physio_data.CreateMarker();
