@@ -185,8 +185,8 @@ namespace TorreNia.LanveMex.methods.physio.cardio.presentation.common
                 for (int i = 0; i < iData.RATED_HR_MARKS.Length; i++)
                 {
 
-                    x[0] = ((double)iData.RATED_HR_MARKS[i].position / (double)signal.SamplingRate) / POSITION_FACTOR;
-                    x[1] = ((double)iData.RATED_HR_MARKS[i].position / (double)signal.SamplingRate) / POSITION_FACTOR;
+                    x[0] = (iData.RATED_HR_MARKS[i].position / (double)signal.SamplingRate) / POSITION_FACTOR;
+                    x[1] = (iData.RATED_HR_MARKS[i].position / (double)signal.SamplingRate) / POSITION_FACTOR;
                     // Marker lines span only the padded data range, Y_RANGE, not the rounded axis
                     // range, so they stop short of the top and bottom of the axis.
                     y[0] = Y_MID - Y_RANGE / 2;
@@ -216,10 +216,10 @@ namespace TorreNia.LanveMex.methods.physio.cardio.presentation.common
                     // Each interval is drawn as a bracket ending at its moment and reaching back
                     // over 99% of its duration; moment and duration are in milliseconds, hence the
                     // division by 1000.
-                    Xref[0] = iData.CRV_INTERVALS[i].moment / 1000.0 / POSITION_FACTOR - ((double)iData.CRV_INTERVALS[i].duration / 1000.0) * (1.0 - 0.01) / POSITION_FACTOR;
-                    Xref[1] = iData.CRV_INTERVALS[i].moment / 1000.0 / POSITION_FACTOR - ((double)iData.CRV_INTERVALS[i].duration / 1000.0) * (1.0 - 0.01) / POSITION_FACTOR;
-                    Xref[2] = iData.CRV_INTERVALS[i].moment / 1000.0 / POSITION_FACTOR - ((double)iData.CRV_INTERVALS[i].duration / 1000.0) * (0.01) / POSITION_FACTOR;
-                    Xref[3] = iData.CRV_INTERVALS[i].moment / 1000.0 / POSITION_FACTOR - ((double)iData.CRV_INTERVALS[i].duration / 1000.0) * (0.01) / POSITION_FACTOR;
+                    Xref[0] = iData.CRV_INTERVALS[i].moment / 1000.0 / POSITION_FACTOR - (iData.CRV_INTERVALS[i].duration / 1000.0) * (1.0 - 0.01) / POSITION_FACTOR;
+                    Xref[1] = iData.CRV_INTERVALS[i].moment / 1000.0 / POSITION_FACTOR - (iData.CRV_INTERVALS[i].duration / 1000.0) * (1.0 - 0.01) / POSITION_FACTOR;
+                    Xref[2] = iData.CRV_INTERVALS[i].moment / 1000.0 / POSITION_FACTOR - (iData.CRV_INTERVALS[i].duration / 1000.0) * (0.01) / POSITION_FACTOR;
+                    Xref[3] = iData.CRV_INTERVALS[i].moment / 1000.0 / POSITION_FACTOR - (iData.CRV_INTERVALS[i].duration / 1000.0) * (0.01) / POSITION_FACTOR;
                     Yref[0] = Y_MID + Y_RANGE / 2;
                     Yref[1] = Y_MID + Y_RANGE / 2 * 1.01;
                     Yref[2] = Y_MID + Y_RANGE / 2 * 1.01;
@@ -557,7 +557,7 @@ namespace TorreNia.LanveMex.methods.physio.cardio.presentation.common
                     {
                         i = (double)z;
                         Xaxis[z] = distribution.min + distribution.channel_width * (i + 0.5);
-                        Yaxis[z] = ((double)distribution.channels[z]) * factor;
+                        Yaxis[z] = distribution.channels[z] * factor;
                     }
                 }
                 oDistribution.AddChart(Xaxis, Yaxis, Color.BlueViolet);
@@ -569,13 +569,12 @@ namespace TorreNia.LanveMex.methods.physio.cardio.presentation.common
         {
             Fill_HRV_Distribution(oDistribution, distribution, Title, AxisYTitle, 1.0);
 
-            Distribution d = distribution;
             const double GRIDS_NUMBER_ON_MAJOR_Y_AXIS = 10.0;
             double INTERVAL_FACTOR = 1.1;
             // The Y axis is set to 110% of the mode amplitude, with 10 minor and 5 major
             // divisions. Since the stride is Y_MAX / 10, the ceiling step gives back Y_MAX apart
             // from rounding error.
-            double Y_MAX = (double)INTERVAL_FACTOR * d.mode_amplitude;
+            double Y_MAX = INTERVAL_FACTOR * distribution.mode_amplitude;
             double Y_STRIDE = (Y_MAX / GRIDS_NUMBER_ON_MAJOR_Y_AXIS);
             double Y_TRICT = System.Math.Ceiling(Y_MAX / Y_STRIDE) * Y_STRIDE;
             oDistribution.Axes.Y.Max = Y_TRICT;
@@ -649,11 +648,10 @@ namespace TorreNia.LanveMex.methods.physio.cardio.presentation.common
         public void Fill_HRV_IntervalsSpectrum(IChart oIntervalsSpectrum, HrvSpectrumResult spectrum, string Title, bool bIsChart)
         {
             // determine boundaries
-            HrvSpectrumResult sp_1 = spectrum;
-            double max_value = sp_1.SpectrumBins[0];
-            for (int i = 1; i < sp_1.SpectrumBins.Count; i++)
+            double max_value = spectrum.SpectrumBins[0];
+            for (int i = 1; i < spectrum.SpectrumBins.Count; i++)
             {
-                if (sp_1.SpectrumBins[i] > max_value) max_value = sp_1.SpectrumBins[i];
+                if (spectrum.SpectrumBins[i] > max_value) max_value = spectrum.SpectrumBins[i];
             }
             const double GRIDS_NUMBER_ON_MAJOR_Y_AXIS = 12.0d;
             // Rounds the top of the axis up to a multiple of 12, so the minor grid lines fall on
@@ -673,21 +671,21 @@ namespace TorreNia.LanveMex.methods.physio.cardio.presentation.common
             oIntervalsSpectrum.Legends.Visible = false;
             
             AddSpectrumBand( oIntervalsSpectrum, Color.FromArgb( 255, 128, 128, 128 ), 
-                sp_1.SpectrumBins,
-                sp_1.FreqResolution, sp_1.ULF_LowBound, sp_1.ULF_HighBound,bIsChart);
+                spectrum.SpectrumBins,
+                spectrum.FreqResolution, spectrum.ULF_LowBound, spectrum.ULF_HighBound,bIsChart);
             AddSpectrumBand( oIntervalsSpectrum, Color.FromArgb( 255, 160, 160, 160 ), 
-                sp_1.SpectrumBins,
-                sp_1.FreqResolution, sp_1.VLF_LowBound, sp_1.VLF_HighBound, bIsChart); 
+                spectrum.SpectrumBins,
+                spectrum.FreqResolution, spectrum.VLF_LowBound, spectrum.VLF_HighBound, bIsChart); 
             AddSpectrumBand( oIntervalsSpectrum, Color.Green,
-                sp_1.SpectrumBins,
-                sp_1.FreqResolution, sp_1.LF_LowBound, sp_1.LF_HighBound, bIsChart ); 
+                spectrum.SpectrumBins,
+                spectrum.FreqResolution, spectrum.LF_LowBound, spectrum.LF_HighBound, bIsChart ); 
             AddSpectrumBand( oIntervalsSpectrum, Color.Red,
-                sp_1.SpectrumBins,
-                sp_1.FreqResolution, sp_1.HF_LowBound, sp_1.HF_HighBound, bIsChart ); 
+                spectrum.SpectrumBins,
+                spectrum.FreqResolution, spectrum.HF_LowBound, spectrum.HF_HighBound, bIsChart ); 
             // The last band runs from the HF upper bound up to the top of the spectrum.
             AddSpectrumBand( oIntervalsSpectrum, Color.DarkBlue, 
-                sp_1.SpectrumBins,
-                sp_1.FreqResolution, sp_1.HF_HighBound, sp_1.SpectrumHigh, bIsChart );
+                spectrum.SpectrumBins,
+                spectrum.FreqResolution, spectrum.HF_HighBound, spectrum.SpectrumHigh, bIsChart );
         }
 
 
