@@ -133,7 +133,7 @@ namespace TorreNia.LanveMex.methods.physio.cardio.presentation.report.common
                 // Each chart takes half the work width less 1.2, e.g. a width of 19 gives 8.3.
                 float chart_width = PreparedReportPage.WorkSize.Width / 2 - 1.2f;
                 float chart_left1 = left_margins;
-                float chart_left2 = PreparedReportPage.WorkSize.Width - chart_width;
+                float right_chart_width = PreparedReportPage.WorkSize.Width - chart_width;
                 float chart_left3 = left_margins + chart_width;
 
                 // Two chart rows share the space between the table bottom and the conclusion, e.g.
@@ -150,7 +150,7 @@ namespace TorreNia.LanveMex.methods.physio.cardio.presentation.report.common
 
                 // Chart 2.
                 IChart char_tachogram = PreparedReportPage.AddChart(chart_left3,
-                    curr_top + 0.05f, chart_left2, chart_height - 0.05f);
+                    curr_top + 0.05f, right_chart_width, chart_height - 0.05f);
                 char_tachogram.Axes.XMajorThickness = 2;
                 char_tachogram.Axes.YMajorThickness = 2;
                 char_tachogram.Axes.XMinorThickness = 2;
@@ -161,22 +161,20 @@ namespace TorreNia.LanveMex.methods.physio.cardio.presentation.report.common
                 // Add state matrix report.
                 IStateMatrix report_statematrix = PreparedReportPage.AddStateMatrix(chart_left1, curr_top,
                   chart_width, chart_height);
-                System.Drawing.Font CurrentFont = report_statematrix.SubTitleFont;
                 // A Font cannot be changed in place, so a new one is built from the current family
                 // with only the size replaced.
-                report_statematrix.SubTitleFont = new System.Drawing.Font(CurrentFont.FontFamily, 7.5f);
-                System.Drawing.Font statematrix_title_font = report_statematrix.TitleFont;
+                report_statematrix.SubTitleFont = new System.Drawing.Font(report_statematrix.SubTitleFont.FontFamily, 7.5f);
 
 
 
 
 
-                report_statematrix.TitleFont = new System.Drawing.Font(statematrix_title_font.FontFamily,
+                report_statematrix.TitleFont = new System.Drawing.Font(report_statematrix.TitleFont.FontFamily,
                             12, System.Drawing.FontStyle.Bold);
 
                 // Add histogram.
                 IBarChart ProbabilityDensityChart = PreparedReportPage.AddHistogram(chart_left3, curr_top,
-                    chart_left2, chart_height);
+                    right_chart_width, chart_height);
 
                 // Add textbox with report conclusion.
                 ITextBox textbox_ReportConclusion = PreparedReportPage.AddTextBox(left_margins, conclusion_top,
