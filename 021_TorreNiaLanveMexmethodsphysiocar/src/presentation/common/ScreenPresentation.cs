@@ -44,18 +44,17 @@ namespace TorreNia.LanveMex.methods.physio.cardio.presentation.common
             // the inspection.
             gPresentationTreeRoot.Text = String.Format("{0}, {1}", iData.Inspection.Patients[0].Name, sDateTime);
 
-            IPresentationTreeNode n = gPresentationTreeRoot;
             // Interval, spectrum and signal views go under this node; all other views sit on the
             // root.
-            IPresentationTreeNode n2 = gPresentationTreeRoot.AddNode(strings.DetailedInformation);
+            IPresentationTreeNode nodeDetails = gPresentationTreeRoot.AddNode(strings.DetailedInformation);
 
-            nodePatientInfoStateMatrixAndConclusion = PresentationUtils.AddNode(n, strings.PatientInfo_StateMatrixAndConclusion);
+            nodePatientInfoStateMatrixAndConclusion = PresentationUtils.AddNode(gPresentationTreeRoot, strings.PatientInfo_StateMatrixAndConclusion);
 
-            nodeTachogram = PresentationUtils.AddNode(n, strings.Tachogram);
-            nodeDistribution = PresentationUtils.AddNode(n, strings.IntervalsDistribution);
-            nodeProbabilityDensity = PresentationUtils.AddNode(n, strings.ProbabilityDensity);
-            nodeStatistics = PresentationUtils.AddNode(n, strings.Statistics);
-            nodeScatter = PresentationUtils.AddNode(n, strings.Scattergram);
+            nodeTachogram = PresentationUtils.AddNode(gPresentationTreeRoot, strings.Tachogram);
+            nodeDistribution = PresentationUtils.AddNode(gPresentationTreeRoot, strings.IntervalsDistribution);
+            nodeProbabilityDensity = PresentationUtils.AddNode(gPresentationTreeRoot, strings.ProbabilityDensity);
+            nodeStatistics = PresentationUtils.AddNode(gPresentationTreeRoot, strings.Statistics);
+            nodeScatter = PresentationUtils.AddNode(gPresentationTreeRoot, strings.Scattergram);
 
 
             Make_PatientInfoAndStateMatrixAndConclusion(nodePatientInfoStateMatrixAndConclusion, DisplayJobInformation);
@@ -72,15 +71,15 @@ namespace TorreNia.LanveMex.methods.physio.cardio.presentation.common
             ShowViews(initially_visible_nodes);
             // Spectrum
             {
-                Make_Intervals( PresentationUtils.AddNode(n2, strings.Intervals) );
+                Make_Intervals( PresentationUtils.AddNode(nodeDetails, strings.Intervals) );
 
-                IPresentationTreeNode nodeSpectrum = PresentationUtils.AddNode(n2, strings.IntervalsSpectrum);
+                IPresentationTreeNode nodeSpectrum = PresentationUtils.AddNode(nodeDetails, strings.IntervalsSpectrum);
                 Make_IntervalsSpectrum_With_PieCharts(nodeSpectrum, strings.IntervalsSpectrum, iData.IntervalsSpectrum);
             }
 
             // The signal type name is placed into the node titles through String.Format.
-            Make_Signal(PresentationUtils.AddNode(n2, String.Format(strings.Signal, iData.CRV_CARDIO_SIGNAL.SignalTypeName)), iData.CRV_CARDIO_SIGNAL, false);
-            Make_SignalSpectrum(PresentationUtils.AddNode(n2, String.Format(strings.SignalSpectrum, iData.CRV_CARDIO_SIGNAL.SignalTypeName)));
+            Make_Signal(PresentationUtils.AddNode(nodeDetails, String.Format(strings.Signal, iData.CRV_CARDIO_SIGNAL.SignalTypeName)), iData.CRV_CARDIO_SIGNAL, false);
+            Make_SignalSpectrum(PresentationUtils.AddNode(nodeDetails, String.Format(strings.SignalSpectrum, iData.CRV_CARDIO_SIGNAL.SignalTypeName)));
 
             return true;
         }
