@@ -241,18 +241,18 @@ namespace TorreNia.LanveMex.methods.physio.cardio.test.home
 			this.labelKvarNN.Text = stats.variation.ToString("0.0");
 
 			// Scattergramma
-			double[] s = new double[stats.Count - 1];
-			double[] s_1 = new double[stats.Count - 1];
+			double[] intervals = new double[stats.Count - 1];
+			double[] previousIntervals = new double[stats.Count - 1];
 			// Pairs each interval with its predecessor: X is interval i and Y is interval i-1.
 			// With intervals 800, 820, 790 the points are (820, 800) and (790, 820).
 			for (int i = 1; i < stats.Count; i++)
 			{
-				s[i - 1] = source_data[i];
-				s_1[i - 1] = source_data[i - 1];
+				intervals[i - 1] = source_data[i];
+				previousIntervals[i - 1] = source_data[i - 1];
 			}
 
-			c1Chart_Scattergramm.ChartGroups.Group0.ChartData.SeriesList[0].X.CopyDataIn(s);
-			c1Chart_Scattergramm.ChartGroups.Group0.ChartData.SeriesList[0].Y.CopyDataIn(s_1);
+			c1Chart_Scattergramm.ChartGroups.Group0.ChartData.SeriesList[0].X.CopyDataIn(intervals);
+			c1Chart_Scattergramm.ChartGroups.Group0.ChartData.SeriesList[0].Y.CopyDataIn(previousIntervals);
 
 			// The second scatter series holds only the newest pair, drawn in a different colour
 			// and size on top of the history. It is cleared first so it never holds more than one
@@ -260,11 +260,11 @@ namespace TorreNia.LanveMex.methods.physio.cardio.test.home
 			if ((this.c1Chart_Scattergramm.ChartGroups.Group0.ChartData.SeriesList.Count > 1) &&  this.c1Chart_Scattergramm.ChartGroups.Group0.ChartData.SeriesList[1] != null)
 			{
 				// Find cursore dat and display it as a separate series
-				double[] temp = new double[] { source_data[source_data.Count - 1] };
-				double[] temp_1 = new double[] { source_data[source_data.Count - 2] };
+				double[] lastInterval = new double[] { source_data[source_data.Count - 1] };
+				double[] previousInterval = new double[] { source_data[source_data.Count - 2] };
 				this.c1Chart_Scattergramm.ChartGroups.Group0.ChartData.SeriesList[1].PointData.Clear();
-				this.c1Chart_Scattergramm.ChartGroups.Group0.ChartData.SeriesList[1].X.CopyDataIn(temp);
-				this.c1Chart_Scattergramm.ChartGroups.Group0.ChartData.SeriesList[1].Y.CopyDataIn(temp_1);
+				this.c1Chart_Scattergramm.ChartGroups.Group0.ChartData.SeriesList[1].X.CopyDataIn(lastInterval);
+				this.c1Chart_Scattergramm.ChartGroups.Group0.ChartData.SeriesList[1].Y.CopyDataIn(previousInterval);
 			}
 
 			// Distribution
