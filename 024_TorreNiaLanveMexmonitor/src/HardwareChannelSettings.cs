@@ -72,10 +72,10 @@ namespace TorreNia.LanveMex.monitor
 		{
 			if (this.Channel != null)
 			{
-				foreach (IAdjustableParameter limitsInfo in ((IAdjustable)this.Channel).GetAdjustableParameters())
+				foreach (IAdjustableParameter parameter in ((IAdjustable)this.Channel).GetAdjustableParameters())
 				{
                     AdjustableCtrl control = new AdjustableCtrl();
-                    control.AdjustableParameter = limitsInfo;
+                    control.AdjustableParameter = parameter;
                     // Setting Parent puts the control on this panel; AutoScroll allows long lists.
                     control.Parent = this;
 				}

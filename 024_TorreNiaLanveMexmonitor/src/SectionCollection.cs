@@ -223,15 +223,15 @@ namespace TorreNia.LanveMex.monitor
 
             if (bToUpperBound)
             {
-                double prevSizes = 0;
+                double followingSizes = 0;
                 section.SetBounds(section.GetLowerBound(), section.GetLowerBound() + section.Size);
                 for (int i = index + 1; i < this.List.Count; i++)
                 {
-                    prevSizes += ((Section)List[i]).Size;
+                    followingSizes += ((Section)List[i]).Size;
                 }
                 // The increment must fit in the sections after this one, or they are left
                 // unchanged.
-                if (dIncrement > prevSizes)
+                if (dIncrement > followingSizes)
                 {
                     section.Size = dOldSize;
                     section.SetBounds(dOldLower, dOldUpper);
@@ -244,7 +244,7 @@ namespace TorreNia.LanveMex.monitor
                 {
                     Section temp = (Section)List[i];
                     //thickness ~ thickness / sum(thickness)
-                    temp.Size -= temp.Size * dIncrement / prevSizes;
+                    temp.Size -= temp.Size * dIncrement / followingSizes;
                     //sect.bounds:
                     //new lower = prev upper + 1
                     //new upper = new lower + thickness
@@ -254,14 +254,14 @@ namespace TorreNia.LanveMex.monitor
             }
             else
             {
-                double nextSizes = 0;
+                double precedingSizes = 0;
                 section.SetBounds(section.GetUpperBound() - section.Size, section.GetUpperBound());
                 for (int i = index - 1; i >= 0; i--)
                 {
-                    nextSizes += ((Section)List[i]).Size;
+                    precedingSizes += ((Section)List[i]).Size;
                 }
                 // Same limit as above, applied to the sections before this one.
-                if (dIncrement > nextSizes)
+                if (dIncrement > precedingSizes)
                 {
                     section.Size = dOldSize;
                     section.SetBounds(dOldLower, dOldUpper);
@@ -272,7 +272,7 @@ namespace TorreNia.LanveMex.monitor
                 {
                     Section temp = (Section)List[i];
                     //thickness ~ thickness / sum(thickness)
-                    temp.Size -= temp.Size * dIncrement / nextSizes;
+                    temp.Size -= temp.Size * dIncrement / precedingSizes;
                     //sect.bounds:
                     //new upper = prev lower - 1
                     //new lower = new upper - thickness

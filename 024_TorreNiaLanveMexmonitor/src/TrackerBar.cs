@@ -303,7 +303,7 @@ namespace TorreNia.LanveMex.monitor
             if (bTracking && e.Button == MouseButtons.Left)
             {
                 bool bToUpperBound = false;
-                double dWidth = 0;
+                double dIncrement = 0;
                 Rectangle rBounds = ClientRectangle;
                 // Works from the move since the last event, not since mouse-down, as the anchor
                 // advances each call.
@@ -314,19 +314,19 @@ namespace TorreNia.LanveMex.monitor
                     if (pointAnchor.X < rBounds.Left || pointAnchor.X > rBounds.Right)
                         return;
                     // Pixel delta as a percentage: 10 px on a 200 px bar gives 5.0.
-                    dWidth = Math.Abs((double)(size.Width * 100) / (double)rBounds.Width);
+                    dIncrement = Math.Abs((double)(size.Width * 100) / (double)rBounds.Width);
                     bToUpperBound = size.Width > 0;
                 }
                 else
                 {
                     if (pointAnchor.Y < rBounds.Top || pointAnchor.Y > rBounds.Bottom)
                         return;
-                    dWidth = Math.Abs((double)(size.Height * 100) / (double)rBounds.Height);
+                    dIncrement = Math.Abs((double)(size.Height * 100) / (double)rBounds.Height);
                     bToUpperBound = size.Height > 0;
                 }
                 // Moving right or down grows the section before the edge; moving left or up grows
                 // the one after it.
-                Sections.InflateSection(bToUpperBound ? NeighboringSections[0] : NeighboringSections[1], dWidth, bToUpperBound);
+                Sections.InflateSection(bToUpperBound ? NeighboringSections[0] : NeighboringSections[1], dIncrement, bToUpperBound);
                 Invalidate();
                 OnSectionsChanged();
             }
