@@ -202,7 +202,7 @@ namespace TorreNia.LanveMex.monitor.plotter
         /// The slice is copied because Invoke hands it to the UI thread, and the caller's buffer
         /// may be reused after this returns. Invoke blocks until the UI thread has drawn it.
         /// </summary>
-        public void AddData(IChannel devChannel, int[] __data, int _offset, int length, long timestamp)
+        public void AddData(IChannel devChannel, int[] source, int offset, int length, long timestamp)
         {
             if (0 == length)
             {
@@ -218,7 +218,7 @@ namespace TorreNia.LanveMex.monitor.plotter
             }
 
             int[] data = new int[length];
-            Array.Copy(__data, (int)(_offset), data, 0, (int)length);
+            Array.Copy(source, offset, data, 0, length);
 
             // Detect whether we are still in the UI thread or not
             if (this.InvokeRequired)
@@ -727,7 +727,7 @@ namespace TorreNia.LanveMex.monitor.plotter
                     // keeps the first value, min, max and last, so peaks survive. Example: 4000
                     // Hz, ratio 3, gives 1333.3 Hz, and 120 inputs give 40 outputs.
                     int ratio = (int)Math.Ceiling(sampling_rate / ((double)m_max_display_sampling_rate));
-                    double coefficient = sampling_rate / ratio;
+                    double thinned_rate = sampling_rate / ratio;
 
                     int sampling_period = 4 * ratio;
                     double base_alteration_shift = 4.0f * ratio;
@@ -770,7 +770,7 @@ namespace TorreNia.LanveMex.monitor.plotter
                         local_data[pi + 3] = _data[finish - 1];
                     }
 
-                    sampling_rate = coefficient;
+                    sampling_rate = thinned_rate;
                 }
                 catch (Exception e)
                 {
@@ -787,8 +787,7 @@ namespace TorreNia.LanveMex.monitor.plotter
 
             // Do filtration at the end
             channel_filter_info filter_info = GetFilterForChannel(channel);
-            bool filter_enabled = filter_info.Enabled;
-            if (filter_enabled && filter_info.filter != null)
+            if (filter_info.Enabled && filter_info.filter != null)
             {
 
                 // The filter changes local_data in place and keeps its state between blocks.
