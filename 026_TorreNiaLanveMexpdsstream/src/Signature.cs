@@ -771,18 +771,18 @@ namespace TorreNia.LanveMex.pds
 		
 		private void AddObjectRef(pds_object_ref obj_ref)
 		{
-			string hunt = obj_ref.typename;
+			string typeName = obj_ref.typename;
 
-		    List<pds_object_ref> versionId;
-		    if (m_ObjectsStorage.ContainsKey(hunt))
-                versionId = m_ObjectsStorage[hunt];
+		    List<pds_object_ref> refs;
+		    if (m_ObjectsStorage.ContainsKey(typeName))
+                refs = m_ObjectsStorage[typeName];
             else
             {
-                versionId = new List<pds_object_ref>();
-                m_ObjectsStorage.Add(hunt, versionId);
+                refs = new List<pds_object_ref>();
+                m_ObjectsStorage.Add(typeName, refs);
             }
 
-            versionId.Add(obj_ref);
+            refs.Add(obj_ref);
 		}
 		
 		public PdsContainer ()
@@ -802,18 +802,17 @@ namespace TorreNia.LanveMex.pds
 		
 		internal void AddObject(string type, object obj)
 		{
-			string hunt = type;
-		    List<pds_object_ref> valName;
+		    List<pds_object_ref> refs;
 
-		    if (m_ObjectsStorage.ContainsKey(hunt))
-		        valName = m_ObjectsStorage[hunt];
+		    if (m_ObjectsStorage.ContainsKey(type))
+		        refs = m_ObjectsStorage[type];
 		    else
 		    {
-		        valName = new List<pds_object_ref>();
-		        m_ObjectsStorage.Add(hunt, valName);
+		        refs = new List<pds_object_ref>();
+		        m_ObjectsStorage.Add(type, refs);
 		    }
 
-            valName.Add(new pds_object_ref(null, 0, 0, type, obj));
+            refs.Add(new pds_object_ref(null, 0, 0, type, obj));
 		}
 		
 		#region IContainer Members
@@ -913,13 +912,13 @@ namespace TorreNia.LanveMex.pds
 
 		protected List<object> GetValues()
 		{
-			List<object> valName = new List<object>();
+			List<object> values = new List<object>();
 
 		    foreach (List<pds_object_ref> objRefListPerType in m_ObjectsStorage.Values)
 		        foreach (pds_object_ref objRef in objRefListPerType)
-		            valName.Add(objRef.GetValue(new BindingHelper(m_BindingHelpers)));
+		            values.Add(objRef.GetValue(new BindingHelper(m_BindingHelpers)));
 
-		    return valName;
+		    return values;
 		}
 
 	    protected List<object> GetValues(Type type)
@@ -927,10 +926,10 @@ namespace TorreNia.LanveMex.pds
 			if (m_ObjectsStorage.ContainsKey( type.FullName))
 			{
 				List<pds_object_ref> refs = m_ObjectsStorage[ type.FullName];
-				List<object> valName = new List<object> (refs.Count);
+				List<object> values = new List<object> (refs.Count);
 				foreach (pds_object_ref objRef in refs)
-					valName.Add(objRef.GetValue(new BindingHelper(m_BindingHelpers)));
-				return valName;
+					values.Add(objRef.GetValue(new BindingHelper(m_BindingHelpers)));
+				return values;
 			}
 			return new List<object>();
 			
@@ -979,9 +978,9 @@ namespace TorreNia.LanveMex.pds
 			System.Collections.ICollection list = GetObjects(type, bStrict);
 			if(list != null)
 			{
-				object[] valueNames = new object[list.Count];
-				list.CopyTo(valueNames, 0);
-				return valueNames;
+				object[] objects = new object[list.Count];
+				list.CopyTo(objects, 0);
+				return objects;
 			}
 			return new object[0];
 		}
@@ -1022,7 +1021,7 @@ namespace TorreNia.LanveMex.pds
 
 	    public Type[] GetTypes()
 		{
-			List<Type> valName = new List<Type>();
+			List<Type> types = new List<Type>();
 			List<object> objs = this.GetValues();
 			
 			foreach(object obj in objs)
@@ -1030,10 +1029,10 @@ namespace TorreNia.LanveMex.pds
 				if (obj == null)
 					continue;
 				Type type = obj.GetType(); 
-				if(!valName.Contains(type))
-					valName.Add(type);
+				if(!types.Contains(type))
+					types.Add(type);
 			}
-			return valName.ToArray();
+			return types.ToArray();
 		}
 
 		#endregion
