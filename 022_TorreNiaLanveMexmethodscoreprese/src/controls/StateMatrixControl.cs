@@ -225,7 +225,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 		private Point m_SelectedCell = new Point(-1, -1);
 
 		[Category("Appearance")]
-		public Point SelectedСell
+		public Point SelectedCell
 		{
 			get
 			{
@@ -431,7 +431,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
             }
 			
 			RectangleF rect = new RectangleF(xL, yL, widL, heiL);
-			Pen bluepen = new Pen( Color.Black );
+			Pen borderPen = new Pen( Color.Black );
 			Pen black = new Pen( Color.FromArgb( 128, Color.Black ) );
 			float xLmin = rect.Left;
 			float xLmax = rect.Right;
@@ -445,9 +445,9 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 			RectangleF [,] cell_boundaries = GetCellBoundaries( rect2, m_style, m, n );
 			// The cell array is indexed [row, col], so the selected cell's Y comes first.
 			RectangleF state_cell = RectangleF.Empty;
-			if ( SelectedСell.Y >= 0 && SelectedСell.Y < m && SelectedСell.X >= 0 && SelectedСell.X < n )
+			if ( SelectedCell.Y >= 0 && SelectedCell.Y < m && SelectedCell.X >= 0 && SelectedCell.X < n )
 			{
-				state_cell = cell_boundaries[ SelectedСell.Y, SelectedСell.X ];
+				state_cell = cell_boundaries[ SelectedCell.Y, SelectedCell.X ];
 			}
 
 			m_Log.DebugFormat( StringsVerifier.LoggedDebugString( "StateMatrixStyle is {0}." ), m_style );
@@ -494,14 +494,14 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 				MarkStateCellWithX( g, state_cell, black );
 
 				// draw bounding box
-				g.DrawRectangle(bluepen, xL,yL,widL,heiL);
+				g.DrawRectangle(borderPen, xL,yL,widL,heiL);
 
 				if ( bStateDefined )
 				{
 					DrawStateMark( g, state_cell, rect );
 				}
 			}
-			bluepen.Dispose();
+			borderPen.Dispose();
 		}
 
 		private RectangleF[,] GetDefaultCellBoundaries(RectangleF r, int rows, int cols)
@@ -591,18 +591,18 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 					{
 						// The font is shrunk until the widest value fits into one column width.
 						float fontSize = GetFontSize( g, m_ColClassBoundary, ClassBoundaryFont, deltaX );
-						Font m_Font = new Font( ClassBoundaryFont.FontFamily, fontSize,  ClassBoundaryFont.Style );
-						SizeF str = g.MeasureString( m_ColClassBoundary[i].ToString(), m_Font );
+						Font valueFont = new Font( ClassBoundaryFont.FontFamily, fontSize,  ClassBoundaryFont.Style );
+						SizeF str = g.MeasureString( m_ColClassBoundary[i].ToString(), valueFont );
 						// Each boundary value is centred horizontally on its grid line, 2 pixels
 						// above the grid.
 						PointF TextLocation = new PointF( xL - str.Width / 2, yLmin - str.Height - 2 );
 						RectangleF t = new RectangleF( TextLocation , str );
-						g.DrawString( m_ColClassBoundary[i].ToString(), m_Font, brush_black, t );
+						g.DrawString( m_ColClassBoundary[i].ToString(), valueFont, brush_black, t );
 					}	// class values
 					if(m_DrawClassNames && (i != col_count)) 
 					{
-						float maxStrWidth = GetFontSize ( g, m_ColClassNames, ClassCaptionFont, deltaX );
-						Font captionFont = new Font(ClassCaptionFont.FontFamily, maxStrWidth, ClassCaptionFont.Style);
+						float fontSize = GetFontSize ( g, m_ColClassNames, ClassCaptionFont, deltaX );
+						Font captionFont = new Font(ClassCaptionFont.FontFamily, fontSize, ClassCaptionFont.Style);
 						SizeF str = g.MeasureString( m_ColClassNames[i], captionFont );
 						// The name is centred under its column, halfway between two grid lines, 2
 						// pixels below the grid.
@@ -617,22 +617,22 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 					g.DrawLine(pen, xLmin, yL, xLmax, yL);
 					if(m_DrawClassValue)
 					{
-						float maxStrWidth = GetFontSize ( g, m_RowClassBoundary, ClassBoundaryFont, deltaY );
-						Font m_Font = new Font(ClassBoundaryFont.FontFamily, maxStrWidth, ClassBoundaryFont.Style);
-						SizeF str = g.MeasureString( m_RowClassBoundary[i].ToString(), m_Font );
+						float fontSize = GetFontSize ( g, m_RowClassBoundary, ClassBoundaryFont, deltaY );
+						Font valueFont = new Font(ClassBoundaryFont.FontFamily, fontSize, ClassBoundaryFont.Style);
+						SizeF str = g.MeasureString( m_RowClassBoundary[i].ToString(), valueFont );
 						// After rotating by -90° about this point, the text runs upward and is
 						// centred on the row line, just left of the grid.
 						PointF TextLocation = new PointF( xLmin - str.Height - 2, yL + str.Width/2 );
 						gs = g.Save();
 						g.TranslateTransform( TextLocation.X, TextLocation.Y );
 						g.RotateTransform( -90 );
-						g.DrawString( m_RowClassBoundary[i].ToString(),  m_Font, brush_black, 0, 0 );
+						g.DrawString( m_RowClassBoundary[i].ToString(),  valueFont, brush_black, 0, 0 );
 						g.Restore(gs);
 					} // class values
 					if(m_DrawClassNames && (i != row_count)) 
 					{
-						float maxStrWidth = GetFontSize ( g, m_RowClassNames, ClassCaptionFont, deltaY );
-						Font captionFont = new Font(ClassCaptionFont.FontFamily, maxStrWidth, ClassCaptionFont.Style);
+						float fontSize = GetFontSize ( g, m_RowClassNames, ClassCaptionFont, deltaY );
+						Font captionFont = new Font(ClassCaptionFont.FontFamily, fontSize, ClassCaptionFont.Style);
 						SizeF str = g.MeasureString( m_RowClassNames[i], captionFont );
 						// A rotation of +90° makes the names read downward to the right of the
 						// grid, centred on their row. The text origin is shifted one text height
@@ -689,8 +689,8 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 			var path = new GraphicsPath();
 			path.AddEllipse( rect_out );
 
-			var matrix = new PathGradientBrush( path );
-			matrix.CenterPoint = new PointF( 
+			var gradientBrush = new PathGradientBrush( path );
+			gradientBrush.CenterPoint = new PointF( 
 				rect.X + rect.Size.Width /2,
 				rect.Y + rect.Size.Height/2
 				);
@@ -700,16 +700,16 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 			// Colours and positions must have the same length, and the positions must start at 0
 			// and end at 1, or GDI+ rejects the blend.
 			cb.Positions = m_BlendRate;
-			matrix.InterpolationColors = cb;
+			gradientBrush.InterpolationColors = cb;
 
 			// The clip limits the enlarged ellipse to rect. The previous clip is put back
 			// afterwards so later drawing is not cut off.
 			Region r = g.Clip;
 			g.Clip = new Region(rect);
-			g.FillRectangle( matrix, rect_out );
+			g.FillRectangle( gradientBrush, rect_out );
 			g.Clip = r;
 
-			matrix.Dispose();
+			gradientBrush.Dispose();
 			path.Dispose();
 		}
 
@@ -989,15 +989,15 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 
 				// The dot's diameter is 2 % of the mean side length, with a minimum of 5. For
 				// 400×300 the mean is 350, giving a diameter of 7.
-				float min_bounds = ( drawing_bounds.Width + drawing_bounds.Height)/2;
-				float pen_diameter = 2 * min_bounds / 100;
+				float mean_side = ( drawing_bounds.Width + drawing_bounds.Height)/2;
+				float pen_diameter = 2 * mean_side / 100;
 				if ( pen_diameter < 5 )
 				{
 					pen_diameter = 5;
 				}
 				// The centre is clamped so that the whole dot stays inside drawing_bounds.
-				absolute_x = ( float )Math.Max( drawing_bounds.Left + pen_diameter / 2, Math.Min( absolute_x, drawing_bounds.Right - pen_diameter / 2 ) );
-				absolute_y = ( float )Math.Max( drawing_bounds.Top + pen_diameter / 2, Math.Min( absolute_y, drawing_bounds.Bottom - pen_diameter / 2 ) );
+				absolute_x = Math.Max( drawing_bounds.Left + pen_diameter / 2, Math.Min( absolute_x, drawing_bounds.Right - pen_diameter / 2 ) );
+				absolute_y = Math.Max( drawing_bounds.Top + pen_diameter / 2, Math.Min( absolute_y, drawing_bounds.Bottom - pen_diameter / 2 ) );
 				g.FillEllipse(
 					indicatorBrush,
 					absolute_x - pen_diameter / 2,
@@ -1025,8 +1025,8 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 				absolute_y -= m_IndicatorImage.HotSpot.Y * scale;
 
 				// keep indicator in bounds
-				absolute_x = ( float )Math.Max( drawing_bounds.Left, Math.Min( absolute_x, drawing_bounds.Right - width ) );
-				absolute_y = ( float )Math.Max( drawing_bounds.Top, Math.Min( absolute_y, drawing_bounds.Bottom - height ) );
+				absolute_x = Math.Max( drawing_bounds.Left, Math.Min( absolute_x, drawing_bounds.Right - width ) );
+				absolute_y = Math.Max( drawing_bounds.Top, Math.Min( absolute_y, drawing_bounds.Bottom - height ) );
 
 				g.CompositingQuality = CompositingQuality.HighQuality;
 				g.InterpolationMode = InterpolationMode.Bicubic;
