@@ -30,11 +30,11 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 		{
 			private IEnumerator enumerator;
 
-			public LegendaEnumerator( LegendaCollection profiles ) : base()
+			public LegendaEnumerator( LegendaCollection collection ) : base()
 			{
 				// The CollectionBase cast avoids calling the typed GetEnumerator, which would
 				// recurse.
-				enumerator = ( ( CollectionBase )profiles ).GetEnumerator();
+				enumerator = ( ( CollectionBase )collection ).GetEnumerator();
 				enumerator.Reset();
 			}
 

@@ -30,11 +30,11 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 		{
 			private IEnumerator enumerator;
 
-			public MarkerLineEnumerator( MarkerLineCollection profiles ) : base()
+			public MarkerLineEnumerator( MarkerLineCollection collection ) : base()
 			{
 				// Casting to CollectionBase gets the underlying list's enumerator and avoids
 				// calling this collection's GetEnumerator again.
-				enumerator = ( ( CollectionBase )profiles ).GetEnumerator();
+				enumerator = ( ( CollectionBase )collection ).GetEnumerator();
 				enumerator.Reset();
 			}
 

@@ -30,11 +30,11 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 		{
 			private IEnumerator enumerator;
 
-			public ScatterGramEnumerator( ScatterGramCollection profiles ) : base()
+			public ScatterGramEnumerator( ScatterGramCollection collection ) : base()
 			{
 				// The cast reaches CollectionBase's enumerator instead of the typed GetEnumerator,
 				// which would recurse into itself.
-				enumerator = ( ( CollectionBase )profiles ).GetEnumerator();
+				enumerator = ( ( CollectionBase )collection ).GetEnumerator();
 				enumerator.Reset();
 			}
 

@@ -57,9 +57,9 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 		{
 			private IEnumerator enumerator;
         
-			public TestChoiceInfoEnumerator(TestChoiceInfoCollection profiles)
+			public TestChoiceInfoEnumerator(TestChoiceInfoCollection collection)
 			{
-				CollectionBase lst=profiles;
+				CollectionBase lst=collection;
 				this.enumerator = lst.GetEnumerator();
 				// Reset puts the enumerator before the first item, so MoveNext must be called
 				// before Current.

@@ -30,11 +30,11 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 		{
 			private IEnumerator enumerator;
 
-			public TextCellsSquareEnumerator( TextCellsSquareCollection profiles ) : base()
+			public TextCellsSquareEnumerator( TextCellsSquareCollection collection ) : base()
 			{
 				// Casting to CollectionBase reaches the list's own enumerator rather than the
 				// typed GetEnumerator, which would call itself.
-				enumerator = ( ( CollectionBase )profiles ).GetEnumerator();
+				enumerator = ( ( CollectionBase )collection ).GetEnumerator();
 				enumerator.Reset();
 			}
 
