@@ -996,23 +996,23 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 							// The shifted mapping places ValueLower at the first cell centre and
 							// ValueUpper at the last. Example: Width 400 and numberHorz 4 put
 							// ValueLower at 50 and ValueUpper at 50 + 400 * 3 / 4 = 350.
-							valueX = (double)Width / ((double)2 * (double)numberHorz) + (((double)Width * (double)(prev - sg.ValueLower) * (double)(numberHorz - 1)) / ((double)numberHorz * (double)(sg.ValueUpper - sg.ValueLower)));
+							valueX = (double)Width / ((double)2 * (double)numberHorz) + (((double)Width * (prev - sg.ValueLower) * (double)(numberHorz - 1)) / ((double)numberHorz * (sg.ValueUpper - sg.ValueLower)));
 						}
 						else 
 						{
 							// The unshifted mapping is linear from ValueLower at 0 to ValueUpper
 							// at Width. ValueUpper must differ from ValueLower or the result is
 							// not finite.
-							valueX = (double)Width*(double)(prev - sg.ValueLower)/(double)(sg.ValueUpper - sg.ValueLower);
+							valueX = (double)Width*(prev - sg.ValueLower)/(sg.ValueUpper - sg.ValueLower);
 						}
 						double valueY = 0;
 						if (isShiftedAxisVert) 
 						{
-							valueY = (double)Height / ((double)2 * (double)numberVert) + (((double)Height * (double)(now - sg.ValueLower) * (double)(numberVert - 1)) / ((double)numberVert * (double)(sg.ValueUpper - sg.ValueLower)));
+							valueY = (double)Height / ((double)2 * (double)numberVert) + (((double)Height * (now - sg.ValueLower) * (double)(numberVert - 1)) / ((double)numberVert * (sg.ValueUpper - sg.ValueLower)));
 						}
 						else 
 						{
-							valueY = (double)Height*(double)(now - sg.ValueLower)/(double)(sg.ValueUpper - sg.ValueLower);
+							valueY = (double)Height*(now - sg.ValueLower)/(sg.ValueUpper - sg.ValueLower);
 						}
 						DrawMark(grfx, new Point(X(valueX), Y(valueY)), sg.Marker, sg.Brush);
 						prev = now;
@@ -1035,12 +1035,12 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 					{
 						// Uses the same centre-to-centre mapping as the profiles, so a marker line
 						// at a data value passes through that value's bar or point.
-						double y = (double)Height / ((double)2 * (double)numberVert) + (((double)Height * (double)(ml.ValueMarked - ml.ValueLower) * (double)(numberVert - 1)) / ((double)numberVert * (double)(ml.ValueUpper - ml.ValueLower)));
+						double y = (double)Height / ((double)2 * (double)numberVert) + (((double)Height * (ml.ValueMarked - ml.ValueLower) * (double)(numberVert - 1)) / ((double)numberVert * (ml.ValueUpper - ml.ValueLower)));
 						grfx.DrawLine(ml.Pen, new Point(X((double)0), Y(y)), new Point(X((double)Width), Y(y)));
 					}
 					else 
 					{
-						double y = (double)Height*(double)(ml.ValueMarked - ml.ValueLower)/(double)(ml.ValueUpper - ml.ValueLower);
+						double y = (double)Height*(ml.ValueMarked - ml.ValueLower)/(ml.ValueUpper - ml.ValueLower);
 						grfx.DrawLine(ml.Pen, new Point(X((double)0), Y(y)), new Point(X((double)Width), Y(y)));
 					}
 				}
@@ -1048,12 +1048,12 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 				{
 					if (isShiftedAxisHorz) 
 					{
-						double x = (double)Width / ((double)2 * (double)numberHorz) + (((double)Width * (double)(ml.ValueMarked - ml.ValueLower) * (double)(numberHorz - 1)) / ((double)numberHorz * (double)(ml.ValueUpper - ml.ValueLower)));
+						double x = (double)Width / ((double)2 * (double)numberHorz) + (((double)Width * (ml.ValueMarked - ml.ValueLower) * (double)(numberHorz - 1)) / ((double)numberHorz * (ml.ValueUpper - ml.ValueLower)));
 						grfx.DrawLine(ml.Pen, new Point(X(x), Y((double)0)), new Point(X(x), Y((double)Height)));
 					}
 					else 
 					{
-						double x = (double)Width*(double)(ml.ValueMarked - ml.ValueLower)/(double)(ml.ValueUpper - ml.ValueLower);
+						double x = (double)Width*(ml.ValueMarked - ml.ValueLower)/(ml.ValueUpper - ml.ValueLower);
 						grfx.DrawLine(ml.Pen, new Point(X(x), Y((double)0)), new Point(X(x), Y((double)Height)));
 					}
 				}
@@ -1659,21 +1659,21 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 					// bottom margin, and vertical text reads bottom to top.
 					grfx.TranslateTransform((float)(-Width), (float)(-Height));
 					grfx.RotateTransform(180, MatrixOrder.Append);
-					StringFormat strfSteel = new StringFormat(StringFormatFlags.DirectionVertical);
+					StringFormat strfVertical = new StringFormat(StringFormatFlags.DirectionVertical);
 
 					double cellWidth = (double)(this.Width) / (double)(numberHorz);
 					int j = 0;
 					for (int i = 0; i < numberHorz; i++, j++)
 					{
 						double x = cellWidth * (i + 0.5);
-						strfSteel.Alignment = StringAlignment.Far;
+						strfVertical.Alignment = StringAlignment.Far;
 						// The rotation mirrors x, so names are taken in reverse order (numberHorz
 						// - j - 1) to keep each label under its own tick.
 						grfx.DrawString(namesAxisBottomMajor[numberHorz - j - 1], this.Font, this.BrushBottomAxis,
-							new Rectangle(X(x) - marginLeft + marginRight - this.Font.Height * K * 3 / 4, 0, K * (this.Font.Height + 2), marginBottom - K * 4), strfSteel);
-						strfSteel.Alignment = StringAlignment.Near;
+							new Rectangle(X(x) - marginLeft + marginRight - this.Font.Height * K * 3 / 4, 0, K * (this.Font.Height + 2), marginBottom - K * 4), strfVertical);
+						strfVertical.Alignment = StringAlignment.Near;
 						grfx.DrawString(namesAxisBottomMinor[numberHorz - j - 1], this.Font, this.BrushBottomAxis,
-							new Rectangle(X(x) - marginLeft + marginRight - this.Font.Height * K * 3 / 4, 0, K * (this.Font.Height + 2), marginBottom - K * 4), strfSteel);
+							new Rectangle(X(x) - marginLeft + marginRight - this.Font.Height * K * 3 / 4, 0, K * (this.Font.Height + 2), marginBottom - K * 4), strfVertical);
 					}
 					// The transform is restored before the ticks, which are drawn in normal
 					// coordinates.
@@ -1691,19 +1691,19 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 					GraphicsState state = grfx.Save();
 					grfx.TranslateTransform((float)(-Width), (float)(-Height));
 					grfx.RotateTransform(180, MatrixOrder.Append);
-					StringFormat strfSteel = new StringFormat(StringFormatFlags.DirectionVertical);
+					StringFormat strfVertical = new StringFormat(StringFormatFlags.DirectionVertical);
 
 					double cellWidth = (double)(this.Width) / (double)(numberHorz -1);
 					int j = 0;
 					for (int i = 0; i < numberHorz; i++, j++)
 					{
 						double x = cellWidth * i;
-						strfSteel.Alignment = StringAlignment.Far;
+						strfVertical.Alignment = StringAlignment.Far;
 						grfx.DrawString(namesAxisBottomMajor[numberHorz - j - 1], this.Font, this.BrushBottomAxis,
-							new Rectangle(X(x) - marginLeft + marginRight - this.Font.Height * K * 3 / 4, 0, K * (this.Font.Height + 2), marginBottom - K * 4), strfSteel);
-						strfSteel.Alignment = StringAlignment.Near;
+							new Rectangle(X(x) - marginLeft + marginRight - this.Font.Height * K * 3 / 4, 0, K * (this.Font.Height + 2), marginBottom - K * 4), strfVertical);
+						strfVertical.Alignment = StringAlignment.Near;
 						grfx.DrawString(namesAxisBottomMinor[numberHorz - j - 1], this.Font, this.BrushBottomAxis,
-							new Rectangle(X(x) - marginLeft + marginRight - this.Font.Height * K * 3 / 4, 0, K * (this.Font.Height + 2), marginBottom - K * 4), strfSteel);
+							new Rectangle(X(x) - marginLeft + marginRight - this.Font.Height * K * 3 / 4, 0, K * (this.Font.Height + 2), marginBottom - K * 4), strfVertical);
 					}
 					grfx.Restore(state);
 					for (int i = 0; i < numberHorz; i++)

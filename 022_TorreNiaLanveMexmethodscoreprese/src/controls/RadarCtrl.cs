@@ -200,7 +200,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
             DrawControlHint(g, rect_hint);
 
             // Scales tick length when drawing to a non-display unit such as a printer page.
-            int fontCoeficent = (g.PageUnit == GraphicsUnit.Display) ? 1 : 2;
+            int tickScale = (g.PageUnit == GraphicsUnit.Display) ? 1 : 2;
             Pen axis_pen = new Pen(AxisColor, (float)AxisWidth);
             Pen graph_pen = new Pen(GraphColor, (float)GraphWidth);
 
@@ -222,9 +222,9 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
             for (int i = 0; i < 9; i++)
             {
                 dp[i, 0, 0] = -(size / 2) + one_piece * i;
-                dp[i, 1, 0] = -AxisWidth * 2 * fontCoeficent;
+                dp[i, 1, 0] = -AxisWidth * 2 * tickScale;
                 dp[i, 0, 1] = -(size / 2) + one_piece * i;
-                dp[i, 1, 1] = AxisWidth * 2 * fontCoeficent;
+                dp[i, 1, 1] = AxisWidth * 2 * tickScale;
             }
             dp[9, 0, 0] = -(size / 2);
             dp[9, 1, 0] = 0;
@@ -237,7 +237,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
             // letter pair from scaleMark.
             for (int n = 0; n < 4; n++)
             {
-                for (int i = 0, cos_const = 1; i < 10; i++)
+                for (int i = 0, ticks_since_label = 1; i < 10; i++)
                 {
                     point[i, 0, 0] = center_x + dp[i, 0, 0] * Math.Cos(angle * n) + dp[i, 1, 0] * Math.Sin(angle * n);
                     point[i, 1, 0] = center_y - dp[i, 0, 0] * Math.Sin(angle * n) + dp[i, 1, 0] * Math.Cos(angle * n);
@@ -255,10 +255,10 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
                     if (n == 2 && i > 4 && i < 9)
                     {
                         // A label is skipped while ticks are closer than ten border widths;
-                        // cos_const grows so the next one is checked against a longer distance.
-                        if (SystemInformation.BorderSize.Width * 10 < one_piece * cos_const++)
+                        // ticks_since_label grows so the next one is checked against a longer distance.
+                        if (SystemInformation.BorderSize.Width * 10 < one_piece * ticks_since_label++)
                         {
-                            cos_const = 1;
+                            ticks_since_label = 1;
                             int str = (i - 4) * 20;
                             g.DrawString(str.ToString(), System.Windows.Forms.Control.DefaultFont, SystemBrushes.ControlText, (float)center_x, (float)(center_y - one_piece * (i - 4) - System.Windows.Forms.Control.DefaultFont.Height));
                         }

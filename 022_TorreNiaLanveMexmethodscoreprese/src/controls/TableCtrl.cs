@@ -907,8 +907,8 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 			// them to an edge column.
 			int col_w = w / ColCount;
 
-			for (int rd=0; rd<ColCount; rd++)
-				GetCol(rd).Width = col_w;
+			for (int cd=0; cd<ColCount; cd++)
+				GetCol(cd).Width = col_w;
 			return col_w;
 		}
 

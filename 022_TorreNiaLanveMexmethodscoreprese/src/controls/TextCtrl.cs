@@ -73,7 +73,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 					if(this.last_draw_height!=rect.Height || this.last_draw_width!=rect.Width)
 					{
 						this.m_Title.Font=common.gui.utils.ControlHelper.UpdateFontSizeIfNeeded(g, 
-							this.m_Title.Text, (float)rect.Width, (float)title_hght, this.m_Title.Font, this.m_MaxTitleFontEmSize,
+							this.m_Title.Text, (float)rect.Width, title_hght, this.m_Title.Font, this.m_MaxTitleFontEmSize,
 							this.m_Title.StringFormat);
 					}				
 					this.m_Title.Draw(g, new Rectangle(rect.Left, rect.Top, rect.Width, (int)title_hght));
@@ -86,7 +86,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls
 					if(this.last_draw_height!=rect.Height || this.last_draw_width!=rect.Width)
 					{
 						this.m_Text.Font=common.gui.utils.ControlHelper.UpdateFontSizeIfNeeded(g, 
-							this.m_Text.Text, (float)rect.Width, (float)text_hght, this.m_Text.Font, this.m_MaxFontEmSize, this.m_Text.StringFormat);
+							this.m_Text.Text, (float)rect.Width, text_hght, this.m_Text.Font, this.m_MaxFontEmSize, this.m_Text.StringFormat);
 					}					
 				}
 				// The text top is rect.Top plus the title height, so the text starts directly
