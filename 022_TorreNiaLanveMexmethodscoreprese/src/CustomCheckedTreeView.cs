@@ -216,18 +216,18 @@ namespace TorreNia.LanveMex.methods.core.presentation.script
 
                 Color LineColor1 = Color.FromArgb(255, 75, 99, 167);
 
-                Point Xml1 = new Point(P1.X + 2, MiddlePoint.Y);
-                Point Xml2 = new Point(P1.X + 6, MiddlePoint.Y);
+                Point minusStart = new Point(P1.X + 2, MiddlePoint.Y);
+                Point minusEnd = new Point(P1.X + 6, MiddlePoint.Y);
 
-                e.Graphics.DrawLine(new Pen(LineColor1, 1), Xml1, Xml2);
+                e.Graphics.DrawLine(new Pen(LineColor1, 1), minusStart, minusEnd);
 
                 // The vertical stroke turns the minus into a plus, so a collapsed node shows [+]
                 // and an expanded one [-].
                 if (e.Node.IsExpanded == false)
                 {
-                    Point Yml1 = new Point(P1.X + 4, P1.Y + 2);
-                    Point Yml2 = new Point(P1.X + 4, P1.Y + 6);
-                    e.Graphics.DrawLine(new Pen(LineColor1, 1), Yml1, Yml2);
+                    Point plusStart = new Point(P1.X + 4, P1.Y + 2);
+                    Point plusEnd = new Point(P1.X + 4, P1.Y + 6);
+                    e.Graphics.DrawLine(new Pen(LineColor1, 1), plusStart, plusEnd);
                 }
 
             }

@@ -534,11 +534,10 @@ namespace TorreNia.LanveMex.methods.core.presentation.script
                 else if (is_moving == true)
                 {
                     bool ok = false;
-                    Point sum = e.Location;
                     // Cursor position in parent coordinates. Moving is allowed only while the
                     // cursor stays inside the parent's client area, so the caption cannot be
                     // dragged out of reach.
-                    Point test = new Point(sum.X + Location.X, e.Location.Y + Location.Y);
+                    Point test = new Point(e.Location.X + Location.X, e.Location.Y + Location.Y);
                     if (this.Parent == null)
                         ok = true;
                     if (this.Parent != null && test.X >= 0 && test.Y >= 0)
@@ -567,15 +566,15 @@ namespace TorreNia.LanveMex.methods.core.presentation.script
                     }
                     else
                     {
-                        int sum = e.X - original_click.X;
+                        int dx = e.X - original_click.X;
                         // The new left must stay at zero or more and the width at least
                         // MinimumSize, otherwise the step is skipped entirely.
-                        if (Left + sum >= 0)
+                        if (Left + dx >= 0)
                         {
-                            if (Width - sum >= MinimumSize.Width)
+                            if (Width - dx >= MinimumSize.Width)
                             {
-                                Left += sum;
-                                Width -= sum;
+                                Left += dx;
+                                Width -= dx;
                             }
                         }
                     }
@@ -603,13 +602,13 @@ namespace TorreNia.LanveMex.methods.core.presentation.script
                     }
                     else
                     {
-                        int sum = e.Y - original_click.Y;
-                        if (Top + sum >= 0)
+                        int dy = e.Y - original_click.Y;
+                        if (Top + dy >= 0)
                         {
-                            if (Height - sum >= MinimumSize.Height)
+                            if (Height - dy >= MinimumSize.Height)
                             {
-                                Top += sum;
-                                Height -= sum;
+                                Top += dy;
+                                Height -= dy;
                             }
                         }
                     }

@@ -118,8 +118,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.report
 			// Any value other than Portrait sets Landscape.
 			set
 			{
-			    PageOrientation val = value;
-				if (val == PageOrientation.Portrait)
+				if (value == PageOrientation.Portrait)
 					m_RealPage.Orientation = PerpetuumSoft.Reporting.DOM.PageOrientation.Portrait;
 				else
 					m_RealPage.Orientation = PerpetuumSoft.Reporting.DOM.PageOrientation.Landscape;
@@ -300,8 +299,8 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.report
 		public IWorkLevel AddWorkLevel(float x, float y, float width, float height)
 		{
 			ReportControlComponentWrapper control = new ReportControlComponentWrapper();
-			WorkLevelCtrl wordLevelCtrl = new WorkLevelCtrl();
-			control.DrawControl = wordLevelCtrl;
+			WorkLevelCtrl workLevelCtrl = new WorkLevelCtrl();
+			control.DrawControl = workLevelCtrl;
 			WorkLevelWrapper result = new WorkLevelWrapper(control, x, y, width, height, m_RealPage.Document);
 			AddElement(result);
 			return result;

@@ -66,9 +66,8 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.report.elements
 			}
 			set 
 			{
-				TorreNia.LanveMex.methods.core.presentation.script.interfaces.PictureSizeMode size_mode = value;
 				// Enum values other than Stretch and Normal leave the current mode unchanged.
-				switch(size_mode)
+				switch(value)
 				{
 					case TorreNia.LanveMex.methods.core.presentation.script.interfaces.PictureSizeMode.Stretch:
 						m_PictureControl.SizeMode = PerpetuumSoft.Reporting.DOM.PictureSizeMode.Stretch;
