@@ -1,5 +1,5 @@
-// Namespaces of common.gui that files import (001 ComboControlBase, 002 SelectInspections,
-// 015 DbForm and FileDatabaseParameters) but from which they use no type.
+// Namespaces of common.gui that files import (common.gui ComboControlBase, database.gui SelectInspections,
+// database DbForm and FileDatabaseParameters) but from which they use no type.
 namespace TorreNia.LanveMex.common.gui.forms.dialogs { }
 namespace TorreNia.LanveMex.common.gui.Dialogs { }
 namespace TorreNia.LanveMex.common.gui.controls.tree { }

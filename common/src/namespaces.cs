@@ -1,5 +1,5 @@
-// Namespaces of common that files import (007 App and ICustomizable, 002, 014, 015, 017, 018, 022,
-// 024, 025) but from which they use no type.
+// Namespaces of common that files import (common App and ICustomizable, database.gui, shell.physio.common, database, methods.core, methods.core.presentation,
+// monitor, monitor.plotter) but from which they use no type.
 namespace TorreNia.LanveMex.common.sys { }
 namespace TorreNia.LanveMex.common.diagnostics { }
 namespace TorreNia.LanveMex.common.language { }

@@ -1,4 +1,4 @@
-// Namespaces of the database part that files import (DbGridFormBase) or alias (019 DatabaseHelper)
+// Namespaces of the database part that files import (DbGridFormBase) or alias (shell.personal DatabaseHelper)
 // but from which they use no type.
 namespace TorreNia.LanveMex.database.configurations { }
 namespace TorreNia.LanveMex.database.utils { }

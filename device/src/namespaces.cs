@@ -1,5 +1,5 @@
-// Namespaces of the device layer that files import (003 rb_18 Device, 014 DeviceHelper and DatabaseHelper,
-// 017 BasicDataProcessor, 024 PhysioDataDispatcher and PhysioMonitor, 025 C1Plotter) but from which they use no type.
+// Namespaces of the device layer that files import (device rb_18 Device, shell.physio.common DeviceHelper and DatabaseHelper,
+// methods.core BasicDataProcessor, monitor PhysioDataDispatcher and PhysioMonitor, monitor.plotter C1Plotter) but from which they use no type.
 namespace TorreNia.LanveMex.device.commands { }
 namespace TorreNia.LanveMex.device.functions { }
 namespace TorreNia.LanveMex.device.resources { }

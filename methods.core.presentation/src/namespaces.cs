@@ -1,5 +1,5 @@
-// Namespaces of the presentation script library that files import (014 PresentationsContainer,
-// 021 ScreenPresentation, 019 ProgramContext, 022 CustomCheckedTreeView, CloudsCtrl,
+// Namespaces of the presentation script library that files import (shell.physio.common PresentationsContainer,
+// methods.physio.cardio ScreenPresentation, shell.personal ProgramContext, methods.core.presentation CustomCheckedTreeView, CloudsCtrl,
 // StandardExternalScriptHandler) but from which they use no type.
 namespace TorreNia.LanveMex.methods.core.presentation.script.repository { }
 namespace TorreNia.LanveMex.methods.core.presentation.script.style { }

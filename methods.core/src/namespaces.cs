@@ -1,5 +1,5 @@
-// Namespaces of methods.core that files import (017 interfaces, BasicDataProcessor, Test,
-// BasicReport, ReportRenderSiteAdaptor, DataProcessorUnitTestUtil; 014 Presentation, MethodSetType) but from which
+// Namespaces of methods.core that files import (methods.core interfaces, BasicDataProcessor, Test,
+// BasicReport, ReportRenderSiteAdaptor, DataProcessorUnitTestUtil; shell.physio.common Presentation, MethodSetType) but from which
 // they use no type.
 namespace TorreNia.LanveMex.methods.core.raw_data { }
 namespace TorreNia.LanveMex.methods.core.results { }

@@ -1,6 +1,6 @@
-// Namespaces of the cardio method that files import (021 Method_Base, TestSettingsSupport_Base, Test; 023 HomeTest;
-// 019 DatabaseHelper, ProgramContext) but from which they use no type; an empty namespace of lanvemex.core
-// (022's presentation.script.style, which ScreenPresentation imports) is not seen from this assembly.
+// Namespaces of the cardio method that files import (Method_Base, TestSettingsSupport_Base, Test, HomeTest;
+// shell.personal DatabaseHelper, ProgramContext) but from which they use no type; an empty namespace of lanvemex.core
+// (methods.core.presentation's presentation.script.style, which ScreenPresentation imports) is not seen from this assembly.
 namespace TorreNia.LanveMex.methods.physio.cardio.monitor_plugin { }
 namespace TorreNia.LanveMex.methods.physio.cardio.settings.ui { }
 namespace TorreNia.LanveMex.methods.physio.cardio.settings.ui.progress { }

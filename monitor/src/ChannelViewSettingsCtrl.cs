@@ -11,7 +11,7 @@ namespace TorreNia.LanveMex.monitor
 {
 	#region Channel Event definitions
 	
-	// ChannelStyleChanged is declared once, public, in IChannelCtrl.cs: ChannelCtrl and 025's C1Plotter use it too.
+	// ChannelStyleChanged is declared once, public, in IChannelCtrl.cs: ChannelCtrl and monitor.plotter's C1Plotter use it too.
 	#endregion
 
     /// <summary>

@@ -5,7 +5,7 @@ namespace TorreNia.LanveMex.monitor
 {
     /// <summary>
     /// Overlay shows channels on one shared view, Adjacent shows them separately. BigScreen and
-    /// SmallScreen are the names the C1 plotter (025) gives the same two styles.
+    /// SmallScreen are the names the C1 plotter (monitor.plotter) gives the same two styles.
     /// </summary>
     public enum ViewStyle { Overlay, Adjacent, BigScreen = Overlay, SmallScreen = Adjacent }
 

@@ -1,4 +1,4 @@
-// Namespaces of the monitor that files import (024 ChannelViewSettingsCtrl and ExtendedChannelViewSettingsCtrl,
-// 017 BasicDataProcessor) but from which they use no type.
+// Namespaces of the monitor that files import (monitor ChannelViewSettingsCtrl and ExtendedChannelViewSettingsCtrl,
+// methods.core BasicDataProcessor) but from which they use no type.
 namespace TorreNia.LanveMex.monitor.util { }
 namespace TorreNia.LanveMex.monitor.binary { }

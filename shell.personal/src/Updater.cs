@@ -14,7 +14,7 @@ using MessageBox = TorreNia.LanveMex.common.gui.messagebox.MessageBox;
 namespace TorreNia.LanveMex.shell.personal
 {
 	/// <summary>
-	/// Asks 010's UpdateManager (and through it the update.win plug-in) whether the update location
+	/// Asks update.core's UpdateManager (and through it the update.win plug-in) whether the update location
 	/// holds a newer version of the program, and posts the answer on the status strip. Nothing is
 	/// checked while the settings forbid updates. The location is the "UpdateLocation" value of this
 	/// class's node in the settings file; by default the "updates" folder of the installation folder.

@@ -1,4 +1,4 @@
-// Namespaces that 019 files import (MainForm, ProgramContext, DatabaseHelper, UserHelper) but from which
+// Namespaces that shell.personal files import (MainForm, ProgramContext, DatabaseHelper, UserHelper) but from which
 // they use no type.
 namespace TorreNia.LanveMex.shell.personal.Util.Pin_EnterDialog { }
 namespace TorreNia.LanveMex.shell.patient.common.settings { }

@@ -37,7 +37,7 @@ using LogicalDevice = TorreNia.LanveMex.device.logical.IDevice;
 namespace CardioTests
 {
 	/// <summary>
-	/// Jobs of the cardio plug-in (parts 021 and 023), through the method the plug-in gives.
+	/// Jobs of the cardio plug-in (methods.physio.cardio), through the method the plug-in gives.
 	/// </summary>
 	[Collection("simulated sensor")]
 	public class CardioTests : IDisposable

@@ -19,7 +19,7 @@ using Xunit;
 namespace TorreNia.LanveMex.tests.common
 {
 	/// <summary>
-	/// Jobs of part 007 (common): settings, log file, compression, network scanner protocol.
+	/// Jobs of common: settings, log file, compression, network scanner protocol.
 	/// </summary>
 	public class CommonJobsTests
 	{

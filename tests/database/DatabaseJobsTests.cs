@@ -12,7 +12,7 @@ using Xunit;
 namespace TorreNia.LanveMex.tests.database
 {
 	/// <summary>
-	/// Jobs of part 015 (database) on files of the VistaDB stand-in.
+	/// Jobs of database on files of the VistaDB stand-in.
 	/// </summary>
 	public class DatabaseJobsTests
 	{
@@ -114,7 +114,7 @@ namespace TorreNia.LanveMex.tests.database
 			DbManager older = new DbManager(typeof(DbFormManagerHome));
 			IncorrectDBVersionException e = Assert.Throws<IncorrectDBVersionException>(() => older.OpenDatabase(DatabaseFormat.FormatVistaDB, DatabaseFixture.Parameters(m_File, string.Empty), "m"));
 			Assert.Equal(IncorrectDBVersionException.VersionsRelation.VERSION_IN_DB_OLDER_THAN_SOFTWARE, e.VersionRelation);
-			// what the login does (019 DatabaseHelper.GetLoginDbManager)
+			// what the login does (shell.personal DatabaseHelper.GetLoginDbManager)
 			older.GetConnector().GetMaintainer().BackupDatabaseToFile(m_File + ".backup");
 			older.UpdateDatabaseToCurrentVersion(older.GetConnector());
 			older.GetDataInterface().SaveTeamList("m", new byte[] { 7 });

@@ -28,7 +28,7 @@ namespace TorreNia.LanveMex.tests.gui
 	}
 
 	/// <summary>
-	/// Jobs of parts 001 (common.gui) and 005 (security); dialogs are driven from a timer.
+	/// Jobs of common.gui and security; dialogs are driven from a timer.
 	/// </summary>
 	public class GuiJobsTests
 	{

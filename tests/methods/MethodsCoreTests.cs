@@ -35,7 +35,7 @@ using IDevice = TorreNia.LanveMex.device.logical.IDevice;
 namespace TorreNia.LanveMex.tests.methods
 {
 	/// <summary>
-	/// The jobs of the methods core (parts 017/018), one test each.
+	/// The jobs of the methods core, one test each.
 	/// </summary>
 	[Collection("simulated sensor")]
 	public class MethodsCoreTests : IDisposable

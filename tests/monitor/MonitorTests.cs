@@ -20,7 +20,7 @@ using static TorreNia.LanveMex.tests.TestControls;
 namespace MonitorTests
 {
 	/// <summary>
-	/// Jobs of parts 024 (monitor) and 025 (C1Plotter), on the simulated sensor where a device is needed.
+	/// Jobs of monitor and monitor.plotter (C1Plotter), on the simulated sensor where a device is needed.
 	/// </summary>
 	[Collection("simulated sensor")]
 	public class MonitorTests : IDisposable

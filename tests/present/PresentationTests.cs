@@ -37,7 +37,7 @@ namespace TorreNia.LanveMex.tests.present
 	}
 
 	/// <summary>
-	/// Jobs of parts 022 (presentation API) and 012 (scripts), with the C1 and PerpetuumSoft stand-ins.
+	/// Jobs of methods.core.presentation (presentation API) and script, with the C1 and PerpetuumSoft stand-ins.
 	/// </summary>
 	public class PresentationTests
 	{

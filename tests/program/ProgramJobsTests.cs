@@ -28,7 +28,7 @@ using static TorreNia.LanveMex.tests.TestControls;
 namespace TorreNia.LanveMex.tests.program
 {
 	/// <summary>
-	/// Jobs of the program (part 019) driven from its main window as a user would: dialogs are answered in the
+	/// Jobs of the program (shell.personal) driven from its main window as a user would: dialogs are answered in the
 	/// order a script lists them, from a timer of the message loop.
 	/// </summary>
 	[Collection("simulated sensor")]

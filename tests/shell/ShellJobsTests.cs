@@ -36,7 +36,7 @@ using static TorreNia.LanveMex.tests.TestControls;
 namespace TorreNia.LanveMex.tests.shell
 {
 	/// <summary>
-	/// Jobs of part 014 (physio shell) and of the patient-side shell, on the VistaDB stand-in and the simulated sensor.
+	/// Jobs of shell.physio.common (physio shell) and of the patient-side shell, on the VistaDB stand-in and the simulated sensor.
 	/// </summary>
 	[Collection("simulated sensor")]
 	/// The method is the cardio plug-in, found by the program's MethodFactory as the personal program joins it.

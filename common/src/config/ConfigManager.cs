@@ -23,7 +23,7 @@ namespace TorreNia.LanveMex.common.config
 		private const string MainSettingsFileName = "settings.xml";
 		// the language of the neutral resources built into the assemblies
 		private const string NeutralResourcesCultureName = "en-US";
-		// where 014 Settings keeps the interface language the user picked (ShellSettings.ShellUICultureName)
+		// where shell.physio.common Settings keeps the interface language the user picked (ShellSettings.ShellUICultureName)
 		private const string UserCultureXPath = "//ShellSettings/ShellUICultureName";
 
 		private static string m_BaseSettingsFolder;
