@@ -252,6 +252,10 @@ namespace TorreNia.LanveMex.common.io
 			{
 				objectOutputStream.AddSurrogate(t);
 			}
+			foreach(IStreamParser p in m_parsers)
+			{
+				objectOutputStream.AddStreamParser(p);
+			}
 		}
 
 
@@ -535,6 +539,11 @@ namespace TorreNia.LanveMex.common.io
 			foreach(IBindingHelper b in m_binders)
 			{
 				objectInputStream.AddBinder(b);
+			}
+
+			foreach(IStreamParser p in m_parsers)
+			{
+				objectInputStream.AddStreamParser(p);
 			}
 		}
 
@@ -840,7 +849,13 @@ namespace TorreNia.LanveMex.common.io
 
 			while (number_of_bytes < count)
 			{
-				number_of_bytes += m_baseStream.Read(buffer, offset + number_of_bytes, count - number_of_bytes);
+				int read = m_baseStream.Read(buffer, offset + number_of_bytes, count - number_of_bytes);
+				if (read == 0)
+				{
+					// the stream has ended (the peer closed the connection): no more bytes will come
+					throw new EndOfStreamException();
+				}
+				number_of_bytes += read;
 			}
 
 			return number_of_bytes;
@@ -1016,9 +1031,10 @@ namespace TorreNia.LanveMex.common.io
 			}
 
 			Type type = obj.GetType();
-			IExternalizable newObject = type as IExternalizable;
+			IExternalizable newObject = obj as IExternalizable;
 			if (newObject != null)
 			{
+				m_Writer.Write(OBJECT);
 				m_Writer.Write(type.FullName);
 				m_Writer.Write((int)0);
 				newObject.WriteObject(this);
@@ -1058,11 +1074,15 @@ namespace TorreNia.LanveMex.common.io
 						break;
 					
 					case TypeCode.Int32:
-						this.WriteLong(null, (int)obj);
+						this.WriteInt(null, (int)obj);
 						break;
 					
 					case TypeCode.Int64:
 						this.WriteLong(null, (long)obj);
+						break;
+					
+					case TypeCode.Single:
+						this.WriteFloat(null, (float)obj);
 						break;
 					
 					case TypeCode.String:
@@ -1391,6 +1411,11 @@ namespace TorreNia.LanveMex.common.io
 					int hash = m_Reader.ReadInt32();
 
 					Type type_val = Type.GetType(s_type);
+					// Only IExternalizable types are created from a name read from the stream.
+					if (!typeof(IExternalizable).IsAssignableFrom(type_val))
+					{
+						throw new System.NotSupportedException(s_type);
+					}
 
 					System.Reflection.ConstructorInfo ci = type_val.GetConstructor(new Type[] {});
 

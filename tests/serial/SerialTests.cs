@@ -176,5 +176,26 @@ namespace TorreNia.LanveMex.tests.serial
 				server.Stop();
 			}
 		}
+
+		[Fact]
+		public void RpcTransportStopsWhenThePeerCloses()
+		{
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			Socket client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+			client.Connect((IPEndPoint)listener.LocalEndpoint);
+			IRpcTransport transport = RpcTransportFactory.createServerTransport(listener.AcceptSocket());
+			listener.Stop();
+			try
+			{
+				client.Close();
+				System.Threading.SpinWait.SpinUntil(() => !transport.IsRunning(), 5000);
+				Assert.False(transport.IsRunning());
+			}
+			finally
+			{
+				transport.Stop();
+			}
+		}
 	}
 }
