@@ -392,6 +392,10 @@ namespace TorreNia.LanveMex.database.gui
             IDataReader reader = command.ExecuteReader();
             while (reader.Read())
             {
+                if (len != sb.Length)
+                {
+                    sb.Append(',');
+                }
                 sb.Append(DbConnectionFactory.GetString(reader, fieldname));
             }
             // An empty result becomes "id in (0)", because an empty "in ()" list would not parse
@@ -557,7 +561,6 @@ namespace TorreNia.LanveMex.database.gui
 
         private void m_InspectionsTestsList_AfterChangeFilter(DbGrid grid, DataView view)
         {
-            TorreNia.LanveMex.common.gui.messagebox.MessageBox.Show("AfterChangeFilter");
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace TorreNia.LanveMex.tests.database
 		}
 
 		// Runs act on the first visible form that match accepts, from the message loop.
-		private static void OnDialog(Predicate<Form> match, Action<Form> act)
+		private static Timer OnDialog(Predicate<Form> match, Action<Form> act)
 		{
 			Timer timer = new Timer();
 			timer.Interval = 100;
@@ -50,6 +50,7 @@ namespace TorreNia.LanveMex.tests.database
 				}
 			};
 			timer.Start();
+			return timer;
 		}
 
 		// Answers the next file dialog with path.
@@ -147,9 +148,12 @@ namespace TorreNia.LanveMex.tests.database
 			private static int s_Inspection;
 
 		// An inspection of one test of method on day, with raw data text; returns the test id.
-		private static int AddTest(IDbDataProvider data, Patient patient, DateTime day, string method, string text)
+		private static int AddTest(IDbDataProvider data, Patient patient, DateTime day, string method, string text, params Patient[] others)
 		{
-			s_Inspection = data.BeginInspection(day, method, false, InspectionType.none, InspectionPlace.none, new Patient[] { patient });
+			Patient[] patients = new Patient[others.Length + 1];
+			patients[0] = patient;
+			others.CopyTo(patients, 1);
+			s_Inspection = data.BeginInspection(day, method, false, InspectionType.none, InspectionPlace.none, patients);
 			int test = data.SaveTestData(s_Inspection, method, day, day.AddMinutes(5), string.Empty, Encoding.ASCII.GetBytes(text), null);
 			data.FinishInspection(s_Inspection, day.AddMinutes(5));
 			return test;
@@ -182,9 +186,12 @@ namespace TorreNia.LanveMex.tests.database
 				Patient patient = new Patient();
 				patient.Name = "Ann Smith";
 				data.AddPatient(patient);
+				Patient other = new Patient();
+				other.Name = "Bob Jones";
+				data.AddPatient(other);
 				DateTime yesterday = DateTime.Today.AddDays(-1).AddHours(9);
 				int first = AddTest(data, patient, yesterday, "cardio", "first");
-				int second = AddTest(data, patient, yesterday.AddHours(2), "other", "second");
+				int second = AddTest(data, patient, yesterday.AddHours(2), "other", "second", other);
 				AddTest(data, patient, DateTime.Today.AddDays(-20), "cardio", "old");
 
 				// the last week (the filters chosen are kept in the shared settings); then only the method "Other"
@@ -199,6 +206,8 @@ namespace TorreNia.LanveMex.tests.database
 				browser.Find();
 				Assert.Equal(1, tests.CurrentView.Count);
 				Assert.Equal(second, tests.CurrentView[0]["ID"]);
+				// the side list shows both patients of the current test's inspection
+				Assert.Equal(2, ((DataView)Find<DbGrid>(browser, "m_InspectionsPatientsList").DataSource).Count);
 				Find<CheckBox>(browser, "m_UseFilterMethodicsCheckBox").Checked = false;
 				browser.Find();
 
@@ -239,6 +248,13 @@ namespace TorreNia.LanveMex.tests.database
 				Find<Button>(browser, "m_DeleteINspection_Button").PerformClick();
 				Assert.Equal(1, tests.CurrentView.Count);
 				Assert.Null(Raw(manager, second));
+
+				// a filter change on the tests grid shows no message
+				bool boxShown = false;
+				Timer boxes = OnDialog(f => f is XMessageBox, f => { boxShown = true; f.Close(); });
+				tests.ResetRowFilters();
+				boxes.Stop();
+				Assert.False(boxShown);
 				browser.Close();
 			}
 		}
