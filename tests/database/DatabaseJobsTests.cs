@@ -37,6 +37,17 @@ namespace TorreNia.LanveMex.tests.database
 			}
 			Assert.Throws<IncorrectDbmsPasswordException>(() => DatabaseFixture.Open(m_File, "wrong"));
 			Assert.Throws<DatabaseAlreadyExistsException>(() => DatabaseFixture.Create(m_File, "secret"));
+
+			// parameters with no password given create and open the file with the default one
+			VistaDbCreationParameters plain = new VistaDbCreationParameters();
+			plain.DatabaseFileName = DatabaseFixture.NewFile();
+			plain.UseSecurity = false;
+			plain.FillDataBaseDictionaries = false;
+			using (DbManager manager = new DbManager(typeof(DbFormManagerHome)))
+			{
+				manager.CreateDatabase(DatabaseFormat.FormatVistaDB, plain);
+			}
+			DatabaseFixture.Open(plain.DatabaseFileName, string.Empty).Dispose();
 		}
 
 		[Fact]

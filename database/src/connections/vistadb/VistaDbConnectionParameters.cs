@@ -7,13 +7,13 @@ namespace TorreNia.LanveMex.database.connections.vistadb
 {
 	public class VistaDbConnectionParameters : FileDatabaseParameters
 	{
+		/// <summary>
+		/// The password override starts as an empty string, the default password.
+		/// </summary>
 		public VistaDbConnectionParameters()
 		{
+			FileDbmsPasswordOverride = String.Empty;
 		}
-		/// <summary>
-		/// The password override starts as an empty string here, but stays null when the
-		/// parameterless constructor is used.
-		/// </summary>
 		public VistaDbConnectionParameters(string databaseFileName)
 		{
 			DatabaseFileName = databaseFileName;
