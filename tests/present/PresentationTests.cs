@@ -149,6 +149,10 @@ namespace TorreNia.LanveMex.tests.present
 				Drag(chart, MouseButtons.Right, p, q);
 				Assert.Equal(10 - shift / 1.5, x.Max - x.Min, 6);
 				Assert.Equal(5 - shift, (x.Max + x.Min) / 2, 6);
+
+				// a right drag of two plot widths zooms in to the smallest span, not past it
+				Drag(chart, MouseButtons.Right, p, new Point(p.X + 2 * plot.Width, p.Y));
+				Assert.True(x.Max > x.Min, x.Min + " " + x.Max);
 			}
 		}
 

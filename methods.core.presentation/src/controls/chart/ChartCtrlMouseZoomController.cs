@@ -116,6 +116,7 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls.chart
             // span becomes 83.3 percent of the start.
             double relative_size = factor * Math.Abs(mouse_screen_offset) / axis_screen_size;
             double CurrentSpan = initial_span * (1 + relative_size);
+            CurrentSpan = Math.Max(Math.Min(CurrentSpan, max_span), min_span);
 
             double AxisMax = axis.Max;
             double AxisMin = axis.Min;
@@ -132,8 +133,6 @@ namespace TorreNia.LanveMex.methods.core.presentation.script.controls.chart
             {
                 log.DebugFormat(TorreNia.LanveMex.common.verification.StringsVerifier.LoggedDebugString("Zooming in {0} axis: factor = {1}"), axis.Name, relative_size);
             }
-
-            CurrentSpan = Math.Max(Math.Min(CurrentSpan, max_span), min_span);
 
             axis.Min = FactorToAxisValue(axis, LeftFactor);
             axis.Max = FactorToAxisValue(axis, RightFactor);
