@@ -290,6 +290,22 @@ public class PlugMethod : IMethod {
 				}
 				// This machine has no printer: the print job reaches the framework, which refuses it.
 				Assert.Throws<System.Drawing.Printing.InvalidPrinterException>(() => report.Print(site, null, true));
+				// cancelling the print dialog prints nothing
+				System.Windows.Forms.Timer cancel = new System.Windows.Forms.Timer();
+				cancel.Interval = 100;
+				cancel.Tick += delegate
+				{
+					foreach (Form f in Application.OpenForms)
+						if (f.Modal)
+						{
+							cancel.Stop();
+							f.DialogResult = DialogResult.Cancel;
+							return;
+						}
+				};
+				cancel.Start();
+				report.Print(site, null, false);
+				cancel.Stop();
 			}
 		}
 

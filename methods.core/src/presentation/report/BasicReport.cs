@@ -258,15 +258,18 @@ namespace TorreNia.LanveMex.methods.core.presentation.report
 			log.Debug(strings.PrintingReport);
 
 			PrinterSettings pSettings = new PrinterSettings();
-			// With no printer given and bSilent false, the user picks one. Cancelling keeps the
-			// default settings.
+			// With no printer given and bSilent false, the user picks one. Cancelling prints
+			// nothing.
 			if( printer == null && !bSilent )
 			{
 				PrintDialog dlg = new PrintDialog();
 				dlg.PrinterSettings = pSettings;
-				if( dlg.ShowDialog() == DialogResult.OK )
+				DialogResult result = dlg.ShowDialog();
+				if( result == DialogResult.OK )
 					pSettings = dlg.PrinterSettings;
 				dlg.Dispose();
+				if( result != DialogResult.OK )
+					return;
 			}
 			else
 			if( printer != null )
