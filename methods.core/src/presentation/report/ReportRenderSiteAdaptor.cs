@@ -31,7 +31,11 @@ namespace TorreNia.LanveMex.methods.core.presentation.report
         /// <summary>
         /// CancelRender: событие вызывается при отмене рендеринга пользователем
         /// </summary>
-        public event EventHandler CancelRender;
+        public event EventHandler CancelRender
+        {
+            add { if (m_bioRenderSite != null) m_bioRenderSite.CancelRender += value; }
+            remove { if (m_bioRenderSite != null) m_bioRenderSite.CancelRender -= value; }
+        }
 
         /// <summary>
         /// DocumentCompleted
