@@ -385,7 +385,6 @@ namespace TorreNia.LanveMex.tests.program
 			{
 				TorreNia.LanveMex.common.gui.controls.FontSizeSelectionControl sizes = Find<TorreNia.LanveMex.common.gui.controls.FontSizeSelectionControl>(f, null);
 				sizes.SelectedFontSizeClass = TorreNia.LanveMex.common.gui.fonts.FontSizeClass.Large;
-				Find<ComboBox>(f, "comboBox1").SelectedIndex = 0;
 				Find<Button>(f, "btnOK").PerformClick();
 			});
 			Find<Button>(m_Form, "buttonSettings").PerformClick();

@@ -39,10 +39,11 @@ namespace TorreNia.LanveMex.shell.physio.common.settings {
         m_MainSettings.device_settings.m_bShowChannelSelectionDialog = m_showChannelSelectionDialog.Checked;
 
         // SelectedItem is null when no supported culture matched the stored name and the user
-        // picked none. Reading item.Culture then throws, and the catch below keeps the dialog
-        // open.
+        // picked none; the stored name then stays.
         language_item item = (language_item)comboBox1.SelectedItem;
-        m_MainSettings.shell_settings.ShellUICultureName = item.Culture.Name;
+        if (item != null) {
+          m_MainSettings.shell_settings.ShellUICultureName = item.Culture.Name;
+        }
 
         m_MainSettings.shell_settings.FontSizeClass = fontSizeSelectionControl1.SelectedFontSizeClass;
         
